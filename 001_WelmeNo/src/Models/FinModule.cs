@@ -1,0 +1,16 @@
+using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+
+namespace WelmeNo.Models
+{
+    /// <summary>
+    /// Module with no data beyond the base module.
+    /// </summary>
+    public class FinModule : Module
+    {
+        public FinModule(Board board, uint moduleIndex, ref ADQGeneralModuleInfo moduleInfo) :
+            base(board, moduleIndex, ref moduleInfo)
+        {
+        }
+
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+
+namespace INSTRUMENTS
+{
+    public enum EXCEPTION_TYPE { NOT_SET, WARNING, RETRY, ERROR, FATAL }
+
+    public class VisaException : Exception
+    {
+        public override string Message
+        {
+            get
+            {
+                // Each read appends base.Message again, so the text grows with every access.
+                message += "\n" + base.Message;
+                return message;
+            }
+        }
+
+        public EXCEPTION_TYPE ExceptionType { get; private set; }
+        private string message = "";
+
+        /// <summary>
+        /// Exceptions built from a message alone carry type NOT_SET.
+        /// </summary>
+        internal VisaException(string message) : base(message)
+        {
+            this.ExceptionType = EXCEPTION_TYPE.NOT_SET;
+        }
+
+        internal VisaException(string message, Exception innerException, EXCEPTION_TYPE exceptionType) : base(message, innerException)
+        {
+            this.ExceptionType = exceptionType;
+        }
+    }
+}
