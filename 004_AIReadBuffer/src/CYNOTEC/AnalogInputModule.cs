@@ -1,7 +1,7 @@
 using System;
-using CYNOTEC.Boards;
+using ALLDAQ_DLL.Devices.Boards;
 using AIReadBuffer.Utility;
-using AdqDriver = CYNOTEC.Boards.AdqDriver;
+using AdqDriver = ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace AIReadBuffer.CYNOTEC
 {

@@ -1,10 +1,10 @@
-using CYNOTEC.Boards;
+using ALLDAQ_DLL.Devices.Boards;
 using AIReadBuffer.Utility;
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
-using AdqDriver = CYNOTEC.Boards.AdqDriver;
+using AdqDriver = ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace AIReadBuffer.CYNOTEC
 {
