@@ -1,8 +1,8 @@
-using CYNOTEC_DLL;
-using CYNOTEC_DLL.Cards;
-using CYNOTEC_DLL.Cards.Constants;
-using CYNOTEC_DLL.Cards.Constants.Structures;
-using CYNOTEC_DLL.Cards.Modules;
+using ALLDAQ_DLL;
+using ALLDAQ_DLL.Cards;
+using ALLDAQ_DLL.Cards.Constants;
+using ALLDAQ_DLL.Cards.Constants.Structures;
+using ALLDAQ_DLL.Cards.Modules;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -551,8 +551,8 @@ namespace ADQ4X_CalibrationTool
 		/// </summary>
 		private uint cbAdq63Popup(ADQ_63_153 adq63)
 		{
-			CYNOTEC_DLL.WinForms_Components.frmAdq63Popup frmAdq63PopupDlg =
-				new CYNOTEC_DLL.WinForms_Components.frmAdq63Popup("ADQ - 63 / ADQ - 153 buffer and pullup settings", adq63);
+			ALLDAQ_DLL.WinForms_Components.frmAdq63Popup frmAdq63PopupDlg =
+				new ALLDAQ_DLL.WinForms_Components.frmAdq63Popup("ADQ - 63 / ADQ - 153 buffer and pullup settings", adq63);
 			frmAdq63PopupDlg.ShowDialog();
 
 			return 0;

@@ -10,9 +10,8 @@ namespace INSTRUMENTS
         {
             get
             {
-                // Each read appends base.Message again, so the text grows with every access.
-                message += "\n" + base.Message;
-                return message;
+                // Every read gives the same text: the field's content, a newline and base.Message.
+                return message + "\n" + base.Message;
             }
         }
 

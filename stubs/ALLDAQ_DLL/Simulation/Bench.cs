@@ -71,14 +71,36 @@ namespace ALLDAQ_DLL.Simulation
 
         private SimBench()
         {
-            SimBoard board0 = new SimBoard("ADQ-8412 PCIe", 0x8412, 100112, SimCodes.BusPci);
+            SimBoard board0 = new SimBoard("ADQ-16AI PCIe", 0x1016, 100016, SimCodes.BusPci);
             board0.Modules.Add(new SimAiModule(board0, 16, SimAiModule.StandardRanges(), false, SimCodes.ClockHardware, 80e6, 160));
+            SimI2CModule i2c0 = new SimI2CModule(board0);
+            i2c0.Cards.Add(new SimAdq4XCard("4X2-000101", 2));
+            i2c0.Cards.Add(new SimAdq4XCard("4X4-000102", 4));
+            i2c0.Cards.Add(new SimAdq4XCard("4X8-000103", 8));
+            i2c0.Cards.Add(new SimAdq63Card("63-000104"));
+            board0.Modules.Add(i2c0);
             Boards.Add(board0);
 
             SimBoard board1 = new SimBoard("ADQ-A354 USB", 0xA354, 200354, SimCodes.BusUsb);
-            board1.Modules.Add(new SimAiModule(board1, 8, SimAiModule.StandardRanges(), true, SimCodes.ClockHardware, 50e6, 500));
+            SimAiModule voltageInputs = new SimAiModule(board1, 8, SimAiModule.StandardRanges(), true, SimCodes.ClockHardware, 50e6, 500);
+            for (int ch = 0; ch < voltageInputs.NumberOfChannels; ch++)
+            {
+                int channel = ch;
+                voltageInputs.Inputs[ch] = t => SimFixture.OutputVoltage(channel);
+            }
+            board1.Modules.Add(voltageInputs);
             board1.Modules.Add(new SimAiModule(board1, 4, new[] { SimAiModule.VoltRange(-10, 10) }, false, SimCodes.ClockSoftware, 1e6, 1000));
+            SimI2CModule i2c1 = new SimI2CModule(board1);
+            i2c1.Cards.Add(new SimAdq4XCard("4X4-000201", 4));
+            board1.Modules.Add(i2c1);
             Boards.Add(board1);
+
+            SimBoard board2 = new SimBoard("ADQ-8412 USB", 0x8412, 300112, SimCodes.BusUsb);
+            SimAiModule currentInputs = new SimAiModule(board2, 8, SimAiModule.StandardRanges(), false, SimCodes.ClockHardware, 10e6, 10);
+            currentInputs.Inputs[0] = t => SimFixture.ReturnCurrent() * SimFixture.ShuntResistance;
+            currentInputs.Inputs[1] = currentInputs.Inputs[0];
+            board2.Modules.Add(currentInputs);
+            Boards.Add(board2);
         }
 
         /// <summary>

@@ -1,0 +1,21 @@
+// Stand-in for the vendor library's shared enums (see Simulation/Bench.cs): only those called.
+namespace ALLDAQ_DLL.Cards.Constants
+{
+    /// <summary>
+    /// Enums shared by the I2C cards.
+    /// </summary>
+    public class GlobalEnums
+    {
+        /// <summary>
+        /// The calibration sets in an ADQ-4X card's EEPROM.
+        /// </summary>
+        public enum CalibrationId
+        {
+            FactoryData,
+            UserCalibrationLo,
+            UserCalibrationMid,
+            UserCalibrationHi,
+            UserCalibrationMax,
+        }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the vendor library's factory signature of an I2C card (see Simulation/Bench.cs).
+namespace ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature
+{
+    /// <summary>
+    /// The identification an I2C card keeps in its EEPROM.
+    /// </summary>
+    public struct StructFactorySignature
+    {
+        public string StringProductFamily { get; set; }
+        public string StringSerialNumber { get; set; }
+    }
+}
