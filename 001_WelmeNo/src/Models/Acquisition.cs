@@ -1,4 +1,4 @@
-using CYNOTEC_DLL.Devices.Boards;
+using ALLDAQ_DLL.Devices.Boards;
 using WelmeNo.Utility;
 using GalaSoft.MvvmLight;
 using System;

@@ -15,12 +15,12 @@ namespace WelmeNo.Models
         /// <summary>
         /// Passed to the driver as the scan list; its length is sent as the channel count.
         /// </summary>
-        private readonly CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] _adqAiChannelList;
+        private readonly ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] _adqAiChannelList;
         private readonly List<uint> _channelIndexes;
 
         public AcquisitionSettings(AiModule aiModule,
                                    AnalogModuleRange analogRange,
-                                   CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] adqAiChannelList,
+                                   ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] adqAiChannelList,
                                    List<uint> chIndexes)
         {
             _aiModule = aiModule;
@@ -30,7 +30,7 @@ namespace WelmeNo.Models
         }
         public AiModule AiModule => _aiModule;
         public AnalogModuleRange AnalogRange => _analogRange;
-        public CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] AdqAiChannelList => _adqAiChannelList;
+        public ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIChannel[] AdqAiChannelList => _adqAiChannelList;
         public List<uint> ChannelIndexes => _channelIndexes; 
     }
 }

@@ -1,3 +1,4 @@
+using ALLDAQ_DLL.Devices.Boards;
 using WelmeNo.Utility;
 using GalaSoft.MvvmLight;
 using System;

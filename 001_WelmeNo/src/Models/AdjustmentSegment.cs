@@ -111,9 +111,9 @@ namespace WelmeNo.Models
                 acquiredValuesDto.Rmsd = (uint)ChannelRmsds[index];
                 aiAdjChannel.UpdateAcquiredValues(acquiredValuesDto, selectedRangeIndex);
 
-                // For two-point methods the same digital offset is carried over to the other
+                // For the offset methods the same digital offset is carried over to the other
                 // point, so both parts see the deviation measured at the current point.
-                if (adjMethod != AdjustmentMethod.SinglePoint)
+                if (adjMethod != AdjustmentMethod.TwoPoints)
                 {
                     // DeviationDigital and DeviationPercent are not reset here, so the other point
                     // reuses the values from the current point.

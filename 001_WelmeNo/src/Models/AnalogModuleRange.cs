@@ -109,9 +109,8 @@ namespace WelmeNo.Models
 
         public double DigitalToPhysical(uint digitalValue)
         {
-            // Assumes DigitalMin is zero; with a non-zero minimum this does not invert
-            // PhysicalToDigital.
-            return PhysicalResolution * digitalValue + PhysicalMin;
+            // The inverse of PhysicalToDigital: DigitalMin maps to PhysicalMin.
+            return PhysicalResolution * ((double)digitalValue - DigitalMin) + PhysicalMin;
         }
 
         /// <summary>

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using WelmeNo.Utility;
-using CYNOTEC_DLL.Devices.Boards;
-using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+using ALLDAQ_DLL.Devices.Boards;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace WelmeNo.Models
 {

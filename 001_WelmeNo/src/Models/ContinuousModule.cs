@@ -1,5 +1,5 @@
-using CYNOTEC_DLL.Devices.Boards;
-using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+using ALLDAQ_DLL.Devices.Boards;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace WelmeNo.Models
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using CYNOTEC_DLL.Devices.Boards;
-using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+using ALLDAQ_DLL.Devices.Boards;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace WelmeNo.Models
 {

@@ -1,4 +1,4 @@
-using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace WelmeNo.Models
 {

@@ -1,5 +1,5 @@
 using GalaSoft.MvvmLight;
-using static CYNOTEC_DLL.Devices.Boards.AdqDriver;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 using WelmeNo.Utility;
 
 namespace WelmeNo.Models

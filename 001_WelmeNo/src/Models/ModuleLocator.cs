@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
-using CYNOTEC_DLL.Devices.Boards;
+using ALLDAQ_DLL.Devices.Boards;
 using WelmeNo.Utility;
 
 namespace WelmeNo.Models
@@ -77,7 +77,7 @@ namespace WelmeNo.Models
       {
          Boards.Clear();
          _errorList.Clear();
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.adqClose();
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.adqClose();
          _adqOpenError = AdqCommon.NotOpen;
          InitModuleLocator();
       }
@@ -129,7 +129,7 @@ namespace WelmeNo.Models
 
       private uint OpenAdqDriver()
       {
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqOpen();
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqOpen();
          if (error != AdqCommon.Ok)
          {
             AddErrorInfo("adqOpen", error);
@@ -144,8 +144,8 @@ namespace WelmeNo.Models
       /// </summary>
       private uint GetAdqSystemInfo()
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQSystemInfo systemInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQSystemInfo((uint) CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_SYSTEM_INFO);
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetSystemInfo(ref systemInfo);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQSystemInfo systemInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQSystemInfo((uint) ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_SYSTEM_INFO);
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetSystemInfo(ref systemInfo);
          if (error == AdqCommon.Ok)
          {
             LibraryVersion = systemInfo.DLLVersion;
@@ -170,7 +170,7 @@ namespace WelmeNo.Models
       {
          // One struct is reused for every board. Each adqGetBoardInfo call overwrites it before a
          // Board is built from it.
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQBoardInfo boardInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQBoardInfo((uint) CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_BOARD_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQBoardInfo boardInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQBoardInfo((uint) ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_BOARD_INFO);
          // With zero boards the loop does not run and Boards stays empty with no error. A board
          // that fails is logged and the loop moves on to the next index.
          for (uint boardIndex = 0; boardIndex < numberOfBoards; boardIndex++)
@@ -179,7 +179,7 @@ namespace WelmeNo.Models
          }
       }
 
-      private uint GetBoardInfo(uint boardIndex, ref CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQBoardInfo boardInfo)
+      private uint GetBoardInfo(uint boardIndex, ref ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQBoardInfo boardInfo)
       {
          uint error;
          IntPtr boardHandle;
@@ -187,7 +187,7 @@ namespace WelmeNo.Models
          // return Ok.
          if ((error = AdqDriverInternal.adqGetBoardHandle(boardIndex, out boardHandle)) == AdqCommon.Ok)
          {
-            if ((error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetBoardInfo(boardIndex, ref boardInfo)) == AdqCommon.Ok)
+            if ((error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetBoardInfo(boardIndex, ref boardInfo)) == AdqCommon.Ok)
             {
                // The board is added to Boards before its modules are read, so a board whose module
                // queries fail still appears, with fewer or no modules.
@@ -214,7 +214,7 @@ namespace WelmeNo.Models
          uint error;
 
          // If the module count cannot be read, the board stays listed with no modules.
-         if ((error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetNumberOfModules(board.BoardIndex, out uint numberOfModules)) != AdqCommon.Ok)
+         if ((error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetNumberOfModules(board.BoardIndex, out uint numberOfModules)) != AdqCommon.Ok)
          {
             AddErrorInfo("adqGetNumberOfModules", error);
             return error;
@@ -231,51 +231,51 @@ namespace WelmeNo.Models
          // reflects only the last module processed, while every failure is logged along the way.
          for (uint moduleIndex = 0; moduleIndex < numberOfModules; moduleIndex++)
          {
-            if ((error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleType(board.BoardIndex, moduleIndex , out uint moduleType)) != AdqCommon.Ok)
+            if ((error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleType(board.BoardIndex, moduleIndex , out uint moduleType)) != AdqCommon.Ok)
             {
                AddErrorInfo("adqGetModuleType", error);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.DIO)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.DIO)
             {
                error = GetDioModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.DO)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.DO)
             {
                error = GetDoModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.DI)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.DI)
             {
                error = GetDiModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.AI)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.AI)
             {
                error = GetAiModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.AO)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.AO)
             {
                error = GetAoModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.CNTR)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.CNTR)
             {
                error = GetCntrModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.IRQ)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.IRQ)
             {
                error = GetExtIrqModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.I2C)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.I2C)
             {
                error = GetI2cModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.PWM)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.PWM)
             {
                error = GetPwmModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.FIN)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.FIN)
             {
                error = GetFinModuleInfo(board, moduleIndex);
             }
-            else if (moduleType == (uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQModuleID.I2SO)
+            else if (moduleType == (uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQModuleID.I2SO)
             {
                error = GetI2soModuleInfo(board, moduleIndex);
             }
@@ -287,8 +287,8 @@ namespace WelmeNo.Models
       private uint GetDioModuleInfo(Board board, uint moduleIndex)
       {
          uint error;
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo digitalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DIO_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo digitalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DIO_INFO);
          // The copy back with PtrToStructure stays inside the using block so it reads the buffer
          // before StructMarshaller is disposed.
          using (StructMarshaller structMarshaller = new StructMarshaller(digitalModuleInfo))
@@ -297,8 +297,8 @@ namespace WelmeNo.Models
             uint numInfo;
             // The driver fills generalModuleInfo through the ref argument and writes the
             // type-specific part into the buffer, limited to the given Size.
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            digitalModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            digitalModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -322,15 +322,15 @@ namespace WelmeNo.Models
       private uint GetDoModuleInfo(Board board, uint moduleIndex)
       {
          uint error;
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo digitalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DIO_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo digitalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DIO_INFO);
        
          using (StructMarshaller structMarshaller = new StructMarshaller(digitalModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            digitalModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            digitalModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIOModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -351,15 +351,15 @@ namespace WelmeNo.Models
 
       private uint GetDiModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo digitalInputModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DI_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo digitalInputModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_DI_INFO);
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(digitalInputModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalInputModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            digitalInputModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, digitalInputModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            digitalInputModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQDIModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -379,7 +379,7 @@ namespace WelmeNo.Models
          if (digitalInputModuleInfo.NumberOfFilters > 0)
          {
             ulong currentFilterTime;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqDIOGetFilterPicoseconds(board.BoardIndex, moduleIndex, out currentFilterTime);
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqDIOGetFilterPicoseconds(board.BoardIndex, moduleIndex, out currentFilterTime);
             module.CurrentFilterTimePs = currentFilterTime;
          }
 
@@ -389,15 +389,15 @@ namespace WelmeNo.Models
 
       private uint GetAiModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo analogInputModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_AI_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo analogInputModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_AI_INFO);
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(analogInputModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, analogInputModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            analogInputModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, analogInputModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            analogInputModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAIModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -431,15 +431,15 @@ namespace WelmeNo.Models
 
       private uint GetAoModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo analogOutputModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_AO_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo analogOutputModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_AO_INFO);
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(analogOutputModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, analogOutputModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            analogOutputModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, analogOutputModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            analogOutputModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo));
          }
 
          AoModule module = new AoModule(board, moduleIndex, ref generalModuleInfo, ref analogOutputModuleInfo);
@@ -455,16 +455,16 @@ namespace WelmeNo.Models
 
       private uint GetCntrModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo counterModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_CNTR_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo counterModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_CNTR_INFO);
 
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(counterModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, counterModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            counterModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, counterModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            counterModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQCNTRModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -485,11 +485,11 @@ namespace WelmeNo.Models
 
       private uint GetExtIrqModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
 
          // This module type has no type-specific struct, so size 0 and IntPtr.Zero are passed and
          // only generalModuleInfo is filled.
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
          if (error != AdqCommon.Ok)
          {
             AddErrorInfo("GetExtIrqModuleInfo", error);
@@ -511,8 +511,8 @@ namespace WelmeNo.Models
       /// </summary>
       private uint GetIrqInfo(uint boardIndex, Module module)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQIRQInfo irqInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQIRQInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_IRQ);
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetIRQInfo(boardIndex, module.ModuleIndex, ref irqInfo);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQIRQInfo irqInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQIRQInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_IRQ);
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetIRQInfo(boardIndex, module.ModuleIndex, ref irqInfo);
          if (error == AdqCommon.Ok)
          {
             module.SetIrq(ref irqInfo);
@@ -523,15 +523,15 @@ namespace WelmeNo.Models
 
       private uint GetI2cModuleInfo(Board board, uint moduleIdx)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo i2cModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_I2C_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo i2cModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_I2C_INFO);
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(i2cModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIdx, ref generalModuleInfo, i2cModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            i2cModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIdx, ref generalModuleInfo, i2cModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            i2cModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQI2CModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -549,16 +549,16 @@ namespace WelmeNo.Models
 
       private uint GetPwmModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo pwmModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_PWM_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo pwmModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_PWM_INFO);
 
          uint error;
          using (StructMarshaller structMarshaller = new StructMarshaller(pwmModuleInfo))
          {
             IntPtr moduleInfoBuffer = structMarshaller.IntPointer;
             uint numInfo;
-            error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, pwmModuleInfo.Size, moduleInfoBuffer, out numInfo);
-            pwmModuleInfo = (CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo));
+            error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, pwmModuleInfo.Size, moduleInfoBuffer, out numInfo);
+            pwmModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQPWMModuleInfo));
          }
 
          if (error != AdqCommon.Ok)
@@ -574,9 +574,9 @@ namespace WelmeNo.Models
 
       private uint GetFinModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
 
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
          if (error != AdqCommon.Ok)
          {
             AddErrorInfo("GetFinModuleInfo", error);
@@ -591,9 +591,9 @@ namespace WelmeNo.Models
 
       private uint GetI2soModuleInfo(Board board, uint moduleIndex)
       {
-         CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)CYNOTEC_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
+         ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo generalModuleInfo = new ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQGeneralModuleInfo((uint)ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQInfoId.ADQ_INFO_MODULE_INFO);
 
-         uint error = CYNOTEC_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
+         uint error = ALLDAQ_DLL.Devices.Boards.AdqDriver.adqGetModuleInfo(board.BoardIndex, moduleIndex, ref generalModuleInfo, 0, IntPtr.Zero, out uint numInfo);
          if (error != AdqCommon.Ok)
          {
             AddErrorInfo("GetI2soModuleInfo", error);
@@ -624,7 +624,7 @@ namespace WelmeNo.Models
       {
          if (_adqOpenError == AdqCommon.Ok)
          {
-            CYNOTEC_DLL.Devices.Boards.AdqDriver.adqClose();
+            ALLDAQ_DLL.Devices.Boards.AdqDriver.adqClose();
             _adqOpenError = AdqCommon.NotOpen;
          }
       }

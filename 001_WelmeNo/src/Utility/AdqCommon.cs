@@ -11,6 +11,7 @@ namespace WelmeNo.Utility
     public static class AdqCommon
     {
         public static readonly string AppTitle = "CYNOTEC-Manager";
+        public static readonly uint Ok = 0;
         public static readonly uint NotOpen = 2147483653; // NO_CONNECTION
         public static readonly uint InvalidIndex = 4294967295; // -1
         public static readonly string TimeFormat = "HH:mm:ss.fff";
@@ -97,7 +98,7 @@ namespace WelmeNo.Utility
                 { 196618, "I2SO" },
             };
 
-        public static string GetModuleTypeShortName(uint moduleType)
+        public static string GetModuleTypeShortName(this uint moduleType)
         {
             return GetDictionaryValue(_moduleTypeShortNames, moduleType);
         }
@@ -168,7 +169,7 @@ namespace WelmeNo.Utility
                 { 720897, "USB" },
             };
 
-        public static string GetBusTypeName(uint busType)
+        public static string GetBusTypeName(this uint busType)
         {
             return GetDictionaryValue(_busTypeNames, busType);
         }
@@ -244,7 +245,7 @@ namespace WelmeNo.Utility
             return value;
         }
 
-        public static string GetTTLVoltageLevelText(uint voltageLevel, string voltageUnit)
+        public static string GetTTLVoltageLevelText(this uint voltageLevel, string voltageUnit)
         {
             return GetTTLVoltageLevelText(CurrentCulture, voltageLevel, voltageUnit);
         }
@@ -301,7 +302,7 @@ namespace WelmeNo.Utility
             return boardName.Substring(startIndex, lastSpaceIndex - startIndex);
         }
 
-        public static string GetYesNoText(bool value)
+        public static string GetYesNoText(this bool value)
         {
             return value ? "Yes" : "No";
         }
@@ -378,7 +379,7 @@ namespace WelmeNo.Utility
             return FormatDoubleValue(cultureInfo, "{0:0.######}", value, unitSymbol);
         }
 
-        public static string FormatDoubleValue(double value, string unitSymbol)
+        public static string FormatDoubleValue(this double value, string unitSymbol)
         {
             return FormatDoubleValue(CurrentCulture, "{0:0.######}", value, unitSymbol);
         }
@@ -405,17 +406,17 @@ namespace WelmeNo.Utility
             return string.Format(PercentFormat, deviationPercent);
         }
 
-        public static string FormatUshortToHex(ushort value)
+        public static string FormatUshortToHex(this ushort value)
         {
             return string.Format("0x{0:X4}", value);
         }
 
-        public static string FormatUintToHex(uint value)
+        public static string FormatUintToHex(this uint value)
         {
             return string.Format("0x{0:X8}", value);
         }
 
-        public static string FormatVersion(uint version)
+        public static string FormatVersion(this uint version)
         {
             return string.Format("{0}.{1}.{2}.{3}", (version >> 24) & 0xFF,
                                                     (version >> 16) & 0xFF,

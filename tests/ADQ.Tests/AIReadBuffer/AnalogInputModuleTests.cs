@@ -33,7 +33,7 @@ namespace ADQ.Tests.AIReadBuffer
         [Fact]
         public void FindModules_ListsClockedSharedRangeModulesAndReportsIndividualRanges()
         {
-            Assert.Equal(new uint[] { 16, 4, 8 }, _modules.Select(m => m.NumberOfChannels));
+            Assert.Equal(new uint[] { 16, 4, 8, 8 }, _modules.Select(m => m.NumberOfChannels));
             Assert.StartsWith("ADQ-16AI, Board 0, Module 0, 16 Channels, 4 Ranges, max. 500kHz", Module16.ModuleName);
             Assert.Contains(_infoTexts, t => t.Contains("Board 1, Module 0 has individual ranges."));
             Assert.Equal("0: -10V...10V", Module16.DefaultRange.RangeText);

@@ -18,12 +18,23 @@ namespace ALLDAQ_DLL.Devices.Boards
         public const int ADQ_MAX_RANGES = 16;
 
         private const int TextLength = 64;
+        private const int DescriptionLength = 256;
 
         public enum ADQInfoId : uint
         {
+            ADQ_INFO_SYSTEM_INFO = 0x00010001,
             ADQ_INFO_BOARD_INFO = 0x00020001,
             ADQ_INFO_MODULE_INFO = 0x00030001,
             ADQ_INFO_MODULE_AI_INFO = 0x00060000,
+            ADQ_INFO_MODULE_AO_INFO = 0x00060001,
+            ADQ_INFO_MODULE_DIO_INFO = 0x00060002,
+            ADQ_INFO_MODULE_DI_INFO = 0x00060003,
+            ADQ_INFO_MODULE_CNTR_INFO = 0x00060004,
+            ADQ_INFO_MODULE_IRQ = 0x00060005,
+            ADQ_INFO_MODULE_I2C_INFO = 0x00060006,
+            ADQ_INFO_MODULE_PWM_INFO = 0x00060007,
+            ADQ_INFO_HW_TRIGGER_INFO = 0x000B0000,
+            ADQ_INFO_BOARD_PCI_INFO = 0x000D0000,
         }
 
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
@@ -32,7 +43,21 @@ namespace ALLDAQ_DLL.Devices.Boards
             public uint Type;
             [MarshalAs(UnmanagedType.ByValTStr, SizeConst = TextLength)]
             public string BoardName;
-            public uint DeviceID;
+            public ushort DeviceID;
+            public ushort VendorID;
+            public uint SerialNumber;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DescriptionLength)]
+            public string BoardDescription;
+            public uint DriverVersion;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = TextLength)]
+            public string DriverName;
+            /// <summary>Mask of the selectable TTL voltage levels (bit 0: 3.3 V, bit 1: 5 V).</summary>
+            public uint TTLVoltageLevel;
+            public uint BusType;
+            public bool Remote;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = TextLength)]
+            public string RemoteIPAddressOrHostName;
+            public uint FirmwareVersion;
 
             public ADQBoardInfo(uint type) : this()
             {
@@ -48,6 +73,10 @@ namespace ALLDAQ_DLL.Devices.Boards
             public uint ClockType;
             public double ClockBaseFrequencyHz;
             public uint ClockMinimumDivider;
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = DescriptionLength)]
+            public string ModuleDescription;
+            public bool IsIRQSource;
+            public uint InternalDataBufferSizeValues;
 
             public ADQGeneralModuleInfo(uint type) : this()
             {
@@ -97,6 +126,7 @@ namespace ALLDAQ_DLL.Devices.Boards
         public static uint adqOpen()
         {
             Bench.OpenCount++;
+            Bench.LibraryLoaded = true;
             return ADQ_EOK;
         }
 
@@ -121,7 +151,17 @@ namespace ALLDAQ_DLL.Devices.Boards
             if (error != ADQ_EOK) return error;
             if (boardInfo.Type != (uint)ADQInfoId.ADQ_INFO_BOARD_INFO) return SimErrors.InvalidInfoType;
             boardInfo.BoardName = board.Name;
-            boardInfo.DeviceID = board.DeviceId;
+            boardInfo.DeviceID = (ushort)board.DeviceId;
+            boardInfo.VendorID = SimBench.VendorId;
+            boardInfo.SerialNumber = board.SerialNumber;
+            boardInfo.BoardDescription = board.Description;
+            boardInfo.DriverVersion = SimVersion.Packed;
+            boardInfo.DriverName = board.BusType == SimCodes.BusPci ? "adqpcie" : "adqusb";
+            boardInfo.TTLVoltageLevel = board.TtlVoltageLevels;
+            boardInfo.BusType = board.BusType;
+            boardInfo.Remote = false;
+            boardInfo.RemoteIPAddressOrHostName = string.Empty;
+            boardInfo.FirmwareVersion = board.FirmwareVersion;
             return ADQ_EOK;
         }
 
@@ -158,6 +198,9 @@ namespace ALLDAQ_DLL.Devices.Boards
             generalInfo.ClockType = module.ClockType;
             generalInfo.ClockBaseFrequencyHz = module.ClockBaseFrequencyHz;
             generalInfo.ClockMinimumDivider = module.ClockMinimumDivider;
+            generalInfo.ModuleDescription = module.Description;
+            generalInfo.IsIRQSource = module.IsIrqSource;
+            generalInfo.InternalDataBufferSizeValues = module.InternalDataBufferSizeValues;
             if (moduleInfo == IntPtr.Zero) return ADQ_EOK;
 
             uint infoType = (uint)Marshal.ReadInt32(moduleInfo);
@@ -178,7 +221,7 @@ namespace ALLDAQ_DLL.Devices.Boards
                 {
                     NumberOfChannels = ai.NumberOfChannels,
                     NumberOfRanges = (uint)ai.Ranges.Length,
-                    SharedDataRate = true,
+                    SharedDataRate = ai.SharedDataRate,
                     RangeInfoPerChannel = ai.RangeInfoPerChannel,
                 };
                 for (int i = 0; i < ai.Ranges.Length; i++)
@@ -195,7 +238,7 @@ namespace ALLDAQ_DLL.Devices.Boards
                 }
                 return info;
             }
-            return null;
+            return CreateOtherModuleInfo(module, infoType);
         }
 
         /// <summary>
@@ -235,7 +278,7 @@ namespace ALLDAQ_DLL.Devices.Boards
         {
             uint error = Bench.GetModule(boardIndex, moduleIndex, out SimModule module);
             if (error != ADQ_EOK) return error;
-            module.Running = false;
+            module.Stop();
             return ADQ_EOK;
         }
 
