@@ -1,6 +1,5 @@
 using I2CBoardApplication.ViewModels;
 using ALLDAQ_DLL.Cards;
-using ALLDAQ_DLL.WPF_Components.MessageBoxes;
 using ALLDAQ_DLL.WPF_Components.Models;
 using System;
 using System.Windows;
@@ -56,10 +55,7 @@ namespace I2CBoardApplication.Models
         public DateTime AdjustmentDate
         {
             get { return adjustmentDate; }
-            // The notification is raised for "Date", which is not the name of any property in this
-            // class; bindings to AdjustmentDate or StringAdjustmentDate are not told about the
-            // change.
-            set { adjustmentDate = value; OnPropertyChanged("Date"); }
+            set { adjustmentDate = value; OnPropertyChanged(); OnPropertyChanged(nameof(StringAdjustmentDate)); }
         }
 
         /// <summary>

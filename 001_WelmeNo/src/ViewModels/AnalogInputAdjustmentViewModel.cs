@@ -240,7 +240,7 @@ namespace WelmeNo.ViewModels
 
                     _aiModule.SetAdjustmentIdToIdOnStart();
 
-                    _aiModule.AdjustmentValuesInitialized = false;
+                    _aiModule.EepromValuesInitialized = false;
 
                     saveIsCompleted = true;
                 }
@@ -1616,17 +1616,17 @@ namespace WelmeNo.ViewModels
 
         private int GetNumberOfMeasurementSteps()
         {
-            // Only TwoPoint takes two measurement steps. It is shown to the user as "step n of N"
+            // Only TwoPoints takes two measurement steps. It is shown to the user as "step n of N"
             // together with GetCurrentStepNumber.
-            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoint ? 2 : 1;
+            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoints ? 2 : 1;
         }
 
         private int GetCurrentStepNumber()
         {
-            // For TwoPoint the step number is the point index plus one, so 0 gives step 1 and 1
+            // For TwoPoints the step number is the point index plus one, so 0 gives step 1 and 1
             // gives step 2. Single-step methods always report step 1, even LowerOffset whose point
             // index is 1.
-            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoint ? _adjPointIndex + 1 : 1;
+            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoints ? _adjPointIndex + 1 : 1;
         }
 
         private void InitInputAiDTO(List<uint> chIndexes)
@@ -1690,12 +1690,12 @@ namespace WelmeNo.ViewModels
         }
 
         /// <summary>
-        /// Single-point methods always count as the first point. For TwoPoint only index 0 does, so
+        /// Single-point methods always count as the first point. For TwoPoints only index 0 does, so
         /// the second step keeps the values acquired in the first.
         /// </summary>
         private bool IsFirstPointToMeasure()
         {
-            if (_selectedAdjustmentMethod.Key != AdjustmentMethod.TwoPoint)
+            if (_selectedAdjustmentMethod.Key != AdjustmentMethod.TwoPoints)
             {
                 return true;
             }
@@ -1895,13 +1895,13 @@ namespace WelmeNo.ViewModels
             }
         }
 
-        /* For measure method AdjustmentMethod.TwoPoint: "true" for first of the two measurements, which sets the upper adjustment value */
+        /* For measure method AdjustmentMethod.TwoPoints: "true" for first of the two measurements, which sets the upper adjustment value */
         private bool HasMoreMeasurementPoints()
         {
-            // This is true only for TwoPoint while the current index is below the last point
+            // This is true only for TwoPoints while the current index is below the last point
             // index. With two adjustment points, it is true after index 0 and false after index 1.
             // Single-point methods always end after one acquisition.
-            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoint &&
+            return _selectedAdjustmentMethod.Key == AdjustmentMethod.TwoPoints &&
                    _adjPointIndex < AdjustmentCommon.NumberOfAdjustmentPoints - 1;
         }
 

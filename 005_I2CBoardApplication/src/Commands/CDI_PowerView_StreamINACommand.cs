@@ -52,7 +52,7 @@ namespace I2CBoardApplication.Commands
             }
 
             short uBus = 0;
-            this.dutPowerModel.INA226.GetBusVoltageRegister(ref uBus);
+            this.dutPowerModel.INA226.GetBusVoltageRegister(out uBus);
 
             this.dutPowerModel.LeavePath();
 

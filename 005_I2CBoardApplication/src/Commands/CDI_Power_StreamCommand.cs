@@ -75,10 +75,10 @@ namespace I2CBoardApplication.Commands
             double voltageValue = valueINA226Voltage16bitsUnsigned * 0.00125;
 
             // check if currentValue is a high value and if so, auto range
-            if (dutPowerModel.Range == DutPowerModel.CurrentRange._16A && dutPowerModel.HighRangeSet(dutPowerModel.Dut))
+            if (dutPowerModel.Range == DutPowerModel.CurrentRange._8mA && dutPowerModel.HighRangeSet(dutPowerModel.Dut))
             {
-                // Only the 16 A range is checked. It is marked as overflowed and set to 16 A
-                // again, so the flag and BoolRange are what change.
+                // The low range overflowed and the board switched to the high range: the model is
+                // marked as overflowed and set to 16 A as well.
                 dutPowerModel.Overflow = true;
                 dutPowerModel.setRange(DutPowerModel.CurrentRange._16A);
                 dutPowerModel.BoolRange = true;

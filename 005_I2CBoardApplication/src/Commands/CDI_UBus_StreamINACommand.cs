@@ -44,7 +44,7 @@ namespace I2CBoardApplication.Commands
                 value = uDiff * 0.0025 * 1000 / 4.99;
 
                 short uBus = 0;
-                this.model.UChip.GetBusVoltageRegister(ref uBus);
+                this.model.UChip.GetBusVoltageRegister(out uBus);
 
                 // Bus register counts are scaled by 1.25 mV each, so 4000 counts reads 5.0000.
                 double value1 = uBus * 0.00125;

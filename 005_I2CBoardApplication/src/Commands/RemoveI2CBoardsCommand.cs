@@ -1,4 +1,4 @@
-using ALLDAQ_DLL.Cards.ADQ_Factory;
+using static ALLDAQ_DLL.Cards.ADQ_Factory;
 using ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature;
 using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;

@@ -1,7 +1,7 @@
-using CYNOTEC_DLL.Circuits.Chips.INA226;
-using CYNOTEC_DLL.Circuits.Chips.PCA9698;
-using CYNOTEC_DLL.Cards.Path;
-using CYNOTEC_DLL.WPF_Components.Models;
+using ALLDAQ_DLL.Circuits.Chips.INA226;
+using ALLDAQ_DLL.Circuits.Chips.PCA9698;
+using ALLDAQ_DLL.Cards.Path;
+using ALLDAQ_DLL.WPF_Components.Models;
 
 namespace I2CBoardApplication.Models {
     /// <summary>

@@ -9,48 +9,6 @@ using System.Windows.Media.Media3D;
 
 namespace I2CBoardApplication.Models
 {
-    public class ADQ_SCU_ADJ_Model : NotifyPropertyChanged
-    {
-        private ADQ_SCU_ADJ.VOLTAGE voltage;
-        private ADQ_SCU_ADJ.POLARITY polarity;
-        private ADQ_SCU_ADJ.SINKSTATE sink;
-        private double[] exactVoltages;
-
-        public ADQ_SCU_ADJ ADQ_SCU_ADJ { get; private set; }
-        public MainModel MainModel { get; private set; }
-        /// <summary>
-        /// The constructor sets defaults through the properties, so each one raises a change
-        /// notification. ExactVoltages stays null until it is assigned.
-        /// </summary>
-        public ADQ_SCU_ADJ_Model(ADQ_SCU_ADJ aDQ_SCU_ADJ, MainModel mainModel)
-        {
-            ADQ_SCU_ADJ = aDQ_SCU_ADJ;
-            MainModel = mainModel;
-            Voltage = ADQ_SCU_ADJ.VOLTAGE.VOLTAGE1;
-            Polarity = ADQ_SCU_ADJ.POLARITY.SOURCE;
-            Sink = ADQ_SCU_ADJ.SINKSTATE.DISABLESINKING;           
-        }
-        public ADQ_SCU_ADJ.VOLTAGE Voltage { get => voltage; set { voltage = value; OnPropertyChanged("Voltage"); } }
-        public ADQ_SCU_ADJ.POLARITY Polarity { get => polarity; set { polarity = value; OnPropertyChanged("Polarity"); } }
-        public ADQ_SCU_ADJ.SINKSTATE Sink { get => sink; set { sink = value; OnPropertyChanged("Sink"); } }
-        /// <summary>
-        /// Assigning a new array raises only "ExactVoltages". Bindings to StringExactVoltages are
-        /// not told of the change, and changing elements in place raises nothing at all.
-        /// </summary>
-        public double[] ExactVoltages { get => exactVoltages; set { exactVoltages = value; OnPropertyChanged("ExactVoltages"); } }
-        /// <summary>
-        /// Only the first five entries of exactVoltages are read, each with a fixed number of
-        /// decimals that drops by one per entry down to three. For example, 1.5 shows as "1.500000
-        /// mV" at index 0 and "1.500 mV" at index 3 or 4. The getter throws if ExactVoltages is
-        /// null or has fewer than five entries.
-        /// </summary>
-        public string[] StringExactVoltages { get => new string[] {
-            $"{exactVoltages[0]:0.000000}" + " mV",
-            $"{exactVoltages[1]:0.00000}" + " mV",
-            $"{exactVoltages[2]:0.0000}" + " mV",
-            $"{exactVoltages[3]:0.000}" + " mV",
-            $"{exactVoltages[4]:0.000}" + " mV"}; }
-    }
     /// <summary>
     /// Per-channel analog output state. AOChannel is fixed at construction, and the other settings
     /// start at their enum defaults until set.

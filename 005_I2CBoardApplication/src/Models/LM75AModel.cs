@@ -8,7 +8,7 @@ namespace I2CBoardApplication.Models
     /// Plain data holder for LM75A readings and limits. Each setter raises change notification so
     /// bound views refresh.
     /// </summary>
-    public class LM75AModel : NotifyPropertyChanged
+    public class LM75AModel : NotifyPropertyChanged, ILM75AModel
     {
         public double Temperature { get => temperature; set { temperature = value; OnPropertyChanged("Temperature"); } }
         private double temperature;

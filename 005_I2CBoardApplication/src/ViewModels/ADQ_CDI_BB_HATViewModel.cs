@@ -18,10 +18,10 @@ namespace I2CBoardApplication.ViewModels
             // instance at construction.
             ADQ_CDI_BB_DigitalPortsModel = new ADQ_CDI_BB_DigitalPortsModel(mainModel, aDQ_CDI_BB);
 
-            // Both port commands are limited to HAT ports; the DI and DO screens pass their own
-            // port type.
-            ReadAllDigitalPortsCommand = new ADQ_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
-            GetPortsConfigurationCommand = new ADQ_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.HAT);
+            // Both port commands act on the DIO ports, which the HAT screen shows; the DI and DO
+            // screens pass their own port type.
+            ReadAllDigitalPortsCommand = new ADQ_CDI_BB_ReadAllDigitalPortsCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DIO);
+            GetPortsConfigurationCommand = new ADQ_CDI_BB_GetDigitalPortsConfigCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel, GlobalEnums.DigitalPortType.DIO);
             SelectAudioCommand = new ADQ_CDI_BB_SetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
             GetAudioSelectionCommand = new ADQ_CDI_BB_GetAudioSelectionCommand(mainModel, aDQ_CDI_BB, ADQ_CDI_BB_DigitalPortsModel);
         }

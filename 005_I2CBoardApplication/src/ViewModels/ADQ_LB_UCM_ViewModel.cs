@@ -31,8 +31,8 @@ namespace I2CBoardApplication.ViewModels
         }
 
         /// <summary>
-        /// Refreshes all five modules in order; a module added to the model must also be added here
-        /// or it stays stale after a reset.
+        /// Refreshes all five modules in order, the EXT1 extension in slot 4 last; a module added
+        /// to the model must also be added here or it stays stale after a reset.
         /// </summary>
         public void Synchronize()
         {
@@ -40,7 +40,7 @@ namespace I2CBoardApplication.ViewModels
             ADQ_LB_UCM_Model.ADQ_LB_UCM_ModuleViewModel1.Synchronize();
             ADQ_LB_UCM_Model.ADQ_LB_UCM_ModuleViewModel2.Synchronize();
             ADQ_LB_UCM_Model.ADQ_LB_UCM_ModuleViewModel3.Synchronize();
-            ADQ_LB_UCM_Model.ADQ_LB_UCM_ModuleViewModel4.Synchronize();
+            ADQ_LB_UCM_Model.ADQ_LB_EXT1_ModuleViewModel.Synchronize();
         }
     }
 }

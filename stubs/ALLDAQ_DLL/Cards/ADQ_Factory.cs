@@ -38,6 +38,17 @@ namespace ALLDAQ_DLL.Cards
         public List<AIModule> AIModules { get; } = new List<AIModule>();
         public List<ADQ_4X> ADQ_4Xes { get; } = new List<ADQ_4X>();
         public List<ADQ_63_153> ADQ_63s { get; } = new List<ADQ_63_153>();
+        public List<ADQ_SCU_BB> ADQ_SCU_BBs { get; } = new List<ADQ_SCU_BB>();
+        public List<ADQ_SCU_BB_LC> ADQ_SCU_BB_LCs { get; } = new List<ADQ_SCU_BB_LC>();
+        public List<ADQ_CDI_BB> ADQ_CDI_BBs { get; } = new List<ADQ_CDI_BB>();
+        public List<ADQ_SCU_PB_50> ADQ_SCU_PB_50s { get; } = new List<ADQ_SCU_PB_50>();
+        public List<ADQ_SCU_PB_50_Rev2> ADQ_SCU_PB_50_Rev2s { get; } = new List<ADQ_SCU_PB_50_Rev2>();
+        public List<ADQ_31_RB_X> ADQ_31_RB_Xes { get; } = new List<ADQ_31_RB_X>();
+        public List<ADQ_61> ADQ_61s { get; } = new List<ADQ_61>();
+        public List<ADQ_UCM_X> ADQ_UCM_Xes { get; } = new List<ADQ_UCM_X>();
+        public List<ADQ_LB_UCM> ADQ_LB_UCMs { get; } = new List<ADQ_LB_UCM>();
+        public List<ADQ_SCU_ADJ> ADQ_SCU_ADJs { get; } = new List<ADQ_SCU_ADJ>();
+        public List<UnidentifiedDevice> UnidentifiedDevices { get; } = new List<UnidentifiedDevice>();
 
         private ADQ_Factory()
         {
@@ -72,9 +83,20 @@ namespace ALLDAQ_DLL.Cards
         /// </summary>
         public void RemoveI2CBoards(I2CModule module = null)
         {
-            Predicate<I2CDevice> match = d => module == null || d.i2CModule == module;
-            ADQ_4Xes.RemoveAll(d => match(d));
-            ADQ_63s.RemoveAll(d => match(d));
+            Predicate<I2CModule> match = m => module == null || m == module;
+            ADQ_4Xes.RemoveAll(d => match(d.i2CModule));
+            ADQ_63s.RemoveAll(d => match(d.i2CModule));
+            ADQ_SCU_BBs.RemoveAll(d => match(d.i2CModule));
+            ADQ_SCU_BB_LCs.RemoveAll(d => match(d.i2CModule));
+            ADQ_CDI_BBs.RemoveAll(d => match(d.i2CModule));
+            ADQ_SCU_PB_50s.RemoveAll(d => match(d.i2CModule));
+            ADQ_SCU_PB_50_Rev2s.RemoveAll(d => match(d.i2CModule));
+            ADQ_31_RB_Xes.RemoveAll(d => match(d.i2CModule));
+            ADQ_61s.RemoveAll(d => match(d.i2CModule));
+            ADQ_UCM_Xes.RemoveAll(d => match(d.i2CModule));
+            ADQ_LB_UCMs.RemoveAll(d => match(d.i2CModule));
+            ADQ_SCU_ADJs.RemoveAll(d => match(d.i2CModule));
+            UnidentifiedDevices.RemoveAll(d => match(d.i2CModule));
         }
 
         /// <summary>
@@ -104,6 +126,39 @@ namespace ALLDAQ_DLL.Cards
                         ADQ_63_153 adq63Device = new ADQ_63_153(module, adq63);
                         ADQ_63s.Add(adq63Device);
                         adq63Callback?.Invoke(adq63Device);
+                        break;
+                    case SimCdiBbCard cdiBb:
+                        ADQ_CDI_BBs.Add(new ADQ_CDI_BB(module, cdiBb));
+                        break;
+                    case SimLbUcmCard lbUcm:
+                        ADQ_LB_UCMs.Add(new ADQ_LB_UCM(module, lbUcm));
+                        break;
+                    case SimUcmXCard ucmX:
+                        ADQ_UCM_Xes.Add(new ADQ_UCM_X(module, ucmX));
+                        break;
+                    case SimScuAdjCard scuAdj:
+                        ADQ_SCU_ADJs.Add(new ADQ_SCU_ADJ(module, scuAdj));
+                        break;
+                    case SimUnidentifiedDevice device:
+                        UnidentifiedDevices.Add(new UnidentifiedDevice(module, device));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-BB":
+                        ADQ_SCU_BBs.Add(new ADQ_SCU_BB(module, other));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-BB-LC":
+                        ADQ_SCU_BB_LCs.Add(new ADQ_SCU_BB_LC(module, other));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-PB-50":
+                        ADQ_SCU_PB_50s.Add(new ADQ_SCU_PB_50(module, other));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-PB-50 Rev2":
+                        ADQ_SCU_PB_50_Rev2s.Add(new ADQ_SCU_PB_50_Rev2(module, other));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-31-RB-X":
+                        ADQ_31_RB_Xes.Add(new ADQ_31_RB_X(module, other));
+                        break;
+                    case SimI2CCard other when other.ProductFamily == "ADQ-61":
+                        ADQ_61s.Add(new ADQ_61(module, other));
                         break;
                 }
             }

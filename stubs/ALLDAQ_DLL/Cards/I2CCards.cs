@@ -1,9 +1,11 @@
 // Stand-in for the vendor library's I2C card classes: each wraps a card of the simulated bench
 // (see Simulation/I2CCards.cs), so what is written to it stays with the card across searches.
+// The cards of the I2C board application with more to them have files of their own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ALLDAQ_DLL.Cards.Constants;
+using ALLDAQ_DLL.Cards.Constants.Structures;
 using ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature;
 using ALLDAQ_DLL.Cards.Modules;
 using ALLDAQ_DLL.Simulation;
@@ -28,6 +30,34 @@ namespace ALLDAQ_DLL.Cards
         public I2CModule i2CModule { get; }
 
         public StructFactorySignature FactorySignature { get; }
+
+        /// <summary>The card's identification as header and content pairs.</summary>
+        public IEnumerable<ItemHeader> BoardInformation => new[]
+        {
+            new ItemHeader("Product family", FactorySignature.StringProductFamily),
+            new ItemHeader("Serial number", FactorySignature.StringSerialNumber),
+        };
+    }
+
+    /// <summary>
+    /// A device found behind an I2C module that is no known card.
+    /// </summary>
+    public class UnidentifiedDevice
+    {
+        public enum IdentificationState { UnknownFactorySignatureFound, NoEEPROMFound, EEPROMNotFormattedFound, NoBoardFound, Failed }
+
+        public UnidentifiedDevice(I2CModule module, SimUnidentifiedDevice device)
+        {
+            i2CModule = module;
+            State = device.State;
+            StringI2CPath = device.Path;
+        }
+
+        public I2CModule i2CModule { get; }
+        public IdentificationState State { get; }
+
+        /// <summary>The multiplexer channel and address of the device.</summary>
+        public string StringI2CPath { get; }
     }
 
     /// <summary>
@@ -151,6 +181,66 @@ namespace ALLDAQ_DLL.Cards
     public class ADQ_63_153 : I2CDevice
     {
         public ADQ_63_153(I2CModule module, SimAdq63Card card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-SCU-BB signal conditioning base board.
+    /// </summary>
+    public class ADQ_SCU_BB : I2CDevice
+    {
+        public ADQ_SCU_BB(I2CModule module, SimI2CCard card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-SCU-BB-LC signal conditioning base board.
+    /// </summary>
+    public class ADQ_SCU_BB_LC : I2CDevice
+    {
+        public ADQ_SCU_BB_LC(I2CModule module, SimI2CCard card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-SCU-PB-50 power board.
+    /// </summary>
+    public class ADQ_SCU_PB_50 : I2CDevice
+    {
+        public ADQ_SCU_PB_50(I2CModule module, SimI2CCard card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-SCU-PB-50 power board, revision 2.
+    /// </summary>
+    public class ADQ_SCU_PB_50_Rev2 : I2CDevice
+    {
+        public ADQ_SCU_PB_50_Rev2(I2CModule module, SimI2CCard card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-31-RB-X relay board.
+    /// </summary>
+    public class ADQ_31_RB_X : I2CDevice
+    {
+        public ADQ_31_RB_X(I2CModule module, SimI2CCard card) : base(module, card)
+        {
+        }
+    }
+
+    /// <summary>
+    /// An ADQ-61 digital input and output card.
+    /// </summary>
+    public class ADQ_61 : I2CDevice
+    {
+        public ADQ_61(I2CModule module, SimI2CCard card) : base(module, card)
         {
         }
     }

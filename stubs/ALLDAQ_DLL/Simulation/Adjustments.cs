@@ -48,8 +48,10 @@ namespace ALLDAQ_DLL.Simulation
         public uint NumberOfChannels { get; }
         public uint NumberOfRanges { get; }
 
-        /// <summary>The set selected when the board boots (kept in the EEPROM).</summary>
+        /// <summary>The set selected when the board boots: the driver's copy, saved to the EEPROM with the sets.</summary>
         public uint BootId { get; private set; } = SimCodes.AdjustmentFactory;
+
+        private uint _eepromBootId = SimCodes.AdjustmentFactory;
 
         /// <summary>The set the module uses now.</summary>
         public uint SelectedId { get; private set; } = SimCodes.AdjustmentFactory;
@@ -92,9 +94,17 @@ namespace ALLDAQ_DLL.Simulation
         /// <summary>Sets the driver copy of a channel's adjustment in the selected set.</summary>
         public void Set(uint channel, uint range, SimChannelAdjustment adjustment) => _driver[SelectedSet][channel, range] = adjustment;
 
-        public void ReloadFromEeprom() => Copy(_eeprom, _driver);
+        public void ReloadFromEeprom()
+        {
+            Copy(_eeprom, _driver);
+            BootId = _eepromBootId;
+        }
 
-        public void SaveToEeprom() => Copy(_driver, _eeprom);
+        public void SaveToEeprom()
+        {
+            Copy(_driver, _eeprom);
+            _eepromBootId = BootId;
+        }
 
         private static void Copy(SimChannelAdjustment[][,] from, SimChannelAdjustment[][,] to)
         {

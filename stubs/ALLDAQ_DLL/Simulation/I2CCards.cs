@@ -6,9 +6,17 @@
 // analog inputs 0 and 1 of the 8-channel AI module on the second 0x8412 board and through the
 // simulated multimeter; analog input k of the 0xA354 board's first AI module sees the output
 // voltage of ADQ-4X channel k.
+// The chips on the cards (INA226, LM75A, MCP960X, PCA9698) keep their configuration and limits
+// and read what their card puts on their inputs; SimI2CModule places the cards of the I2C board
+// application (see the files named for them) on board 0's module.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using ALLDAQ_DLL.Cards;
+using ALLDAQ_DLL.Circuits.Chips.INA226;
+using ALLDAQ_DLL.Circuits.Chips.LM75A;
+using ALLDAQ_DLL.Circuits.Chips.MCP960X;
+using ALLDAQ_DLL.Circuits.Chips.PCA9698;
 
 namespace ALLDAQ_DLL.Simulation
 {
@@ -17,8 +25,25 @@ namespace ALLDAQ_DLL.Simulation
     /// </summary>
     public class SimI2CModule : SimModule
     {
+        private static bool _applicationCardsPlaced;
+
         public SimI2CModule(SimBoard board) : base(board, SimCodes.ModuleI2C, SimCodes.ClockNone, 0.0, 0)
         {
+            // The first I2C module of the bench (board 0's) also carries one card of each kind
+            // the I2C board application knows, and a device it cannot identify.
+            if (_applicationCardsPlaced) return;
+            _applicationCardsPlaced = true;
+            Cards.Add(new SimI2CCard("ADQ-SCU-BB", "SCUBB-000105"));
+            Cards.Add(new SimI2CCard("ADQ-SCU-BB-LC", "SCUBBLC-000106"));
+            Cards.Add(new SimCdiBbCard("CDIBB-000107"));
+            Cards.Add(new SimI2CCard("ADQ-SCU-PB-50", "PB50-000108"));
+            Cards.Add(new SimI2CCard("ADQ-SCU-PB-50 Rev2", "PB50R2-000109"));
+            Cards.Add(new SimI2CCard("ADQ-31-RB-X", "RBX-000110"));
+            Cards.Add(new SimI2CCard("ADQ-61", "61-000111"));
+            Cards.Add(new SimUcmXCard("UCMX-000112", ADQ_UCM_X.AdqUCMXBoardVersion.AdqUCMX));
+            Cards.Add(new SimLbUcmCard("UCMX-000113", "UCM5-000114"));
+            Cards.Add(new SimScuAdjCard("SCUADJ-000115"));
+            Cards.Add(new SimUnidentifiedDevice("0x70:3/0x50", UnidentifiedDevice.IdentificationState.EEPROMNotFormattedFound));
         }
 
         public List<SimI2CCard> Cards { get; } = new List<SimI2CCard>();
@@ -37,6 +62,22 @@ namespace ALLDAQ_DLL.Simulation
 
         public string ProductFamily { get; }
         public string SerialNumber { get; }
+    }
+
+    /// <summary>
+    /// A device on an I2C module that cannot be identified as a card, at a path of multiplexer
+    /// channel and address.
+    /// </summary>
+    public class SimUnidentifiedDevice : SimI2CCard
+    {
+        public SimUnidentifiedDevice(string path, UnidentifiedDevice.IdentificationState state) : base(null, null)
+        {
+            Path = path;
+            State = state;
+        }
+
+        public string Path { get; }
+        public UnidentifiedDevice.IdentificationState State { get; }
     }
 
     /// <summary>
@@ -140,5 +181,156 @@ namespace ALLDAQ_DLL.Simulation
         /// <summary>The output voltage on channel k of the ADQ-4X cards, in V.</summary>
         public static double OutputVoltage(int channel) =>
             Adq4XCards.Where(c => channel < c.NumberOfChannels).Sum(c => c.OutputVoltage(channel));
+    }
+
+    /// <summary>
+    /// A simulated INA226 power monitor: keeps its configuration and alert setting and reads the
+    /// shunt and bus voltage its card puts on it, 2.5 µV and 1.25 mV per count.
+    /// </summary>
+    public class SimIna226
+    {
+        private readonly Func<double> _shuntVoltage;
+        private readonly Func<double> _busVoltage;
+
+        public SimIna226(Func<double> shuntVoltage, Func<double> busVoltage)
+        {
+            _shuntVoltage = shuntVoltage;
+            _busVoltage = busVoltage;
+        }
+
+        // Power-on configuration of the chip.
+        public INA226.AveragingMode AveragingMode { get; set; } = INA226.AveragingMode.Average1;
+        public INA226.ConversionTime ShuntConversionTime { get; set; } = INA226.ConversionTime._1100us;
+        public INA226.ConversionTime BusConversionTime { get; set; } = INA226.ConversionTime._1100us;
+        public INA226.AlertFunction AlertFunction { get; set; }
+        public int AlertLimit { get; set; }
+
+        public short ShuntVoltageRegister => Counts(_shuntVoltage() / 2.5e-6);
+        public short BusVoltageRegister => Counts(_busVoltage() / 1.25e-3);
+
+        private static short Counts(double counts) => (short)Math.Round(Math.Max(short.MinValue, Math.Min(short.MaxValue, counts)));
+    }
+
+    /// <summary>
+    /// A simulated LM75A temperature sensor: reads its card's temperature in steps of 0.125 °C and
+    /// keeps its over-temperature shutdown and hysteresis (−55..125 °C, steps of 0.5 °C). The
+    /// hysteresis has to stay below the shutdown temperature; a write that breaks this fails.
+    /// </summary>
+    public class SimLm75a
+    {
+        private readonly Func<double> _temperature;
+
+        public SimLm75a(Func<double> temperature)
+        {
+            _temperature = temperature;
+        }
+
+        public double Temperature => Math.Round(_temperature() / 0.125) * 0.125;
+        // Power-on limits of the chip.
+        public double OverTemperatureShutdown { get; private set; } = 80.0;
+        public double Hysteresis { get; private set; } = 75.0;
+        public LM75A.PolarityOvertemperatureShutdown Polarity { get; set; }
+
+        public double SetOverTemperatureShutdown(double temperature)
+        {
+            double limit = Limit(temperature);
+            if (limit <= Hysteresis)
+            {
+                throw new InvalidOperationException($"LM75A: the shutdown temperature {limit} °C would not lie above the hysteresis {Hysteresis} °C.");
+            }
+            return OverTemperatureShutdown = limit;
+        }
+
+        public double SetHysteresis(double temperature)
+        {
+            double limit = Limit(temperature);
+            if (limit >= OverTemperatureShutdown)
+            {
+                throw new InvalidOperationException($"LM75A: the hysteresis {limit} °C would not lie below the shutdown temperature {OverTemperatureShutdown} °C.");
+            }
+            return Hysteresis = limit;
+        }
+
+        private static double Limit(double temperature)
+        {
+            if (temperature < -55.0 || temperature > 125.0)
+            {
+                throw new ArgumentOutOfRangeException(nameof(temperature), temperature, "LM75A limits lie between -55 °C and 125 °C.");
+            }
+            return Math.Round(temperature * 2.0) / 2.0;
+        }
+    }
+
+    /// <summary>
+    /// One alert of a simulated MCP960X: its limit (0.0625 °C per count), hysteresis (1 °C per
+    /// count), direction, enable and output mode, and whether it is asserted.
+    /// </summary>
+    public class SimMcp960xAlert
+    {
+        public short Limit { get; set; }
+        public short Hysteresis { get; set; }
+        public MCP960X.TemperatureDirection Direction { get; set; }
+        public bool Enabled { get; set; }
+        public bool OutputMode { get; set; }
+        public bool Asserted { get; private set; }
+
+        /// <summary>
+        /// Follows the hot-junction temperature: a rising alert asserts at the limit and releases
+        /// below limit − hysteresis, a falling one the other way round.
+        /// </summary>
+        public void Update(double hotJunction)
+        {
+            double limit = Limit * 0.0625;
+            bool rising = Direction == MCP960X.TemperatureDirection.Rising;
+            if (!Enabled) Asserted = false;
+            else if (rising ? hotJunction >= limit : hotJunction <= limit) Asserted = true;
+            else if (rising ? hotJunction < limit - Hysteresis : hotJunction > limit + Hysteresis) Asserted = false;
+        }
+    }
+
+    /// <summary>
+    /// A simulated MCP960X thermocouple converter: keeps its configuration and four alerts and
+    /// reads the hot and cold junction temperatures of its card, 0.0625 °C per count.
+    /// </summary>
+    public class SimMcp960x
+    {
+        private readonly Func<double> _hotJunction;
+        private readonly Func<double> _coldJunction;
+
+        public SimMcp960x(Func<double> hotJunction, Func<double> coldJunction)
+        {
+            _hotJunction = hotJunction;
+            _coldJunction = coldJunction;
+        }
+
+        public MCP960X.ThermoCoupleType ThermoCoupleType { get; set; }
+        public MCP960X.FilterCoefficient FilterCoefficient { get; set; }
+        public MCP960X.ADCMeasurementResolution Resolution { get; set; }
+        public SimMcp960xAlert[] Alerts { get; } = Enumerable.Range(0, 4).Select(a => new SimMcp960xAlert()).ToArray();
+
+        public short HotJunctionRegister => (short)Math.Round(_hotJunction() / 0.0625);
+        public short ColdJunctionRegister => (short)Math.Round(_coldJunction() / 0.0625);
+
+        /// <summary>Updates the alerts to the present hot-junction temperature.</summary>
+        public void UpdateAlerts()
+        {
+            foreach (SimMcp960xAlert alert in Alerts) alert.Update(_hotJunction());
+        }
+    }
+
+    /// <summary>
+    /// A simulated PCA9698 with five 8-bit ports: keeps its output registers and port
+    /// configuration; a card may wire inputs to some of its ports.
+    /// </summary>
+    public class SimPca9698
+    {
+        public byte[] Outputs { get; } = new byte[5];
+        public PCA9698.OutConfig[] OutConfigs { get; } = new PCA9698.OutConfig[5];
+        public PCA9698.OutStructureConfig[] OutStructureConfigs { get; } = new PCA9698.OutStructureConfig[5];
+
+        /// <summary>The level of a port's pins; unwired ports read back their output register.</summary>
+        public virtual byte Read(int port) => Outputs[port];
+
+        public virtual void Write(int port, byte value) => Outputs[port] = value;
     }
 }

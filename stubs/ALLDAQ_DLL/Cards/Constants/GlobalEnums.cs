@@ -17,5 +17,15 @@ namespace ALLDAQ_DLL.Cards.Constants
             UserCalibrationHi,
             UserCalibrationMax,
         }
+
+        public enum RelayValue { ON, OFF }
+
+        public enum DigitalPortType { DI, DO, DIO, HAT }
+
+        /// <summary>
+        /// How a digital port is shown: as output, or as bidirectional port with push-pull or
+        /// open-drain outputs.
+        /// </summary>
+        public enum DigitalPortConfiguration { Output, bidirectionalPushPull, bidirectionalOpenDrain }
     }
 }
