@@ -142,23 +142,23 @@ namespace ALLDAQ_DLL.Cards
                     case SimUnidentifiedDevice device:
                         UnidentifiedDevices.Add(new UnidentifiedDevice(module, device));
                         break;
-                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-BB":
-                        ADQ_SCU_BBs.Add(new ADQ_SCU_BB(module, other));
+                    case SimScuBbCard scuBb:
+                        ADQ_SCU_BBs.Add(new ADQ_SCU_BB(module, scuBb));
                         break;
-                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-BB-LC":
-                        ADQ_SCU_BB_LCs.Add(new ADQ_SCU_BB_LC(module, other));
+                    case SimScuBbLcCard scuBbLc:
+                        ADQ_SCU_BB_LCs.Add(new ADQ_SCU_BB_LC(module, scuBbLc));
+                        break;
+                    case SimScuPb50Rev2Card pb50Rev2:
+                        ADQ_SCU_PB_50_Rev2s.Add(new ADQ_SCU_PB_50_Rev2(module, pb50Rev2));
+                        break;
+                    case SimRbXCard rbX:
+                        ADQ_31_RB_Xes.Add(new ADQ_31_RB_X(module, rbX));
+                        break;
+                    case SimAdq61Card adq61:
+                        ADQ_61s.Add(new ADQ_61(module, adq61));
                         break;
                     case SimI2CCard other when other.ProductFamily == "ADQ-SCU-PB-50":
                         ADQ_SCU_PB_50s.Add(new ADQ_SCU_PB_50(module, other));
-                        break;
-                    case SimI2CCard other when other.ProductFamily == "ADQ-SCU-PB-50 Rev2":
-                        ADQ_SCU_PB_50_Rev2s.Add(new ADQ_SCU_PB_50_Rev2(module, other));
-                        break;
-                    case SimI2CCard other when other.ProductFamily == "ADQ-31-RB-X":
-                        ADQ_31_RB_Xes.Add(new ADQ_31_RB_X(module, other));
-                        break;
-                    case SimI2CCard other when other.ProductFamily == "ADQ-61":
-                        ADQ_61s.Add(new ADQ_61(module, other));
                         break;
                 }
             }

@@ -3,6 +3,7 @@
 using System;
 using System.ComponentModel;
 using ALLDAQ_DLL.Cards.Modules;
+using ALLDAQ_DLL.Circuits.Chips.PCA9698;
 using ALLDAQ_DLL.Simulation;
 using static ALLDAQ_DLL.Cards.Constants.GlobalEnums;
 
@@ -19,12 +20,37 @@ namespace ALLDAQ_DLL.Cards
             [Description("ADQ-UCM-5")] AdqUCM5,
         }
 
+        private readonly SimUcmXCard _card;
+
         public ADQ_UCM_X(I2CModule module, SimUcmXCard card) : base(module, card)
         {
+            _card = card;
             Version = card.Version;
         }
 
         public AdqUCMXBoardVersion Version { get; }
+
+        /// <summary>Reads the levels of the PCA9698's five ports.</summary>
+        public void GetPorts(out byte portZero, out byte portOne, out byte portTwo, out byte portThree, out byte portFour)
+        {
+            portZero = _card.Level(0);
+            portOne = _card.Level(1);
+            portTwo = _card.Level(2);
+            portThree = _card.Level(3);
+            portFour = _card.Level(4);
+        }
+
+        public void SetPort(PCA9698.Port port, byte value) => _card.Expander.Write(SimUcmXCard.CheckPort(port), value);
+
+        /// <summary>Sets the output stage and the direction of a port.</summary>
+        public void SetOutStructureConfig(PCA9698.Port port, PCA9698.OutStructureConfig outStructureConfig, PCA9698.OutConfig outConfig)
+        {
+            _card.Expander.OutStructureConfigs[SimUcmXCard.CheckPort(port)] = outStructureConfig;
+            _card.Expander.OutConfigs[(int)port] = outConfig;
+        }
+
+        /// <summary>Puts the ports back to their power-on state.</summary>
+        public void Reset() => _card.Reset();
     }
 
     /// <summary>

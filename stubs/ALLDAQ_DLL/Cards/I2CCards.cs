@@ -3,11 +3,13 @@
 // The cards of the I2C board application with more to them have files of their own.
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using ALLDAQ_DLL.Cards.Constants;
 using ALLDAQ_DLL.Cards.Constants.Structures;
 using ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature;
 using ALLDAQ_DLL.Cards.Modules;
+using ALLDAQ_DLL.Circuits.Chips.INA226;
 using ALLDAQ_DLL.Simulation;
 
 namespace ALLDAQ_DLL.Cards
@@ -32,11 +34,7 @@ namespace ALLDAQ_DLL.Cards
         public StructFactorySignature FactorySignature { get; }
 
         /// <summary>The card's identification as header and content pairs.</summary>
-        public IEnumerable<ItemHeader> BoardInformation => new[]
-        {
-            new ItemHeader("Product family", FactorySignature.StringProductFamily),
-            new ItemHeader("Serial number", FactorySignature.StringSerialNumber),
-        };
+        public IEnumerable<ItemHeader> BoardInformation => FactorySignature.BoardInformation();
     }
 
     /// <summary>
@@ -89,11 +87,77 @@ namespace ALLDAQ_DLL.Cards
     /// </summary>
     public class ADQ_4X : ADQ_4
     {
+        public enum Adq4XBoardVersion
+        {
+            [Description("ADQ-42")] Adq42,
+            [Description("ADQ-44")] Adq44,
+            [Description("ADQ-48")] Adq48,
+        }
+
+        /// <summary>
+        /// The alert of a channel: none, or which of its INA226 measurements raised one.
+        /// </summary>
+        [Flags]
+        public enum Alert { NoAlert = 0, CurrentAlert = 1, VoltageAlert = 2 }
+
         private readonly SimAdq4XCard _card;
 
         public ADQ_4X(I2CModule module, SimAdq4XCard card) : base(module, card)
         {
             _card = card;
+        }
+
+        public Adq4XBoardVersion Version =>
+            _card.NumberOfChannels == 2 ? Adq4XBoardVersion.Adq42 : _card.NumberOfChannels == 4 ? Adq4XBoardVersion.Adq44 : Adq4XBoardVersion.Adq48;
+
+        /// <summary>Reads whether the fan runs.</summary>
+        public void GetFan(out GlobalEnums.RelayValue fan) => fan = _card.FanOn ? GlobalEnums.RelayValue.ON : GlobalEnums.RelayValue.OFF;
+
+        /// <summary>Reads the card's temperature in °C.</summary>
+        public void GetTemperature(out double temperature) => temperature = _card.Temperature;
+
+        /// <summary>Reads the alert of each channel.</summary>
+        public void GetAlerts(out Alert[] alerts) => alerts = Enumerable.Range(0, _card.NumberOfChannels).Select(_card.Alert).ToArray();
+
+        /// <summary>
+        /// Reads the configuration of a channel's bus voltage measurement; the alert limit is in V,
+        /// or in mA or mW for a current or power alert.
+        /// </summary>
+        public void GetVoltageMeasurementConfig(uint channel, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime,
+                                                out INA226.AlertFunction alertFunction, out double alertLimit) =>
+            Get(_card.VoltageMeasurements[CheckChannel(channel)], out averagingMode, out conversionTime, out alertFunction, out alertLimit);
+
+        /// <summary>Reads the configuration of a channel's current measurement (alert limit as above).</summary>
+        public void GetCurrentMeasurementConfig(uint channel, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime,
+                                                out INA226.AlertFunction alertFunction, out double alertLimit) =>
+            Get(_card.CurrentMeasurements[CheckChannel(channel)], out averagingMode, out conversionTime, out alertFunction, out alertLimit);
+
+        /// <summary>Writes the configuration of a channel's bus voltage measurement; a limit the chip cannot hold throws.</summary>
+        public void SetVoltageMeasurementConfig(uint channel, INA226.AveragingMode averagingMode, INA226.ConversionTime conversionTime,
+                                                INA226.AlertFunction alertFunction, double alertLimit) =>
+            Set(_card.VoltageMeasurements[CheckChannel(channel)], averagingMode, conversionTime, alertFunction, alertLimit);
+
+        public void SetCurrentMeasurementConfig(uint channel, INA226.AveragingMode averagingMode, INA226.ConversionTime conversionTime,
+                                                INA226.AlertFunction alertFunction, double alertLimit) =>
+            Set(_card.CurrentMeasurements[CheckChannel(channel)], averagingMode, conversionTime, alertFunction, alertLimit);
+
+        private static void Get(SimInaMeasurement measurement, out INA226.AveragingMode averagingMode, out INA226.ConversionTime conversionTime,
+                                out INA226.AlertFunction alertFunction, out double alertLimit)
+        {
+            averagingMode = measurement.AveragingMode;
+            conversionTime = measurement.ConversionTime;
+            alertFunction = measurement.AlertFunction;
+            alertLimit = measurement.AlertLimit;
+        }
+
+        private static void Set(SimInaMeasurement measurement, INA226.AveragingMode averagingMode, INA226.ConversionTime conversionTime,
+                                INA226.AlertFunction alertFunction, double alertLimit)
+        {
+            SimInaMeasurement.CheckAlertLimit(alertFunction, alertLimit);
+            measurement.AveragingMode = averagingMode;
+            measurement.ConversionTime = conversionTime;
+            measurement.AlertFunction = alertFunction;
+            measurement.AlertLimit = alertLimit;
         }
 
         public void GetChannelNumbers(out List<uint> channelNumbers)
@@ -180,28 +244,27 @@ namespace ALLDAQ_DLL.Cards
     /// </summary>
     public class ADQ_63_153 : I2CDevice
     {
+        /// <summary>The pull-up resistors the card can put on the I2C lines behind it.</summary>
+        public enum Pullup { None, R10k, R4k7, R2k2 }
+
+        private readonly SimAdq63Card _card;
+
         public ADQ_63_153(I2CModule module, SimAdq63Card card) : base(module, card)
         {
+            _card = card;
         }
-    }
 
-    /// <summary>
-    /// An ADQ-SCU-BB signal conditioning base board.
-    /// </summary>
-    public class ADQ_SCU_BB : I2CDevice
-    {
-        public ADQ_SCU_BB(I2CModule module, SimI2CCard card) : base(module, card)
+        /// <summary>Reads whether the bus buffer is on and which pull-ups are set.</summary>
+        public void GetSettings(out bool buffer, out Pullup pullup)
         {
+            buffer = _card.Buffer;
+            pullup = _card.Pullup;
         }
-    }
 
-    /// <summary>
-    /// An ADQ-SCU-BB-LC signal conditioning base board.
-    /// </summary>
-    public class ADQ_SCU_BB_LC : I2CDevice
-    {
-        public ADQ_SCU_BB_LC(I2CModule module, SimI2CCard card) : base(module, card)
+        public void SetSettings(bool buffer, Pullup pullup)
         {
+            _card.Buffer = buffer;
+            _card.Pullup = pullup;
         }
     }
 
@@ -216,32 +279,21 @@ namespace ALLDAQ_DLL.Cards
     }
 
     /// <summary>
-    /// An ADQ-SCU-PB-50 power board, revision 2.
-    /// </summary>
-    public class ADQ_SCU_PB_50_Rev2 : I2CDevice
-    {
-        public ADQ_SCU_PB_50_Rev2(I2CModule module, SimI2CCard card) : base(module, card)
-        {
-        }
-    }
-
-    /// <summary>
-    /// An ADQ-31-RB-X relay board.
-    /// </summary>
-    public class ADQ_31_RB_X : I2CDevice
-    {
-        public ADQ_31_RB_X(I2CModule module, SimI2CCard card) : base(module, card)
-        {
-        }
-    }
-
-    /// <summary>
     /// An ADQ-61 digital input and output card.
     /// </summary>
     public class ADQ_61 : I2CDevice
     {
-        public ADQ_61(I2CModule module, SimI2CCard card) : base(module, card)
+        private readonly SimAdq61Card _card;
+
+        public ADQ_61(I2CModule module, SimAdq61Card card) : base(module, card)
         {
+            _card = card;
         }
+
+        public void ReadDI(out byte value) => value = _card.DigitalInput;
+
+        public void ReadDO(out byte value) => value = _card.DigitalOutput;
+
+        public void WriteDO(byte value) => _card.DigitalOutput = value;
     }
 }

@@ -1,7 +1,12 @@
 // Stand-in for the I2C cards behind the ADQ boards' I2C modules (part of the simulated bench,
 // see Bench.cs). Each card keeps what is written to it and derives what is read from its state.
 // An ADQ-4X card drives a current on each channel into a 10 Ω load; its DAC, its INA226 current
-// and bus-voltage readback have a small fixed gain and offset error. A calibration fixture wires
+// and bus-voltage readback have a small fixed gain and offset error. Its output stages drop the
+// rest of a 24 V supply and warm the card by 5 K/W over 25 °C; from 40 °C its fan runs. Each
+// channel's INA226 keeps a configuration and an alert for its current and for its bus voltage
+// (limits up to the chip's full scale, 81.92 mA over its 1 Ω shunt and 40.96 V) and raises the
+// alert from the present readings. An ADQ-63/153 keeps its bus buffer and pull-up settings, an
+// ADQ-61 its DO port, which a loopback plug wires to its DI port. A calibration fixture wires
 // the outputs to the bench: the sum of all ADQ-4X output currents flows through a 10 Ω shunt on
 // analog inputs 0 and 1 of the 8-channel AI module on the second 0x8412 board and through the
 // simulated multimeter; analog input k of the 0xA354 board's first AI module sees the output
@@ -33,13 +38,13 @@ namespace ALLDAQ_DLL.Simulation
             // the I2C board application knows, and a device it cannot identify.
             if (_applicationCardsPlaced) return;
             _applicationCardsPlaced = true;
-            Cards.Add(new SimI2CCard("ADQ-SCU-BB", "SCUBB-000105"));
-            Cards.Add(new SimI2CCard("ADQ-SCU-BB-LC", "SCUBBLC-000106"));
+            Cards.Add(new SimScuBbCard("SCUBB-000105"));
+            Cards.Add(new SimScuBbLcCard("SCUBBLC-000106"));
             Cards.Add(new SimCdiBbCard("CDIBB-000107"));
             Cards.Add(new SimI2CCard("ADQ-SCU-PB-50", "PB50-000108"));
-            Cards.Add(new SimI2CCard("ADQ-SCU-PB-50 Rev2", "PB50R2-000109"));
-            Cards.Add(new SimI2CCard("ADQ-31-RB-X", "RBX-000110"));
-            Cards.Add(new SimI2CCard("ADQ-61", "61-000111"));
+            Cards.Add(new SimScuPb50Rev2Card("PB50R2-000109"));
+            Cards.Add(new SimRbXCard("RBX-000110", ADQ_31_RB_X.Adq31RBXBoardVersion.AdqRBXBoardVersion450));
+            Cards.Add(new SimAdq61Card("61-000111"));
             Cards.Add(new SimUcmXCard("UCMX-000112", ADQ_UCM_X.AdqUCMXBoardVersion.AdqUCMX));
             Cards.Add(new SimLbUcmCard("UCMX-000113", "UCM5-000114"));
             Cards.Add(new SimScuAdjCard("SCUADJ-000115"));
@@ -109,6 +114,12 @@ namespace ALLDAQ_DLL.Simulation
         public const double BusVoltageOffsetError = 0.02;
         public const int NumberOfCalibrationSets = 5;
 
+        public const double SupplyVoltage = 24.0;
+        public const double Ambient = 25.0;
+        /// <summary>Warming of the card per watt its output stages dissipate, in K/W.</summary>
+        public const double ThermalResistance = 5.0;
+        public const double FanOnTemperature = 40.0;
+
         private readonly double[] _setCurrents;
 
         public SimAdq4XCard(string serialNumber, int numberOfChannels) : base("ADQ-4" + numberOfChannels, serialNumber)
@@ -119,9 +130,25 @@ namespace ALLDAQ_DLL.Simulation
             {
                 CalibrationSets[set] = Enumerable.Repeat(SimCalibrationFactors.Neutral, numberOfChannels).ToArray();
             }
+            VoltageMeasurements = Enumerable.Range(0, numberOfChannels).Select(ch => new SimInaMeasurement()).ToArray();
+            CurrentMeasurements = Enumerable.Range(0, numberOfChannels).Select(ch => new SimInaMeasurement()).ToArray();
         }
 
         public int NumberOfChannels => _setCurrents.Length;
+
+        public SimInaMeasurement[] VoltageMeasurements { get; }
+        public SimInaMeasurement[] CurrentMeasurements { get; }
+
+        /// <summary>The card's temperature in °C.</summary>
+        public double Temperature => Ambient + ThermalResistance *
+            Enumerable.Range(0, NumberOfChannels).Sum(ch => (SupplyVoltage - OutputVoltage(ch)) * OutputCurrent(ch) / 1000.0);
+
+        public bool FanOn => Temperature >= FanOnTemperature;
+
+        /// <summary>Which of a channel's measurements raise their alert with the present readings.</summary>
+        public ADQ_4X.Alert Alert(int channel) =>
+            (CurrentMeasurements[channel].Raised(InaCurrent(channel), InaBusVoltage(channel)) ? ADQ_4X.Alert.CurrentAlert : ADQ_4X.Alert.NoAlert) |
+            (VoltageMeasurements[channel].Raised(InaCurrent(channel), InaBusVoltage(channel)) ? ADQ_4X.Alert.VoltageAlert : ADQ_4X.Alert.NoAlert);
 
         /// <summary>The calibration sets in the card's EEPROM, one entry per channel.</summary>
         public SimCalibrationFactors[][] CalibrationSets { get; }
@@ -144,6 +171,48 @@ namespace ALLDAQ_DLL.Simulation
     }
 
     /// <summary>
+    /// The configuration of one measurement (current or bus voltage) of an ADQ-4X channel's INA226:
+    /// averaging, conversion time and an alert whose limit is in mA (shunt alerts), V (bus alerts)
+    /// or mW (power alert). It starts without a limit alert (conversion ready).
+    /// </summary>
+    public class SimInaMeasurement
+    {
+        public const double FullScaleCurrent = 81.92;
+        public const double FullScaleBusVoltage = 40.96;
+
+        public INA226.AveragingMode AveragingMode { get; set; } = INA226.AveragingMode.Average1;
+        public INA226.ConversionTime ConversionTime { get; set; } = INA226.ConversionTime._1100us;
+        public INA226.AlertFunction AlertFunction { get; set; } = INA226.AlertFunction.FlagConversionReady;
+        public double AlertLimit { get; set; }
+
+        /// <summary>Throws when the chip cannot hold the limit for the alert function.</summary>
+        public static void CheckAlertLimit(INA226.AlertFunction alertFunction, double alertLimit)
+        {
+            double max = alertFunction == INA226.AlertFunction.FlagShuntOverVoltage || alertFunction == INA226.AlertFunction.FlagShuntUnderVoltage ? FullScaleCurrent
+                : alertFunction == INA226.AlertFunction.FlagOverPowerLimit ? FullScaleCurrent * FullScaleBusVoltage : FullScaleBusVoltage;
+            double min = max == FullScaleCurrent ? -max : 0.0;
+            if (alertFunction != INA226.AlertFunction.FlagConversionReady && !(alertLimit >= min && alertLimit <= max))
+            {
+                throw new ArgumentOutOfRangeException(nameof(alertLimit), alertLimit, $"INA226: the {alertFunction} limit lies between {min} and {max}.");
+            }
+        }
+
+        /// <summary>Whether the alert is raised by a current (mA) and bus voltage (V).</summary>
+        public bool Raised(double current, double busVoltage)
+        {
+            switch (AlertFunction)
+            {
+                case INA226.AlertFunction.FlagShuntOverVoltage: return current > AlertLimit;
+                case INA226.AlertFunction.FlagShuntUnderVoltage: return current < AlertLimit;
+                case INA226.AlertFunction.FlagBusOverVoltage: return busVoltage > AlertLimit;
+                case INA226.AlertFunction.FlagBusUnderVoltage: return busVoltage < AlertLimit;
+                case INA226.AlertFunction.FlagOverPowerLimit: return current * busVoltage > AlertLimit;
+                default: return false;
+            }
+        }
+    }
+
+    /// <summary>
     /// A simulated ADQ-63/153 card.
     /// </summary>
     public class SimAdq63Card : SimI2CCard
@@ -151,6 +220,22 @@ namespace ALLDAQ_DLL.Simulation
         public SimAdq63Card(string serialNumber) : base("ADQ-63/153", serialNumber)
         {
         }
+
+        public bool Buffer { get; set; }
+        public ADQ_63_153.Pullup Pullup { get; set; }
+    }
+
+    /// <summary>
+    /// A simulated ADQ-61 card.
+    /// </summary>
+    public class SimAdq61Card : SimI2CCard
+    {
+        public SimAdq61Card(string serialNumber) : base("ADQ-61", serialNumber)
+        {
+        }
+
+        public byte DigitalOutput { get; set; }
+        public byte DigitalInput => DigitalOutput;
     }
 
     /// <summary>

@@ -6,8 +6,13 @@
 // reference (2.5 V) it reads the resistor's value, with another URef the value scaled by
 // URef / 2.5 V. Channel c of module m holds (1, 2.2, 4.7, 10, 22, 47, 100, 220)[c] · 10^m Ω rated
 // (0.25, 0.5, 1, 2)[m] W. A reset opens every relay.
+// An ADQ-UCM-X card has a PCA9698 with five ports; a port set as input reads its pull-ups (0xFF),
+// an output port its output register. At power-on and after a reset the outputs are 0 and push-pull,
+// and all ports are outputs, except ports 0 and 4 of an ADQ-UCM-5, which are inputs.
+using System;
 using System.Linq;
 using ALLDAQ_DLL.Cards;
+using ALLDAQ_DLL.Circuits.Chips.PCA9698;
 
 namespace ALLDAQ_DLL.Simulation
 {
@@ -20,9 +25,31 @@ namespace ALLDAQ_DLL.Simulation
             : base(version == ADQ_UCM_X.AdqUCMXBoardVersion.AdqUCMX ? "ADQ-UCM-X" : "ADQ-UCM-5", serialNumber)
         {
             Version = version;
+            Reset();
         }
 
         public ADQ_UCM_X.AdqUCMXBoardVersion Version { get; }
+
+        public SimPca9698 Expander { get; } = new SimPca9698();
+
+        public byte Level(int port) => Expander.OutConfigs[port] == PCA9698.OutConfig.Input ? (byte)0xFF : Expander.Read(port);
+
+        public void Reset()
+        {
+            for (int port = 0; port < 5; port++)
+            {
+                Expander.Write(port, 0);
+                Expander.OutStructureConfigs[port] = PCA9698.OutStructureConfig.PushPull;
+                bool input = Version == ADQ_UCM_X.AdqUCMXBoardVersion.AdqUCM5 && (port == 0 || port == 4);
+                Expander.OutConfigs[port] = input ? PCA9698.OutConfig.Input : PCA9698.OutConfig.Output;
+            }
+        }
+
+        public static int CheckPort(PCA9698.Port port)
+        {
+            if ((int)port < 0 || (int)port > 4) throw new ArgumentOutOfRangeException(nameof(port), port, "The PCA9698 has ports 0 to 4.");
+            return (int)port;
+        }
     }
 
     /// <summary>

@@ -2,7 +2,10 @@
 // them): a command WPF asks again whenever it suggests a requery, and the bases of the chip
 // commands that hold the model they fill.
 using System;
+using System.Linq;
 using System.Windows.Input;
+using ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature;
+using ALLDAQ_DLL.Circuits.Chips.INA226;
 using ALLDAQ_DLL.WPF_Components.Models;
 
 namespace ALLDAQ_DLL.WPF_Components.Commands
@@ -34,6 +37,18 @@ namespace ALLDAQ_DLL.WPF_Components.Commands
         {
             this.iNA226ConfigurationModel = iNA226ConfigurationModel;
         }
+
+        /// <summary>
+        /// Shows one measurement's configuration: selects its averaging mode, its conversion time
+        /// (as the shunt conversion time) and its alert function, and writes its alert limit.
+        /// </summary>
+        protected void SetView(INA226.AveragingMode averagingMode, INA226.ConversionTime conversionTime, INA226.AlertFunction alertFunction, double alertLimit)
+        {
+            iNA226ConfigurationModel.SelectedAveragingMode = iNA226ConfigurationModel.AveragingModes.First(e => e.AveragingMode == averagingMode);
+            iNA226ConfigurationModel.SelectedShuntConversionTime = iNA226ConfigurationModel.ShuntConversionTimes.First(e => e.ConversionTime == conversionTime);
+            iNA226ConfigurationModel.SelectedAlertFunction = iNA226ConfigurationModel.AlertFunctions.First(e => e.AlertFunction == alertFunction);
+            iNA226ConfigurationModel.AlertLimit = alertLimit.ToString();
+        }
     }
 
     /// <summary>
@@ -46,6 +61,24 @@ namespace ALLDAQ_DLL.WPF_Components.Commands
         protected INA226SetConfigurationCommand(INA226ConfigurationModel iNA226ConfigurationModel)
         {
             this.iNA226ConfigurationModel = iNA226ConfigurationModel;
+        }
+    }
+
+    /// <summary>
+    /// Shows a card's factory signature in a factory signature model.
+    /// </summary>
+    public abstract class ReadFactorySignatureCommand : Command
+    {
+        protected readonly FactorySignatureModel factorySignatureModel;
+
+        protected ReadFactorySignatureCommand(FactorySignatureModel factorySignatureModel)
+        {
+            this.factorySignatureModel = factorySignatureModel;
+        }
+
+        protected void SetFactorySignature(StructFactorySignature factorySignature)
+        {
+            factorySignatureModel.BoardInformation = factorySignature.BoardInformation().ToList();
         }
     }
 

@@ -89,24 +89,29 @@ namespace ALLDAQ_DLL.WPF_Components.Models
     {
         private string headerContent;
 
+        private List<ItemHeader> boardInformation;
+
         public FactorySignatureModel(IEnumerable<ItemHeader> boardInformation)
         {
             BoardInformation = boardInformation.ToList();
         }
 
-        public List<ItemHeader> BoardInformation { get; }
+        public List<ItemHeader> BoardInformation { get => boardInformation; set { boardInformation = value; OnPropertyChanged(); } }
 
         public string HeaderContent { get => headerContent; set { headerContent = value; OnPropertyChanged(); } }
     }
 
     /// <summary>
-    /// The configuration of an INA226 to choose from: averaging and the two conversion times.
+    /// The configuration of an INA226 to choose from: averaging, the two conversion times, and the
+    /// alert function with its limit as typed.
     /// </summary>
     public class INA226ConfigurationModel : NotifyPropertyChanged
     {
         private AveragingModeElement selectedAveragingMode;
         private ConversionTimeElement selectedShuntConversionTime;
         private ConversionTimeElement selectedBusConversionTime;
+        private AlertFunctionElement selectedAlertFunction;
+        private string alertLimit;
 
         public INA226ConfigurationModel(string busConversionTimeHeader, string shuntConversionTimeHeader)
         {
@@ -126,8 +131,34 @@ namespace ALLDAQ_DLL.WPF_Components.Models
         public ConversionTimeElement SelectedShuntConversionTime { get => selectedShuntConversionTime; set { selectedShuntConversionTime = value; OnPropertyChanged(); } }
         public ConversionTimeElement SelectedBusConversionTime { get => selectedBusConversionTime; set { selectedBusConversionTime = value; OnPropertyChanged(); } }
 
+        public List<AlertFunctionElement> AlertFunctions { get; } =
+            Enum.GetValues(typeof(INA226.AlertFunction)).Cast<INA226.AlertFunction>().Select(f => new AlertFunctionElement(f)).ToList();
+        public AlertFunctionElement SelectedAlertFunction { get => selectedAlertFunction; set { selectedAlertFunction = value; OnPropertyChanged(); } }
+        public string AlertLimit { get => alertLimit; set { alertLimit = value; OnPropertyChanged(); } }
+
         private static List<ConversionTimeElement> ConversionTimes() =>
             Enum.GetValues(typeof(INA226.ConversionTime)).Cast<INA226.ConversionTime>().Select(t => new ConversionTimeElement(t)).ToList();
+    }
+
+    /// <summary>
+    /// One port byte with its header; whether it can be edited, and whether its view offers a get
+    /// button.
+    /// </summary>
+    public class ByteModel : NotifyPropertyChanged
+    {
+        private byte byteValue;
+        private bool showGetButton;
+        private bool isEnabled = true;
+
+        public ByteModel(string header)
+        {
+            Header = header;
+        }
+
+        public string Header { get; }
+        public byte ByteValue { get => byteValue; set { byteValue = value; OnPropertyChanged(); } }
+        public bool ShowGetButton { get => showGetButton; set { showGetButton = value; OnPropertyChanged(); } }
+        public bool IsEnabled { get => isEnabled; set { isEnabled = value; OnPropertyChanged(); } }
     }
 
     /// <summary>
@@ -192,5 +223,35 @@ namespace ALLDAQ_DLL.WPF_Components.Models.Elements
         public INA226.ConversionTime ConversionTime { get; }
 
         public override string ToString() => ConversionTime.ToString().TrimStart('_').Replace("us", " µs");
+    }
+
+    /// <summary>
+    /// An INA226 alert function as offered in a list.
+    /// </summary>
+    public class AlertFunctionElement
+    {
+        public AlertFunctionElement(INA226.AlertFunction alertFunction)
+        {
+            AlertFunction = alertFunction;
+        }
+
+        public INA226.AlertFunction AlertFunction { get; }
+
+        public override string ToString() => AlertFunction.ToString().Replace("Flag", "");
+    }
+
+    /// <summary>
+    /// A value of any enum as offered in a list, shown by its description.
+    /// </summary>
+    public class EnumElement
+    {
+        public EnumElement(Enum enumValue)
+        {
+            EnumValue = enumValue;
+        }
+
+        public object EnumValue { get; }
+
+        public override string ToString() => Utilities.EnumDescription.GetDescription((Enum)EnumValue);
     }
 }

@@ -39,6 +39,23 @@ namespace ALLDAQ_DLL.WPF_Components.ViewModels
     }
 
     /// <summary>
+    /// A port byte with its set and get commands.
+    /// </summary>
+    public class ByteViewModel
+    {
+        public ByteViewModel(ByteModel byteModel, ICommand setCommand, ICommand getCommand)
+        {
+            ByteModel = byteModel;
+            SetCommand = setCommand;
+            GetCommand = getCommand;
+        }
+
+        public ByteModel ByteModel { get; }
+        public ICommand SetCommand { get; }
+        public ICommand GetCommand { get; }
+    }
+
+    /// <summary>
     /// A digital port byte with its set, get and configuration commands (null where the port has
     /// none).
     /// </summary>

@@ -20,6 +20,15 @@ namespace ALLDAQ_DLL.Cards.Constants
 
         public enum RelayValue { ON, OFF }
 
+        /// <summary>
+        /// The state of a relay: ON or OFF, or, for a supply relay, whether its supply is in
+        /// operation.
+        /// </summary>
+        public enum Mode { ON, OFF, InOperation, NotInOperation }
+
+        /// <summary>How often alerts are polled.</summary>
+        public enum Alert_ { SLOW, FAST }
+
         public enum DigitalPortType { DI, DO, DIO, HAT }
 
         /// <summary>

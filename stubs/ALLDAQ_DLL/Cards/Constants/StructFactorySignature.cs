@@ -1,4 +1,6 @@
 // Stand-in for the vendor library's factory signature of an I2C card (see Simulation/Bench.cs).
+using System.Collections.Generic;
+
 namespace ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature
 {
     /// <summary>
@@ -8,5 +10,12 @@ namespace ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature
     {
         public string StringProductFamily { get; set; }
         public string StringSerialNumber { get; set; }
+
+        /// <summary>The signature as header and content pairs.</summary>
+        internal IEnumerable<ItemHeader> BoardInformation() => new[]
+        {
+            new ItemHeader("Product family", StringProductFamily),
+            new ItemHeader("Serial number", StringSerialNumber),
+        };
     }
 }

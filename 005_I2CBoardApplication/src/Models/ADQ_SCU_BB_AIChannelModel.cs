@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CYNOTEC_DLL.Cards.GALLETEC_SCU_BB;
-using CYNOTEC_DLL.WPF_Components.Models;
-using CYNOTEC_DLL.WPF_Components.Models.Elements;
+using ALLDAQ_DLL.WPF_Components.Models;
+using ALLDAQ_DLL.WPF_Components.Models.Elements;
+using static ALLDAQ_DLL.Cards.ADQ_SCU_BB;
 
 namespace I2CBoardApplication.Models
 {
@@ -11,11 +11,11 @@ namespace I2CBoardApplication.Models
     /// View model for one channel or a group of channels. Each Sync method copies one setting from
     /// the shared board model and shows it only when every covered channel agrees.
     /// </summary>
-    public class GALLETEC_SCU_BB_AIChannelModel : NotifyPropertyChanged
+    public class ADQ_SCU_BB_AIChannelModel : NotifyPropertyChanged
     {
         #region private fields
 
-        readonly GALLETEC_SCU_BB_AIModel galleTec_SCU_BB_AIModel;
+        readonly ADQ_SCU_BB_AIModel galleTec_SCU_BB_AIModel;
 
         bool couplingDC = false;
 
@@ -195,8 +195,8 @@ namespace I2CBoardApplication.Models
         /// Indexes are positions into the board model's per-channel arrays (Couplings,
         /// Attenuations, AIGains, Gains, Filters).
         /// </summary>
-        public GALLETEC_SCU_BB_AIChannelModel(
-            GALLETEC_SCU_BB_AIModel galleTec_SCU_BB_AIModel,
+        public ADQ_SCU_BB_AIChannelModel(
+            ADQ_SCU_BB_AIModel galleTec_SCU_BB_AIModel,
             AIChannel aIChannel,
             List<int> indexes)
         {
@@ -205,8 +205,8 @@ namespace I2CBoardApplication.Models
             this.Indexes = indexes;
         }
 
-        public GALLETEC_SCU_BB_AIChannelModel(
-            GALLETEC_SCU_BB_AIModel galleTec_SCU_BB_AIModel,
+        public ADQ_SCU_BB_AIChannelModel(
+            ADQ_SCU_BB_AIModel galleTec_SCU_BB_AIModel,
             AIChannel aIChannel,
             int index)
             : this(galleTec_SCU_BB_AIModel, aIChannel, new List<int>() { index })
