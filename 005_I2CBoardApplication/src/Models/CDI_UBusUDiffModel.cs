@@ -22,18 +22,14 @@ namespace I2CBoardApplication.Models {
             get { return uBusValue; }
             set {
                 uBusValue = value;
-                // Raises the event under the backing field's name, so a binding to UBusValue is
-                // not told of this change.
-                OnPropertyChanged(nameof(uBusValue));
+                OnPropertyChanged(nameof(UBusValue));
             }
         }
         public string UDiffValue {
             get { return uDiffValue; }
             set {
                 uDiffValue = value;
-                // Raises the event under the backing field's name, so a binding to UDiffValue is
-                // not told of this change.
-                OnPropertyChanged(nameof(uDiffValue));
+                OnPropertyChanged(nameof(UDiffValue));
             }
         }
         public string StrDut {

@@ -33,6 +33,16 @@ namespace ALLDAQ_DLL.Cards
 
         public static ADQ_Factory Factory => _factory.Value;
 
+        /// <summary>
+        /// When set, a search hands ADQ-63/153 cards to DelCbDefault instead of asking the user.
+        /// </summary>
+        public bool ADQ63_153_UseXMLFile { get; set; }
+
+        /// <summary>
+        /// The callback used without user interaction: it leaves the card's settings as they are.
+        /// </summary>
+        public DelegateADQ63Callback DelCbDefault => adq63 => 0;
+
         public List<ADQBoard> ADQBoards { get; } = new List<ADQBoard>();
         public List<I2CModule> I2CModules { get; } = new List<I2CModule>();
         public List<AIModule> AIModules { get; } = new List<AIModule>();

@@ -24,6 +24,7 @@ namespace ALLDAQ_DLL.Cards
             i2CModule = module;
             FactorySignature = new StructFactorySignature
             {
+                ProductFamily = card.ProductFamily,
                 StringProductFamily = card.ProductFamily,
                 StringSerialNumber = card.SerialNumber,
             };

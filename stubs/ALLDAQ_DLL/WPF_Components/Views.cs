@@ -1,7 +1,6 @@
-// Stand-in for the vendor library's WPF views (part of the stand-in; no hardware behind them): a
-// popup window and the views of a factory signature and an INA226 configuration.
+// Stand-in for the vendor library's WPF views (part of the stand-in; no hardware behind them): the
+// popup window; the views of a factory signature and an INA226 configuration are in Views/.
 using System.Windows;
-using System.Windows.Controls;
 
 namespace ALLDAQ_DLL.WPF_Components.Views
 {
@@ -15,19 +14,5 @@ namespace ALLDAQ_DLL.WPF_Components.Views
             SizeToContent = SizeToContent.WidthAndHeight;
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
         }
-    }
-
-    /// <summary>
-    /// Shows a FactorySignatureViewModel.
-    /// </summary>
-    public class FactorySignatureView : UserControl
-    {
-    }
-
-    /// <summary>
-    /// Shows an INA226ConfigurationViewModel.
-    /// </summary>
-    public class INA226ConfigurationView : UserControl
-    {
     }
 }

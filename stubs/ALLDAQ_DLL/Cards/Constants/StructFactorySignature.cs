@@ -8,6 +8,8 @@ namespace ALLDAQ_DLL.Cards.Constants.Structures.FactorySignature
     /// </summary>
     public struct StructFactorySignature
     {
+        /// <summary>The product family coded in the EEPROM; null for a card whose EEPROM holds none.</summary>
+        public string ProductFamily { get; set; }
         public string StringProductFamily { get; set; }
         public string StringSerialNumber { get; set; }
 
