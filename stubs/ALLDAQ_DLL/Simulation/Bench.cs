@@ -52,7 +52,6 @@ namespace ALLDAQ_DLL.Simulation
         public const uint ClockHardware = 0x00080002;
 
         public const uint UnitVolt = 0x000A0000;
-        public const uint UnitAmpere = 0x000A0001;
 
         public const uint BusPci = 0x000B0000;
         public const uint BusUsb = 0x000B0001;
@@ -197,8 +196,6 @@ namespace ALLDAQ_DLL.Simulation
         public uint TtlVoltageLevel { get; set; }
 
         public List<SimModule> Modules { get; } = new List<SimModule>();
-
-        public uint IndexOf(SimModule module) => (uint)Modules.IndexOf(module);
     }
 
     /// <summary>
@@ -357,7 +354,6 @@ namespace ALLDAQ_DLL.Simulation
         /// <summary>The input signal of each channel over time in seconds, in the range's unit.</summary>
         public Func<double, double>[] Inputs { get; }
 
-        public double ActualFrequency => _actualFrequency;
 
         public static SimRange VoltRange(double min, double max) =>
             new SimRange { PhysicalUnit = SimCodes.UnitVolt, DigitalMin = 0, DigitalMax = 65535, PhysicalMin = min, PhysicalMax = max };
