@@ -36,6 +36,12 @@ namespace ADQ4X_CalibrationTool
 		private readonly Visa _multimeter;
 
 		/// <summary>
+		/// Held for a whole run of calibrate or measure: the runs share the card's outputs and
+		/// the instruments, so a run started while another is going waits until it has ended.
+		/// </summary>
+		private readonly object _runLock = new object();
+
+		/// <summary>
 		/// One operating point of a channel: the actual current and voltage, and what the card's
 		/// INA226 reads (currents in mA, voltages in V).
 		/// </summary>
@@ -101,39 +107,42 @@ namespace ADQ4X_CalibrationTool
 			out double corrFactorVoltageSlope, out double corrFactorVoltageIntercept,
 			ProgressBar bar)
 		{
-			checkChannel(channel);
-			if (lo >= hi)
-				throw new ArgumentException("Hi value must be higher than lo value !");
-
-			OperatingPoint pLo, pHi;
-			try
+			lock (_runLock)
 			{
-				setProgress(bar, 10);
-				pLo = takeOperatingPoint(channel, lo, lo, CURRENT_RANGE_AUTO, bar);
-				setProgress(bar, 50);
-				pHi = takeOperatingPoint(channel, hi, hi, CURRENT_RANGE_AUTO, bar);
+				checkChannel(channel);
+				if (lo >= hi)
+					throw new ArgumentException("Hi value must be higher than lo value !");
+
+				OperatingPoint pLo, pHi;
+				try
+				{
+					setProgress(bar, 10);
+					pLo = takeOperatingPoint(channel, lo, lo, CURRENT_RANGE_AUTO, bar);
+					setProgress(bar, 50);
+					pHi = takeOperatingPoint(channel, hi, hi, CURRENT_RANGE_AUTO, bar);
+				}
+				finally
+				{
+					_ADQ4X.SetOutputCurrent(channel, 0.0d);
+				}
+
+				checkDeviation(channel, lo, pLo.Current, maxDeviationPercent);
+				checkDeviation(channel, hi, pHi.Current, maxDeviationPercent);
+
+				// actual = gain * set + offset, so set = actual / gain - offset / gain
+				double gain = (pHi.Current - pLo.Current) / (hi - lo);
+				double offset = pLo.Current - gain * lo;
+				corrFactorDACSlope = 1.0d / gain;
+				corrFactorDACIntercept = -offset / gain;
+
+				corrFactorINASlope = (pHi.Current - pLo.Current) / (pHi.InaCurrent - pLo.InaCurrent);
+				corrFactorINAIntercept = pLo.Current - corrFactorINASlope * pLo.InaCurrent;
+
+				corrFactorVoltageSlope = (pHi.Voltage - pLo.Voltage) / (pHi.BusVoltage - pLo.BusVoltage);
+				corrFactorVoltageIntercept = pLo.Voltage - corrFactorVoltageSlope * pLo.BusVoltage;
+
+				setProgress(bar, 100);
 			}
-			finally
-			{
-				_ADQ4X.SetOutputCurrent(channel, 0.0d);
-			}
-
-			checkDeviation(channel, lo, pLo.Current, maxDeviationPercent);
-			checkDeviation(channel, hi, pHi.Current, maxDeviationPercent);
-
-			// actual = gain * set + offset, so set = actual / gain - offset / gain
-			double gain = (pHi.Current - pLo.Current) / (hi - lo);
-			double offset = pLo.Current - gain * lo;
-			corrFactorDACSlope = 1.0d / gain;
-			corrFactorDACIntercept = -offset / gain;
-
-			corrFactorINASlope = (pHi.Current - pLo.Current) / (pHi.InaCurrent - pLo.InaCurrent);
-			corrFactorINAIntercept = pLo.Current - corrFactorINASlope * pLo.InaCurrent;
-
-			corrFactorVoltageSlope = (pHi.Voltage - pLo.Voltage) / (pHi.BusVoltage - pLo.BusVoltage);
-			corrFactorVoltageIntercept = pLo.Voltage - corrFactorVoltageSlope * pLo.BusVoltage;
-
-			setProgress(bar, 100);
 		}
 
 		/// <summary>
@@ -144,35 +153,38 @@ namespace ADQ4X_CalibrationTool
 		public void measure(uint channel, out List<string> lines, string currentRange,
 			uint lo, uint hi, uint step, ADQ_4.CalibrationData calData, ProgressBar bar)
 		{
-			checkChannel(channel);
-			lines = new List<string>
+			lock (_runLock)
 			{
-				string.Format("ADQ-4X # {0}, channel {1}, {2}:\n", _ADQ4X.FactorySignature.StringSerialNumber, channel, _calibrationId)
-			};
-
-			// A step of 0 measures the low current only.
-			uint count = step == 0 ? 1 : (hi - lo) / step + 1;
-			try
-			{
-				for (uint i = 0; i < count; i++)
+				checkChannel(channel);
+				lines = new List<string>
 				{
-					uint set = lo + i * step;
-					double dacValue = set * calData.corrFactorDACSlope + calData.corrFactorDACIntercept;
-					OperatingPoint p = takeOperatingPoint(channel, set, dacValue, currentRange, bar);
-					double ina = p.InaCurrent * calData.corrFactorINASlope + calData.corrFactorINAIntercept;
-					double bus = p.BusVoltage * calData.corrFactorVoltageSlope + calData.corrFactorVoltageIntercept;
+					string.Format("ADQ-4X # {0}, channel {1}, {2}:\n", _ADQ4X.FactorySignature.StringSerialNumber, channel, _calibrationId)
+				};
 
-					lines.Add(string.Format(CultureInfo.InvariantCulture,
-						"set {0} mA: measured {1:0.000} mA ({2:+0.000;-0.000;0.000} mA), INA {3:0.000} mA ({4:+0.000;-0.000;0.000} mA), " +
-						"output {5:0.000} V, bus {6:0.000} V ({7:+0.000;-0.000;0.000} V)\n",
-						set, p.Current, p.Current - set, ina, ina - p.Current, p.Voltage, bus, bus - p.Voltage));
+				// A step of 0 measures the low current only.
+				uint count = step == 0 ? 1 : (hi - lo) / step + 1;
+				try
+				{
+					for (uint i = 0; i < count; i++)
+					{
+						uint set = lo + i * step;
+						double dacValue = set * calData.corrFactorDACSlope + calData.corrFactorDACIntercept;
+						OperatingPoint p = takeOperatingPoint(channel, set, dacValue, currentRange, bar);
+						double ina = p.InaCurrent * calData.corrFactorINASlope + calData.corrFactorINAIntercept;
+						double bus = p.BusVoltage * calData.corrFactorVoltageSlope + calData.corrFactorVoltageIntercept;
 
-					setProgress(bar, (int)(10 + 90 * (i + 1) / count));
+						lines.Add(string.Format(CultureInfo.InvariantCulture,
+							"set {0} mA: measured {1:0.000} mA ({2:+0.000;-0.000;0.000} mA), INA {3:0.000} mA ({4:+0.000;-0.000;0.000} mA), " +
+							"output {5:0.000} V, bus {6:0.000} V ({7:+0.000;-0.000;0.000} V)\n",
+							set, p.Current, p.Current - set, ina, ina - p.Current, p.Voltage, bus, bus - p.Voltage));
+
+						setProgress(bar, (int)(10 + 90 * (i + 1) / count));
+					}
 				}
-			}
-			finally
-			{
-				_ADQ4X.SetOutputCurrent(channel, 0.0d);
+				finally
+				{
+					_ADQ4X.SetOutputCurrent(channel, 0.0d);
+				}
 			}
 		}
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using ADQ4X_CalibrationTool;
 using ALLDAQ_DLL.Cards;
@@ -32,10 +33,10 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
         private AIModule CurrentModule => _factory.AIModules.Single(m => _factory.ADQBoards[(int)m.BoardIndex].DeviceID == 0x8412);
         private AIModule VoltageModule => _factory.AIModules.First(m => _factory.ADQBoards[(int)m.BoardIndex].DeviceID == 0xA354);
 
-        private Calibrator CreateCalibrator(string multimeter, uint currentAIChannel = 0)
+        private Calibrator CreateCalibrator(string multimeter, uint currentAIChannel = 0, int settlingTimeMs = 0)
         {
             _card.GetChannelNumbers(out List<uint> channels);
-            return new Calibrator(_card, CurrentModule, currentAIChannel, 10000, 1000, VoltageModule, 0, 10.0d, channels,
+            return new Calibrator(_card, CurrentModule, currentAIChannel, 10000, 1000, VoltageModule, settlingTimeMs, 10.0d, channels,
                                   false, false, multimeter, GlobalEnums.CalibrationId.UserCalibrationLo);
         }
 
@@ -66,6 +67,22 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
             Assert.Equal(aiGain / busGain, d.corrFactorVoltageSlope, 3);
             Assert.Equal(SimBench.OffsetError - aiGain / busGain * SimAdq4XCard.BusVoltageOffsetError, d.corrFactorVoltageIntercept, 3);
             Assert.Equal(100, _bar.Value);
+            Assert.Equal(0.0, SimFixture.ReturnCurrent());
+        }
+
+        [Fact]
+        public void Calibrate_OnTwoChannelsStartedTogether_GivesEachChannelsFactors()
+        {
+            // frmMain's "adjust all channels" starts one run per channel at once.
+            Calibrator calibrator = CreateCalibrator("SDM36FA", settlingTimeMs: 50);
+            Task<ADQ_4.CalibrationData>[] runs = { Task.Run(() => Calibrate(calibrator, 0)), Task.Run(() => Calibrate(calibrator, 1)) };
+
+            Task.WaitAll(runs);
+            foreach (ADQ_4.CalibrationData d in runs.Select(r => r.Result))
+            {
+                Assert.Equal(1 / (1 + SimAdq4XCard.DacGainError), d.corrFactorDACSlope, 6);
+                Assert.Equal(1 / (1 + SimAdq4XCard.InaGainError), d.corrFactorINASlope, 6);
+            }
             Assert.Equal(0.0, SimFixture.ReturnCurrent());
         }
 
