@@ -596,6 +596,9 @@ namespace WelmeNo.ViewModels
                 }
 
             ResetModuleCommand.RaiseCanExecuteChanged();
+            OpenAdjustmentFileCommand.RaiseCanExecuteChanged();
+            SaveAdjustmentToFileCommand.RaiseCanExecuteChanged();
+            LoadFactoryAdjustmentValuesCommand.RaiseCanExecuteChanged();
             }
 
         private void DetectSupportedUserCalibrations(AoModule selectedModule)

@@ -18,17 +18,26 @@ namespace WelmeNo.ViewModels
 
         public void ShowErrorMessage(string msg)
         {
-            MessageBox.Show(_owner, msg, Utility.AdqCommon.AppTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+            ShowMessage(msg, MessageBoxButton.OK, MessageBoxImage.Error);
         }
 
         public MessageBoxResult ShowConfirmationMessage(string msg)
         {
-            return MessageBox.Show(_owner, msg, Utility.AdqCommon.AppTitle, MessageBoxButton.YesNo, MessageBoxImage.Question);
+            return ShowMessage(msg, MessageBoxButton.YesNo, MessageBoxImage.Question);
         }
 
         public MessageBoxResult ShowConfirmationCancelMessage(string msg)
         {
-            return MessageBox.Show(_owner, msg, Utility.AdqCommon.AppTitle, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+            return ShowMessage(msg, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+        }
+
+        /// <summary>
+        /// Shows a message box on the owner window's thread, which callers on background threads
+        /// wait for; on that thread itself it is shown at once.
+        /// </summary>
+        private MessageBoxResult ShowMessage(string msg, MessageBoxButton button, MessageBoxImage image)
+        {
+            return _owner.Dispatcher.Invoke(() => MessageBox.Show(_owner, msg, Utility.AdqCommon.AppTitle, button, image));
         }
 
         /// <summary>

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using ALLDAQ_DLL.Devices.Boards;
+using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using WelmeNo.Models;
 using WelmeNo.Utility;
@@ -124,6 +126,25 @@ namespace ADQ.Tests.WelmeNo
             Assert.True(ao.WriteValue(middle));
             Assert.InRange((int)ReadLoopback() - (int)middle, -2, 2);
             Assert.True(io.InitAoModuleChannelAdjustmentValuesToUnadjusted(0));
+        }
+
+        [Fact]
+        public void AnalogOutputAdjustment_ModuleChoiceEnablesTheFileAndFactoryCommands()
+        {
+            AnalogOutputAdjustmentViewModel vm = new AnalogOutputAdjustmentViewModel(_locator.AdjustmentIo, Board3);
+            RelayCommand[] commands = { vm.OpenAdjustmentFileCommand, vm.SaveAdjustmentToFileCommand, vm.LoadFactoryAdjustmentValuesCommand };
+            Assert.DoesNotContain(commands, c => c.CanExecute(null));
+            List<RelayCommand> changed = new List<RelayCommand>();
+            foreach (RelayCommand command in commands)
+                command.CanExecuteChanged += (sender, e) => changed.Add(command);
+
+            // The window's module choice sets SelectedAoModule, whose setter (it names the WPF
+            // dispatcher, which Mono lacks) activates the module.
+            typeof(AnalogOutputAdjustmentViewModel).GetMethod("ActivateModule", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(vm, new object[] { Board3.AoModules[0] });
+
+            Assert.Equal(commands, changed);
+            Assert.All(commands, c => Assert.True(c.CanExecute(null)));
         }
 
         [Fact]
