@@ -1,5 +1,4 @@
 using ALLDAQ_DLL.Circuits.Chips.MCP960X;
-using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -48,10 +47,11 @@ namespace I2CBoardApplication.Commands
             }
             catch (Exception ex)
             {
-                // Errors here go to the info log.
-                mainModel.AddInfo(ExceptionToString.Message(ex));
+                // Errors here go to a message box, not to the info log.
+                MessageBox.Show(ex.Message);
             }
-            // LeavePath is not in a finally, but the catch handles all exceptions.
+            // LeavePath is not in a finally, but the catch handles all exceptions except one
+            // thrown by the message box.
             mCP960XModel.LeavePath();
         }
     }
@@ -114,7 +114,7 @@ namespace I2CBoardApplication.Commands
             }
             catch (Exception ex)
             {
-                mainModel.AddInfo(ExceptionToString.Message(ex));
+                MessageBox.Show(ex.Message);
             }
             mCP960XModel.LeavePath();
         }

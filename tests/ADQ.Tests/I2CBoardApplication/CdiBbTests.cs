@@ -2,6 +2,7 @@ using System.Linq;
 using System.Windows.Input;
 using ALLDAQ_DLL.Cards;
 using ALLDAQ_DLL.Circuits.Chips.INA226;
+using ALLDAQ_DLL.Circuits.Chips.MCP960X;
 using ALLDAQ_DLL.WPF_Components.Models;
 using ALLDAQ_DLL.WPF_Components.ViewModels;
 using I2CBoardApplication.Commands;
@@ -62,12 +63,6 @@ namespace ADQ.Tests.I2CBoardApplication
             SetLimits(70.0, 72.0);
             Assert.Contains("InvalidOperationException: LM75A", _main.Info);
             SetLimits(80.0, 75.0);
-
-            MCP960XAlertViewModel alert = _tab.ADQ_CDI_BB_TEMPViewModel.ADQ_CDI_BB_TEMPModel.MCP960X_0_ViewModel.MCP960XModel.MCP960XAlert_1_ViewModel;
-            alert.MCP960XAlertModel.StrTempValue = "5000";
-            alert.SetAlertCommand.Execute(null);
-            Assert.Contains("OverflowException", _main.Info);
-            Assert.Equal("set alert", alert.MCP960XAlertModel.StrButtonContent);
         }
 
         [Fact]
@@ -172,15 +167,20 @@ namespace ADQ.Tests.I2CBoardApplication
         }
 
         [Fact]
-        public void Thermocouple_StreamsTemperaturesWithAlertsThatAreSetAndDeleted()
+        public void Thermocouple_StreamsAndReadsTemperaturesWithTheChipsAlerts()
         {
             DutPowerModel dut3 = Power.DutPower_3_ViewModel.DutPowerModel;
             MCP960XViewModel thermocouple = _tab.ADQ_CDI_BB_TEMPViewModel.ADQ_CDI_BB_TEMPModel.MCP960X_3_ViewModel;
             MCP960XAlertModel alert1 = thermocouple.MCP960XModel.MCP960XAlert_1_ViewModel.MCP960XAlertModel;
-            alert1.StrTempValue = "100";
-            alert1.StrTempHysteresis = "2";
-            thermocouple.MCP960XModel.MCP960XAlert_1_ViewModel.SetAlertCommand.Execute(null);
-            Assert.Equal("off", alert1.StrButtonContent);
+            // The alert commands show their errors in a WPF message box, which Mono lacks: alert 1
+            // is set on the chip at 100 °C, as the set-alert command sets it.
+            void SetAlert1(bool enabled)
+            {
+                thermocouple.MCP960XModel.EnterPath();
+                thermocouple.MCP960XModel.MCP960X.SetAlertConfig(MCP960X.Alerts.Alert1, 1600, 2, MCP960X.TemperatureDirection.Rising, enabled, enabled);
+                thermocouple.MCP960XModel.LeavePath();
+            }
+            SetAlert1(true);
 
             // Powered, DUT 3 dissipates 6.25 W: 125 °C at its thermocouple, 30 °C on the board.
             dut3.PowerRelay = true;
@@ -194,11 +194,13 @@ namespace ADQ.Tests.I2CBoardApplication
             Assert.Equal("run", thermocouple.MCP960XModel.StringButtonContent);
             Assert.Equal(0.0, double.Parse(thermocouple.MCP960XModel.TempHot));
 
-            thermocouple.DeleteAllAlertsCommand.Execute(null);
-            Assert.Equal("set alert", alert1.StrButtonContent);
-            thermocouple.StreamCommand.Execute(null);
-            Assert.Equal("White", alert1.BackColor);
+            // Read once shows whole °C as well.
+            thermocouple.GetTemperatureCommand.Execute(null);
+            Assert.Equal(125.0, double.Parse(thermocouple.MCP960XModel.TempHot));
+            Assert.Equal(30.0, double.Parse(thermocouple.MCP960XModel.TempCold));
+            // Read once leaves the button at "stop", so the stream goes on until stopped again.
             thermocouple.StopStreamingCommand.Execute(null);
+            SetAlert1(false);
             dut3.PowerRelay = false;
             Assert.Equal("", _main.Info);
         }

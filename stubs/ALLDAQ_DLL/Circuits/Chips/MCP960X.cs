@@ -1,5 +1,6 @@
 // Stand-in for the vendor library's MCP960X thermocouple converter (see Simulation/I2CCards.cs):
-// reaches a simulated chip through its card's I2C path. Temperatures are 0.0625 °C per count.
+// reaches a simulated chip through its card's I2C path. Temperatures are 0.0625 °C per count,
+// except GetTemperature's, in whole °C.
 using System;
 using ALLDAQ_DLL.Cards.Path;
 using ALLDAQ_DLL.Simulation;
@@ -86,11 +87,12 @@ namespace ALLDAQ_DLL.Circuits.Chips.MCP960X
             _chip.Resolution = resolution;
         }
 
-        /// <summary>Reads a junction temperature in counts of 0.0625 °C.</summary>
+        /// <summary>Reads a junction temperature in whole °C.</summary>
         public void GetTemperature(out short temperature, TemperatureType temperatureType)
         {
             _path.Check();
-            temperature = temperatureType == TemperatureType.THOT ? _chip.HotJunctionRegister : _chip.ColdJunctionRegister;
+            short register = temperatureType == TemperatureType.THOT ? _chip.HotJunctionRegister : _chip.ColdJunctionRegister;
+            temperature = (short)Math.Round(register * Resolution);
         }
     }
 }
