@@ -33,8 +33,7 @@ namespace WelmeNo.Models
         private readonly AnalogModuleRange _analogRange;
         private AdqDriver.ADQAIChannel[] _adqAiChannelList;
         /// <summary>
-        /// Static, so an Error left by one instance makes StartAcquisition of any later instance
-        /// return at once.
+        /// Static and shared by all instances; InitBuffers clears an Error left by an earlier run.
         /// </summary>
         private static AcquisitionStatus _acqStatus;
 
@@ -105,6 +104,7 @@ namespace WelmeNo.Models
         {
             try
             {
+                _acqStatus = AcquisitionStatus.Idle;
                 _allAcquiredValues = new uint[_totalNumberOfValuesToAcquire];
                 _channelDigitalSums = new ulong[_frameLength];
                 ChannelAverages = new uint[_frameLength];
@@ -179,9 +179,8 @@ namespace WelmeNo.Models
             var progressChangedInfo = new AcquisitionProgressChangedInfo { FramesAcquired = 0 };
             worker.ReportProgress(0, progressChangedInfo);
 
-            // Exceptions thrown here are caught by BackgroundWorker and appear only in
-            // RunWorkerCompleted's e.Error, which the completion handler does not read; status
-            // stays Busy.
+            // Exceptions thrown here are caught by BackgroundWorker and appear in
+            // RunWorkerCompleted's e.Error, which the completion handler reports as Error.
             var adqError = AdqDriver.adqAIReadContinuousStart(_boardIndex, _moduleIndex,
                                                        _notifyAfterFrames, _totalNumberOfFramesToAcquire,
                                                        null, IntPtr.Zero);
@@ -269,6 +268,11 @@ namespace WelmeNo.Models
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the UI thread, so results and status are set before listeners are told.
+            if (e.Error != null)
+            {
+                _acqStatus = AcquisitionStatus.Error;
+                InfoText = e.Error.Message;
+            }
             InfoText = $"Acquisition ended, status: {_acqStatus.ToString()}";
             if (_acqStatus == AcquisitionStatus.Ended)
             {

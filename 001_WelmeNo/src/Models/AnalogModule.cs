@@ -51,7 +51,7 @@ namespace WelmeNo.Models
             if (retval == AdqDriver.ADQ_EOK)
             {
                 AdjustmentIdOnAdjustmentStart = AdqCommon.GetAdjustment(calibrationIndex);
-                _selectedAdjustment = AdjustmentIdOnAdjustmentStart;
+                SelectedAdjustment = AdjustmentIdOnAdjustmentStart;
             }
             else
             {

@@ -18,8 +18,8 @@ namespace WelmeNo.Models
             CounterType = cntrModuleInfo.CounterType;
             WidthBits = cntrModuleInfo.WidthBits;
             // For example, 32 bits gives 4294967295. The shift count is masked to 6 bits, so a
-            // width of 64 gives 0 rather than 2^64-1.
-            MaxValue = (1ul << (int)cntrModuleInfo.WidthBits) - 1ul;
+            // width of 64 takes the largest count directly.
+            MaxValue = cntrModuleInfo.WidthBits >= 64 ? ulong.MaxValue : (1ul << (int)cntrModuleInfo.WidthBits) - 1ul;
             ClockSources = cntrModuleInfo.ClockSources;
             ClockSourceItems = AdqCommon.GetClockSourceItems(cntrModuleInfo.ClockSources);
             InitMaximumSampleFrequencies();

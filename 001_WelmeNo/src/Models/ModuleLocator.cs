@@ -442,6 +442,12 @@ namespace WelmeNo.Models
             analogOutputModuleInfo = (ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo)Marshal.PtrToStructure(moduleInfoBuffer, typeof(ALLDAQ_DLL.Devices.Boards.AdqDriver.ADQAOModuleInfo));
          }
 
+         if (error != AdqCommon.Ok)
+         {
+            AddErrorInfo("GetAoModuleInfo", error);
+            return error;
+         }
+
          AoModule module = new AoModule(board, moduleIndex, ref generalModuleInfo, ref analogOutputModuleInfo);
 
          if (generalModuleInfo.IsIRQSource)

@@ -44,7 +44,7 @@ namespace WelmeNo.Models
         private static string CheckFor45PlusVersion(int releaseKey)
         {
             // Thresholds must stay in descending order, because the first match wins.
-            if (releaseKey >= 528049)
+            if (releaseKey >= 528040)
                 return "4.8 or later";
             if (releaseKey >= 461808)
                 return "4.7.2";

@@ -22,15 +22,15 @@ namespace WelmeNo.Models
         }
 
         /// <summary>
-        /// Returns before the file is written; an exception thrown on the worker thread surfaces
-        /// through async void rather than to the caller.
+        /// Returns the task that writes the file; an exception thrown on the worker thread faults
+        /// that task, so the caller sees it when awaiting.
         /// </summary>
-        public void SaveToFile(string fileName)
+        public Task SaveToFile(string fileName)
         {
-            SaveSystemInfoAsync(fileName);
+            return SaveSystemInfoAsync(fileName);
         }
 
-        private async void SaveSystemInfoAsync(string fileName)
+        private async Task SaveSystemInfoAsync(string fileName)
         {
             await Task.Run(() => CreateAdjustmentXmlDocumentAsync(fileName));
         }

@@ -40,21 +40,21 @@ namespace WelmeNo.Models
         /// to an xml file.
         /// </summary>
         /// <param name="fileName">Name of the file to save.</param>
-        public void SaveToFile(string fileName)
+        /// <returns>The task that writes the file; it faults with the error of a failed save.</returns>
+        public System.Threading.Tasks.Task SaveToFile(string fileName)
         {
-            SaveSystemInfoAsync(fileName);
+            return SaveSystemInfoAsync(fileName);
         }
 
         /// <summary>
         /// Start an asynchronous thread to save file data.
         /// </summary>
         /// <param name="fileName">Name of save file.</param>
-        private async void SaveSystemInfoAsync(string fileName)
+        private async System.Threading.Tasks.Task SaveSystemInfoAsync(string fileName)
         {
-            // The file is written on a thread-pool thread. SaveToFile returns as soon as this task
-            // is started, so the file may not exist or may be incomplete when the caller gets
-            // control back. The whole document is built and saved inside the task, so the module
-            // locator is read from that background thread.
+            // The file is written on a thread-pool thread. SaveToFile returns this task, so the
+            // caller awaits the complete file and sees a failure. The whole document is built and
+            // saved inside the task, so the module locator is read from that background thread.
             await System.Threading.Tasks.Task.Run(() => CreateSystemInfoXmlDocumentAsync(fileName));
         }
 

@@ -36,10 +36,10 @@ namespace WelmeNo.Utility
             new (458754, "User 2"),
             new (458755, "User 3"),
             new (458756, "User 4"),
-            new (458753, "User 5"),
-            new (458754, "User 6"),
-            new (458755, "User 7"),
-            new (458756, "User 8"),
+            new (458757, "User 5"),
+            new (458758, "User 6"),
+            new (458759, "User 7"),
+            new (458760, "User 8"),
         };
 
         public static readonly KeyValuePair<AdjustmentMethod, string>[] AdjustmentMethods =

@@ -186,14 +186,22 @@ namespace WelmeNo.ViewModels
         /// <summary>
         /// Writes the module's adjustment to a file chosen by the user.
         /// </summary>
-        protected void ExportEepromAdjustmentToXml(AnalogModule analogModule, string proposedFileName)
+        protected async void ExportEepromAdjustmentToXml(AnalogModule analogModule, string proposedFileName)
         {
             string fileName = FileDialogProvider.ShowSaveFileDialog(null, proposedFileName, AdjustmentFileExtension, AdjustmentFileFilter);
             if (string.IsNullOrEmpty(fileName))
             {
                 return;
             }
-            new XMLAdjustmentExporter(analogModule).SaveToFile(fileName);
+            try
+            {
+                await new XMLAdjustmentExporter(analogModule).SaveToFile(fileName);
+            }
+            catch (Exception ex)
+            {
+                ShowErrorInfo($"{ex.Message}{Environment.NewLine}{fileName}");
+                return;
+            }
             AppendFormattedInfoText($"Adjustment file written: {fileName}");
         }
 

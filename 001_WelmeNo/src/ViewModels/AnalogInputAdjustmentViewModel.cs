@@ -178,8 +178,8 @@ namespace WelmeNo.ViewModels
                         _aiModule.CancelAcquisition();
                     }
 
-                    // _inputAiDTO is set here whenever the status is Busy after a successful
-                    // InitAcquisition, so its channel list is available.
+                    // _inputAiDTO is set whenever the status is Busy, so its channel list is
+                    // available.
                     ResetAdjustmentChannelsWithEepromValues(_inputAiDTO.ChannelIndexes);
                 }
                 else
@@ -433,10 +433,10 @@ namespace WelmeNo.ViewModels
                     {
                         // The snapped value replaces what the user typed. The text box then shows
                         // the value the range really uses.
-                        _nominalPhysicalUpper = _selectedRange.GetExactDoubleValue(newNominalValue, _selectedRange.PhysicalMaxAdjustment);
-                        _nominalPhysicalUpperText = string.Format(AdqCommon.PhysicalNumberFormat, _nominalPhysicalUpper);
+                        var exactValue = _selectedRange.GetExactDoubleValue(newNominalValue, _selectedRange.PhysicalMaxAdjustment);
+                        _nominalPhysicalUpperText = string.Format(AdqCommon.PhysicalNumberFormat, exactValue);
 
-                        var newDigitalValue = _selectedRange.PhysicalToDigital(_nominalPhysicalUpper);
+                        var newDigitalValue = _selectedRange.PhysicalToDigital(exactValue);
                         // Two nominal points with the same digital value cannot define an
                         // adjustment, so this equality is rejected as an input error.
                         validateResult =
@@ -452,6 +452,7 @@ namespace WelmeNo.ViewModels
                             _errorInfo.Remove("NominalPhysicalLowerText");
                             RaisePropertyChanged(() => NominalPhysicalLowerText);
 
+                            _nominalPhysicalUpper = exactValue;
                             _selectedRange.NominalPhysicalUpper = _nominalPhysicalUpper;
                             // The digital setter is called only when the code changes. It converts
                             // back to physical and calls this setter again, and the inequality
@@ -531,10 +532,10 @@ namespace WelmeNo.ViewModels
 
                     if (string.IsNullOrEmpty(validateResult))
                     {
-                        _nominalPhysicalLower = _selectedRange.GetExactDoubleValue(newNominalValue, _selectedRange.PhysicalMinAdjustment);
-                        _nominalPhysicalLowerText = string.Format(AdqCommon.PhysicalNumberFormat, _nominalPhysicalLower);
+                        var exactValue = _selectedRange.GetExactDoubleValue(newNominalValue, _selectedRange.PhysicalMinAdjustment);
+                        _nominalPhysicalLowerText = string.Format(AdqCommon.PhysicalNumberFormat, exactValue);
 
-                        var newDigitalValue = _selectedRange.PhysicalToDigital(_nominalPhysicalLower);
+                        var newDigitalValue = _selectedRange.PhysicalToDigital(exactValue);
                         validateResult =
                             InputValidation.ValidateSameValueOtherPoint(
                                 newDigitalValue,
@@ -548,6 +549,7 @@ namespace WelmeNo.ViewModels
                             _errorInfo.Remove("NominalPhysicalUpperText");
                             RaisePropertyChanged(() => NominalPhysicalUpperText);
 
+                            _nominalPhysicalLower = exactValue;
                             _selectedRange.NominalPhysicalLower = _nominalPhysicalLower;
 
                             if (newDigitalValue != _nominalDigitalLower)
@@ -1599,9 +1601,10 @@ namespace WelmeNo.ViewModels
             AppendFormattedInfoText("Adjustment started...");
             RaiseUpdatedStatus();
 
+            // The DTO holds this run's channels before the acquisition can report an error.
+            InitInputAiDTO(chIndexes);
             if (_aiModule.InitAcquisition(_selectedRange, chIndexes, OnAcquisitionStatusChanged, OnAcquisitionProgressChanged))
             {
-                InitInputAiDTO(chIndexes);
                 StartAcquisition();
             }
         }
@@ -1671,15 +1674,20 @@ namespace WelmeNo.ViewModels
             {
                 if (!_aiModule.ActivateSelectedUserAdjustment())
                 {
+                    _adjustmentStatus = AdjustmentStatus.Idle;
+                    RaiseUpdatedStatus();
                     return;
                 }
 
                 ClearAcquiredValues(_inputAiDTO.ChannelIndexes);
 
                 // If a channel cannot be set to unadjusted, nothing is started. The adjustment
-                // status stays as it was set in InitAcquisitionSettings.
+                // ends, and the channels get their EEPROM values back.
                 if (!SetDriverChannelsUnadjusted(_inputAiDTO.ChannelIndexes))
                 {
+                    _adjustmentStatus = AdjustmentStatus.Idle;
+                    RaiseUpdatedStatus();
+                    ResetAdjustmentChannelsWithEepromValues(_inputAiDTO.ChannelIndexes);
                     return;
                 }
             }
@@ -1886,6 +1894,9 @@ namespace WelmeNo.ViewModels
                 RaiseUpdatedStatus();
 
                 AppendFormattedInfoText("Adjustment ended with status: " + acqStatus);
+                // The driver channels set to unadjusted for the measurement get their EEPROM
+                // values back.
+                ResetAdjustmentChannelsWithEepromValues(_inputAiDTO.ChannelIndexes);
 
                 // An acquisition error switches to the info tab, where the error text is appended.
                 if (acqStatus == AcquisitionStatus.Error)

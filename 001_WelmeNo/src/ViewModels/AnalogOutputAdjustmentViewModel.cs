@@ -221,13 +221,13 @@ namespace WelmeNo.ViewModels
 
         private bool CanLoadFactoryAdjustmentValuesExecute()
             {
-            return _activeModule != null;
+            return _activeModule != null && _selectedRange != null;
             }
 
         private void LoadFactoryAdjustmentValuesExecute()
             {
-            // Both the factory load and the file import rely on a selected range, although their
-            // CanExecute checks only the active module.
+            // Both the factory load and the file import rely on a selected range, which their
+            // CanExecute checks too.
             LoadAoFactoryAdjustmentValues(_selectedRange.RangeIndex);
             }
 
@@ -247,7 +247,7 @@ namespace WelmeNo.ViewModels
 
         private bool CanOpenAdjustmentFileExecute()
             {
-            return _activeModule != null;
+            return _activeModule != null && _selectedRange != null;
             }
 
         private void OpenAdjustmentFileExecute()
@@ -625,7 +625,7 @@ namespace WelmeNo.ViewModels
                     // This starts the asynchronous EEPROM write and returns without waiting for
                     // it. The caller proceeds with switching modules or closing while the write
                     // may still be running.
-                    WriteDriverValuesToEeprom(_selectedRange.RangeIndex);
+                    WriteDriverValuesToEeprom(_selectedRange?.RangeIndex ?? AdqCommon.InvalidIndex);
                     result = true;
                     }
                 else if (dialogResult == MessageBoxResult.No)
@@ -719,6 +719,8 @@ namespace WelmeNo.ViewModels
                     RaisePropertyChanged(() => SelectedRange);
                     RaiseUpdatedStatus();
 
+                    OpenAdjustmentFileCommand.RaiseCanExecuteChanged();
+                    LoadFactoryAdjustmentValuesCommand.RaiseCanExecuteChanged();
                     DiscardAcquisitionValuesCommand.RaiseCanExecuteChanged();
                     ReloadProgramStartValuesCommand.RaiseCanExecuteChanged();
                     ReloadEepromValuesCommand.RaiseCanExecuteChanged();

@@ -468,7 +468,7 @@ namespace WelmeNo.ViewModels
             }
         }
 
-        private void ExportPropertiesToXmlExecute()
+        private async void ExportPropertiesToXmlExecute()
         {
             // The name gets the current date, for example "CYNOTEC-Manager 2024-03-05"; null as
             // the default path leaves the folder to the dialog.
@@ -479,7 +479,14 @@ namespace WelmeNo.ViewModels
             {
                 var xmlPropertiesExporter = new XMLPropertiesExporter(_moduleLocator);
 
-                xmlPropertiesExporter.SaveToFile(filename);
+                try
+                {
+                    await xmlPropertiesExporter.SaveToFile(filename);
+                }
+                catch (Exception ex)
+                {
+                    DialogProvider.ShowErrorMessage(ex.Message + Environment.NewLine + filename);
+                }
             }
         }
 

@@ -74,6 +74,8 @@ namespace WelmeNo.ViewModels
         private void ResetValueExecute()
         {
             NominalDigital = _inputAiDTO.InitialDigitalValue;
+            // Also replaces invalid text when the digital value is still the initial one.
+            NominalPhysicalText = string.Format(AdqCommon.PhysicalNumberFormat, _inputAiDTO.InitialPhysicalValue);
         }
 
         private bool CanOkExecute(IClosable arg)

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using GalaSoft.MvvmLight.Messaging;
 using WelmeNo.Messages;
@@ -49,11 +50,17 @@ namespace ADQ.Tests.WelmeNo
         /// </summary>
         private Acquisition Acquire(params uint[] channels)
         {
+            Assert.Equal(AcquisitionStatus.Ended, RunAcquisition(10000, channels));
+            return (Acquisition)typeof(AiModule).GetField("_acquisition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Ai);
+        }
+
+        private AcquisitionStatus RunAcquisition(double frequency, uint[] channels)
+        {
             AcquisitionStatus status = AcquisitionStatus.Idle;
             using (ManualResetEventSlim ended = new ManualResetEventSlim())
             {
                 Ai.FrameLength = (uint)channels.Length;
-                Ai.DesiredSampleFrequency = 10000;
+                Ai.DesiredSampleFrequency = frequency;
                 Ai.NumberOfFrames = 1000;
                 Assert.True(Ai.InitAcquisition(Ai.ModuleRanges[0], channels.ToList(), (s, e) =>
                 {
@@ -63,21 +70,7 @@ namespace ADQ.Tests.WelmeNo
                 Ai.StartAcquisition(32768);
                 Assert.True(ended.Wait(TimeSpan.FromSeconds(10)));
             }
-            Assert.Equal(AcquisitionStatus.Ended, status);
-            return (Acquisition)typeof(AiModule).GetField("_acquisition", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Ai);
-        }
-
-        /// <summary>
-        /// The exporters write their file in the background.
-        /// </summary>
-        private static XDocument WaitForXml(string file)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                Thread.Sleep(50);
-                try { return XDocument.Load(file); } catch (System.Xml.XmlException) { }
-            }
-            throw new TimeoutException(file);
+            return status;
         }
 
         [Fact]
@@ -90,6 +83,7 @@ namespace ADQ.Tests.WelmeNo
             Assert.EndsWith("ALLDAQ_DLL.dll", _locator.LibraryPath);
             Assert.NotEqual(0u, _locator.LibraryVersion);
             Assert.Equal(new[] { 250000.0, 125000.0 }, Ai.MaximumSampleFrequencies.Take(2));
+            Assert.Equal("4.8 or later", typeof(SystemInfo).GetMethod("CheckFor45PlusVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { 528040 }));
             Assert.Contains("Board 1, Module 0 has different ranges per channel.", _locator.DataErrorText);
 
             uint level = Board3.TTLVoltageLevelList.First(l => l != Board3.CurrentTTLVoltageLevel);
@@ -100,18 +94,19 @@ namespace ADQ.Tests.WelmeNo
         }
 
         [Fact]
-        public void XMLPropertiesExporter_WritesEveryBoardAndModule()
+        public async Task XMLPropertiesExporter_WritesEveryBoardAndModuleAndReportsAFailedSave()
         {
             string file = TempFile();
-            new XMLPropertiesExporter(_locator).SaveToFile(file);
+            await new XMLPropertiesExporter(_locator).SaveToFile(file);
 
-            XDocument document = WaitForXml(file);
+            XDocument document = XDocument.Load(file);
             string xml = document.ToString();
             foreach (Board board in _locator.Boards)
             {
                 Assert.Contains(board.BoardName, xml);
             }
             Assert.True(document.Descendants().Count() > 100);
+            await Assert.ThrowsAsync<DirectoryNotFoundException>(() => new XMLPropertiesExporter(_locator).SaveToFile(Path.Combine(file + ".missing", "system.xml")));
         }
 
         [Fact]
@@ -129,6 +124,14 @@ namespace ADQ.Tests.WelmeNo
             // Channel 4 carries a 2 V sine of 250 Hz around 0 V: RMSD is 2 V / √2.
             Assert.Equal(0.0, range.DigitalToPhysical(acquisition.ChannelAverages[1]), 1);
             Assert.Equal(2.0 / Math.Sqrt(2), acquisition.ChannelRmsds[1] * range.PhysicalResolution, 1);
+        }
+
+        [Fact]
+        public void Acquisition_ReportsAFailedStartAndTheNextRunStillRuns()
+        {
+            // Below 5 Hz a notification holds no frame, which the driver refuses at the start.
+            Assert.Equal(AcquisitionStatus.Error, RunAcquisition(2, new uint[] { 0 }));
+            Acquire(0);
         }
 
         [Fact]
@@ -177,20 +180,21 @@ namespace ADQ.Tests.WelmeNo
 
             io.InitDefaultBootAdjustmentID();
             Assert.Equal("User 3", Ao.AdjustmentOnBoot.Value);
+            Assert.Equal("User 6", AdqCommon.GetAdjustment(AdqCommon.UserAdjustments[5].Key).Value);
             io.SetDefaultBootAdjustmentID(AdqCommon.FactoryAdjustment.Key);
             Assert.Equal(string.Empty, io.ErrorText);
         }
 
         [Fact]
-        public void XMLAdjustment_ExportedFileIsReadBackAndRefusedByAnotherBoard()
+        public async Task XMLAdjustment_ExportedFileIsReadBackAndRefusedByAnotherBoard()
         {
             AdjustmentIO io = _locator.AdjustmentIo;
             io.SetModule(Ai);
             Ai.InitAdjustmentData(AdqCommon.UserAdjustments[0]);
             Assert.True(io.ReadInitialModuleAdjustmentValues(0));
             string file = TempFile();
-            new XMLAdjustmentExporter(Ai).SaveToFile(file);
-            WaitForXml(file);
+            await new XMLAdjustmentExporter(Ai).SaveToFile(file);
+            await Assert.ThrowsAsync<DirectoryNotFoundException>(() => new XMLAdjustmentExporter(Ai).SaveToFile(Path.Combine(file + ".missing", "adjustment.xml")));
 
             List<AdjustmentIoData> read = new List<AdjustmentIoData>();
             XMLAdjustmentImporter importer = new XMLAdjustmentImporter(Ai, read, 0);

@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight.Messaging;
 using WelmeNo.Models;
 using WelmeNo.Utility;
 using WelmeNo.ViewModels;
+using WelmeNo.ViewModels.ListView;
 using Xunit;
 
 namespace ADQ.Tests.WelmeNo
@@ -129,7 +130,7 @@ namespace ADQ.Tests.WelmeNo
         }
 
         [Fact]
-        public void AnalogOutputAdjustment_ModuleChoiceEnablesTheFileAndFactoryCommands()
+        public void AnalogOutputAdjustment_ModuleAndRangeChoiceEnableTheFileAndFactoryCommands()
         {
             AnalogOutputAdjustmentViewModel vm = new AnalogOutputAdjustmentViewModel(_locator.AdjustmentIo, Board3);
             RelayCommand[] commands = { vm.OpenAdjustmentFileCommand, vm.SaveAdjustmentToFileCommand, vm.LoadFactoryAdjustmentValuesCommand };
@@ -144,7 +145,27 @@ namespace ADQ.Tests.WelmeNo
                 .Invoke(vm, new object[] { Board3.AoModules[0] });
 
             Assert.Equal(commands, changed);
+            // Opening a file and loading the factory values act on the range, which is not chosen yet.
+            Assert.Equal(new[] { false, true, false }, commands.Select(c => c.CanExecute(null)));
+
+            // The SelectedRange setter shows the range's rows through the WPF dispatcher.
+            typeof(AnalogOutputAdjustmentViewModel).GetField("_selectedRange", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(vm, vm.Ranges[1]);
             Assert.All(commands, c => Assert.True(c.CanExecute(null)));
+        }
+
+        [Fact]
+        public void MeasuredItemRow_UpdateValueAnnouncesTheCellsValueAndColour()
+        {
+            MeasuredItemRowViewModel row = new MeasuredItemRowViewModel(0, "Upper", "Actual");
+            row.CellValueItems.Add(new CellViewModel());
+            List<string> changed = new List<string>();
+            row.CellValueItems[0].PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+
+            row.UpdateValue(0, "+1.5", ValueStatus.OutOfRange);
+
+            Assert.Equal(new[] { "CellValue", "ForegroundColor" }, changed);
+            Assert.Equal("Red", row.CellValueItems[0].ForegroundColor);
         }
 
         [Fact]
@@ -177,6 +198,38 @@ namespace ADQ.Tests.WelmeNo
             vm.SetChannelsAndRangeCommand.Execute(null);
             Assert.Contains("- channel 3", aiModule.InfoText);
             Assert.Contains(vm.Ranges[2].RangeDisplayText, aiModule.InfoText);
+
+            // Buffers for this many frames cannot be had: the adjustment ends at once.
+            vm.NumberOfFrames = uint.MaxValue.ToString();
+            vm.StartNewAdjustmentCommand.Execute(null);
+            Assert.True(vm.IsAdjustmentStatusIdle);
+            Assert.Contains("Adjustment ended with status: Error", vm.InfoText);
+        }
+
+        /// <summary>
+        /// An acquisition that is stopped or fails ends the adjustment (the steps before it show the
+        /// WPF input dialog, so they are called directly): the measured channels, set unadjusted in
+        /// the driver, get the values the module holds from the EEPROM back.
+        /// </summary>
+        [Fact]
+        public void AnalogInputAdjustment_StoppedAcquisitionRestoresTheChannelsFromTheEeprom()
+        {
+            AiModule aiModule = Board3.AiModules[0];
+            AnalogInputAdjustmentViewModel vm = new AnalogInputAdjustmentViewModel(_locator.AdjustmentIo, aiModule);
+            WaitFor(() => vm.SelectedRange != null);
+            uint rangeIndex = vm.SelectedRange.RangeIndex;
+            AdjustmentIoData data = new AdjustmentIoData(aiModule.ModuleIndex, 1, rangeIndex);
+            data.DigitalAdjValues.Nominal1 = 10100; data.DigitalAdjValues.Actual1 = 10000;
+            data.DigitalAdjValues.Nominal2 = 50100; data.DigitalAdjValues.Actual2 = 50000;
+            _locator.AdjustmentIo.SetImportedAdjustmentValuesToAcquisition(new List<AdjustmentIoData> { data }, rangeIndex);
+            Assert.True(_locator.AdjustmentIo.ApplyAiAdjustmentDataToDriver(1, rangeIndex));
+
+            typeof(AnalogInputAdjustmentViewModel).GetMethod("InitInputAiDTO", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(vm, new object[] { new List<uint> { 1 } });
+            typeof(AnalogInputAdjustmentViewModel).GetMethod("UpdateAcquisitionStatus", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(vm, new object[] { AcquisitionStatus.Cancelled });
+
+            Assert.Equal(AdjustmentValuesStatus.Unadjusted, aiModule.GetAiAdjustmentValues(AdjustmentValueType.Driver, aiModule.ModuleIndex, 1, rangeIndex).DigitalAdjValues.AdjValueStatus);
         }
     }
 }

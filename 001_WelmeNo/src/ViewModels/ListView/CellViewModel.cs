@@ -9,14 +9,25 @@ namespace WelmeNo.ViewModels.ListView
     public class CellViewModel : ViewModelBase
     {
         ValueStatus _valueStatus;
+        string _cellValue = string.Empty;
+        string _foregroundColor;
         
         public CellViewModel()
         {
             this.ResetCellValue();
         }
 
-        public string CellValue { get; set; } = string.Empty;
-        public string ForegroundColor { get; private set; }
+        public string CellValue
+        {
+            get { return _cellValue; }
+            set { Set(() => CellValue, ref _cellValue, value); }
+        }
+
+        public string ForegroundColor
+        {
+            get { return _foregroundColor; }
+            private set { Set(() => ForegroundColor, ref _foregroundColor, value); }
+        }
 
         public ValueStatus ValueStatus
         {
@@ -25,8 +36,7 @@ namespace WelmeNo.ViewModels.ListView
                 return _valueStatus;
             }
 
-            // ForegroundColor is set here without a change notification, so bindings see the new
-            // colour only when the row raises its own notifications.
+            // ForegroundColor announces its change, so bound cells show the new colour.
             set
             {
                 _valueStatus = value;

@@ -41,10 +41,8 @@ namespace WelmeNo.ViewModels.ListView
         {
             CellValueItems[valueItemIndex].CellValue = value;
             CellValueItems[valueItemIndex].ValueStatus = valueStatus;
-            // Cell properties do not notify on their own, so the row raises notifications to make
-            // the view refresh the changed cell and its colour.
+            // The cell announces its new value and colour itself.
             RaisePropertyChanged(() => CellValueItems);
-            RaisePropertyChanged("CellValueItems[" + valueItemIndex + "].CellValue");
         }
 
         public ObservableCollection<CellViewModel> CellValueItems { get; } = new ObservableCollection<CellViewModel>();
