@@ -229,9 +229,10 @@ namespace AIReadContinuous.ALLDAQ
 
             // Frames per display screen, e.g. 2 s at 1000 Hz gives 2000.
             var n = (uint)(DisplaySeconds * ActualSampleFrequency);
-            // Notify block is the smaller of one screen and a tenth of a second, e.g. min(2000,
-            // 100) = 100 frames; a StopAfterFrames count smaller than that shrinks it further.
-            _notifyAfterFrames = Math.Min(n, (uint)(ActualSampleFrequency / _notificationsPerSecond));
+            // Notify block is the smaller of one screen and a tenth of a second (at least one
+            // frame), e.g. min(2000, 100) = 100 frames; a StopAfterFrames count smaller than that
+            // shrinks it further.
+            _notifyAfterFrames = Math.Min(n, Math.Max(1u, (uint)(ActualSampleFrequency / _notificationsPerSecond)));
             if ((StopAfterFrames > 0) && (StopAfterFrames < _notifyAfterFrames))
             {
                 _notifyAfterFrames = (uint)StopAfterFrames;
@@ -335,8 +336,6 @@ namespace AIReadContinuous.ALLDAQ
 
             _physicalFrames = _physicalFrames1;
             _physicalIndex = 0;
-            // Pinned so the driver can keep writing into _frames for the whole continuous read.
-            var pinnedFrames = GCHandle.Alloc(_frames, GCHandleType.Pinned);
 
             if (IsUsingStartTrigger())
             {
@@ -344,8 +343,10 @@ namespace AIReadContinuous.ALLDAQ
             }
             
             // Triggers are armed before the read starts; EnableHardwareTrigger throws on a driver
-            // error, which leaves the pinned handle allocated.
+            // error, before the buffer is pinned.
             EnableHardwareTrigger();
+            // Pinned so the driver can keep writing into _frames for the whole continuous read.
+            var pinnedFrames = GCHandle.Alloc(_frames, GCHandleType.Pinned);
             if(ModelName.Equals("ADQ-412"))
             {
                 _adqError = AdqDriver.adqReadWithAdditionalInformation(BoardIndex, ModuleIndex, 0x1100001u);
@@ -492,10 +493,11 @@ namespace AIReadContinuous.ALLDAQ
                         uint j = i;
                         double averageValue = 0;
                         int count;
-                        // Averages the first 25 values of channel i from the start of the read
-                        // buffer and display buffer, not from the current position; the average is
-                        // scaled by 1000 into ValueRangeDown.
-                        for (count = 0; count < 25; count++)
+                        // Averages the first 25 values of channel i (fewer when the block holds
+                        // fewer frames) from the start of the read buffer and display buffer, not
+                        // from the current position; the average is scaled by 1000 into
+                        // ValueRangeDown.
+                        for (count = 0; count < 25 && j < numberOfValuesReturned; count++)
                         {
                             if ((_frames[j] & 0x40000) != 0)
                             {
@@ -569,7 +571,12 @@ namespace AIReadContinuous.ALLDAQ
             RaisePropertyChanged(AdqCommon.PropertyType.AcquisitionEnded);
             RaisePropertyChanged(AdqCommon.PropertyType.UpdateNumberOfFrames);
 
-            if (_adqError != ADQ_CONSTANTS.ADQ_EOK)
+            if (e.Error != null)
+            {
+                UpdateModuleInfo(e.Error.Message);
+                RaisePropertyChanged(AdqCommon.PropertyType.AcquisitionErrorOccurred);
+            }
+            else if (_adqError != ADQ_CONSTANTS.ADQ_EOK)
             {
                 SetErrorInfo(_errorFunctionName, _adqError);
                 RaisePropertyChanged(AdqCommon.PropertyType.AcquisitionErrorOccurred);
@@ -684,15 +691,16 @@ namespace AIReadContinuous.ALLDAQ
         }
 
         /// <summary>
-        /// Retries until the driver succeeds with an index no greater than 20; a persistent driver
-        /// error blocks forever.
+        /// Retries until the driver gives an index no greater than 20, and gives up on a driver
+        /// error; the error of the acquisition stored in _adqError is kept.
         /// </summary>
         public void GetRange(uint channel, out uint rangeIndex)
         {
+            uint adqError;
             do
             {
-                _adqError = AdqDriver.adqAIGetChannelHardwareRange(BoardIndex, ModuleIndex, channel, out rangeIndex);
-            } while (_adqError != ADQ_CONSTANTS.ADQ_EOK || rangeIndex > 20);
+                adqError = AdqDriver.adqAIGetChannelHardwareRange(BoardIndex, ModuleIndex, channel, out rangeIndex);
+            } while (adqError == ADQ_CONSTANTS.ADQ_EOK && rangeIndex > 20);
         }
     }
 }
