@@ -128,8 +128,8 @@ namespace AIReadBuffer.CYNOTEC
 
 
         /// <summary>
-        /// Call order sets the slot order within a frame. UpdateChannelList must follow so
-        /// FrameLength and the driver list match.
+        /// UpdateChannelList must follow so FrameLength and the driver list match, and the
+        /// settings take the ascending channel order of the frames.
         /// </summary>
         public void AddChannelSetting(uint channelIndex, AnalogRange range)
         {
@@ -219,6 +219,8 @@ namespace AIReadBuffer.CYNOTEC
 
             // One value per selected channel, which is what CalculatePhysicalFrames relies on.
             FrameLength = (uint)ChannelSettings.Count;
+            // The driver gives each frame's values in ascending channel order.
+            ChannelSettings.Sort((a, b) => a.ChannelIndex.CompareTo(b.ChannelIndex));
         }
 
         private void SetChannelListAndFrequency()
@@ -257,7 +259,7 @@ namespace AIReadBuffer.CYNOTEC
         private void CalculatePhysicalFrames()
         {
             // Values are interleaved. With FrameLength 2, channel slot 0 is at 0, 2, 4… and slot 1
-            // is at 1, 3, 5…. Slot order is the ChannelSettings order.
+            // is at 1, 3, 5…. Slot order is the ChannelSettings order, which is the channel order.
             for (uint ch = 0; ch < FrameLength; ch++)
             {
                 ChannelSetting setting = ChannelSettings[(int)ch];

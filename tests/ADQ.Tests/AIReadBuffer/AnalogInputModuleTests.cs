@@ -46,8 +46,9 @@ namespace ADQ.Tests.AIReadBuffer
             module.NumberOfFrames = 200;
             module.DesiredSampleFrequency = 10000;
             module.ChannelSettings.Clear();
-            module.AddChannelSetting(0, module.Ranges[0]);
+            // Added out of channel order; the frames come in channel order.
             module.AddChannelSetting(3, module.Ranges[2]);
+            module.AddChannelSetting(0, module.Ranges[0]);
             module.UpdateChannelList();
             module.ConfigureModule();
             module.ReadFramesFromModule();
