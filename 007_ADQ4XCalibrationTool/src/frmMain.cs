@@ -246,25 +246,26 @@ namespace ADQ4X_CalibrationTool
 		{
 			readFromEeprom();
 		}
-		private void btnAdjust_Click(object sender, EventArgs e)
+		private async void btnAdjust_Click(object sender, EventArgs e)
 		{
 			uint channel = (uint)cmbChannels.SelectedValue;
 
 			controlRunningPartGUI(false);
 
-			adjust(channel, progressBar1);
+			await adjust(channel, progressBar1);
 
 			controlRunningPartGUI(true);
 		}
-		private void btnAdjustAll_Click(object sender, EventArgs e)
+		private async void btnAdjustAll_Click(object sender, EventArgs e)
 		{
 			_ADQ4X.GetChannelNumbers(out List<uint> channelNumbers);
 
 			controlRunningPartGUI(false);
 
+			// One channel after the other: each run fills and writes _calData.
 			foreach (uint channel in channelNumbers)
 			{
-				adjust(channel, progressBar1);
+				await adjust(channel, progressBar1);
 			}
 
 			controlRunningPartGUI(true);
@@ -379,6 +380,7 @@ namespace ADQ4X_CalibrationTool
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message);
+					return;
 				}
 
 				controlRunningPartGUI(true);
@@ -554,6 +556,7 @@ namespace ADQ4X_CalibrationTool
 			ALLDAQ_DLL.WinForms_Components.frmAdq63Popup frmAdq63PopupDlg =
 				new ALLDAQ_DLL.WinForms_Components.frmAdq63Popup("ADQ - 63 / ADQ - 153 buffer and pullup settings", adq63);
 			frmAdq63PopupDlg.ShowDialog();
+			frmAdq63PopupDlg.Dispose();
 
 			return 0;
 		}
@@ -644,7 +647,7 @@ namespace ADQ4X_CalibrationTool
 			controlRunningPartGUI(true);
 		}
 
-		private async void adjust(uint channel, ProgressBar bar)
+		private async Task adjust(uint channel, ProgressBar bar)
 		{
 			uint lo, hi;
 

@@ -73,7 +73,7 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
         [Fact]
         public void Calibrate_OnTwoChannelsStartedTogether_GivesEachChannelsFactors()
         {
-            // frmMain's "adjust all channels" starts one run per channel at once.
+            // Two runs started together wait for each other.
             Calibrator calibrator = CreateCalibrator("SDM36FA", settlingTimeMs: 50);
             Task<ADQ_4.CalibrationData>[] runs = { Task.Run(() => Calibrate(calibrator, 0)), Task.Run(() => Calibrate(calibrator, 1)) };
 

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using ADQ4X_CalibrationTool;
 using ALLDAQ_DLL.Cards;
 using ALLDAQ_DLL.Cards.Constants;
+using ALLDAQ_DLL.Simulation;
 using ALLDAQ_DLL.WinForms_Components;
 using Xunit;
 
@@ -114,6 +116,44 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
                 Assert.Null(Get<Calibrator>("_calibrator"));
             }
             Assert.Single(_dialogs);
+        }
+
+        [Fact]
+        public void StartButton_StaysInTheSelectionWhenTheCalibratorCannotBeCreated()
+        {
+            Get<ComboBox>("cmbUseInstrCurrent").SelectedIndex = 0;
+            Get<ComboBox>("cmbCurrentMultimeters").SelectedIndex = -1;
+
+            Call("btnStart_Click", null, EventArgs.Empty);
+
+            Assert.Null(Get<Calibrator>("_calibrator"));
+            Assert.True(Get<GroupBox>("gbSelect").Enabled);
+            Assert.False(Get<GroupBox>("gbAdjustment").Enabled);
+        }
+
+        [Fact]
+        public void AdjustAll_CalibratesOneChannelAfterTheOtherAndStoresEachChannelsFactors()
+        {
+            Get<ComboBox>("cmbUseInstrCurrent").SelectedIndex = 0;
+            Get<ComboBox>("cmbUseInstrVoltage").SelectedIndex = 0;
+            Get<ComboBox>("cmbCalibrationId").SelectedIndex = 1;
+            Call("btnStart_Click", null, EventArgs.Empty);
+
+            Call("btnAdjustAll_Click", null, EventArgs.Empty);
+            // The controls come back when the last channel is done; the runs' continuations
+            // need the message loop.
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!Get<GroupBox>("gbAdjustment").Enabled)
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromMinutes(1));
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
+
+            Card.GetCalibrationData(out ADQ_4.CalibrationData[] data, (GlobalEnums.CalibrationId)Get<ComboBox>("cmbCalibrationId").SelectedValue);
+            Assert.All(data, d => Assert.Equal(1 / (1 + SimAdq4XCard.DacGainError), d.corrFactorDACSlope, 6));
+            Assert.All(data, d => Assert.Equal(1 / (1 + SimAdq4XCard.InaGainError), d.corrFactorINASlope, 6));
+            Call("btnResetEEPROM_Click", null, EventArgs.Empty);
         }
 
         [Fact]
