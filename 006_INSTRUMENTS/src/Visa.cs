@@ -63,12 +63,12 @@ namespace INSTRUMENTS
     public void Disconnect()
     {
       int cTimeout = 10;
-      // Tries at most ten times, 100 ms apart; the loop stops early only once the session field is
-      // null.
+      // Tries at most ten times, 100 ms apart; a single pass sets the session field to null.
       while (_usbSession != null && cTimeout-- > 0)
       {
         ResourceManager visaResourceManager = ResourceManager.GetLocalManager();
         _usbSession.Dispose();
+        _usbSession = null;
         Thread.Sleep(100);
       }
     }

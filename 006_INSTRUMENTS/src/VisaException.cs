@@ -7,12 +7,13 @@ namespace INSTRUMENTS
     private string message = "";
 
     /// <summary>
-    /// Message is the stored field, a newline, then the text passed to the constructor.
+    /// Message is the stored field and a newline, when it has any, then the text passed to the
+    /// constructor.
     /// </summary>
     public override string Message {  get 
   
     {
-        return message + "\n" + base.Message;
+        return string.IsNullOrEmpty(message) ? base.Message : message + "\n" + base.Message;
       }
     }
     public EXCEPTION_TYPE ExceptionType { get; private set; }

@@ -4,8 +4,8 @@ namespace INSTRUMENTS
 {
     public static class Tools
     {
-        // Parses a SDM result of the form "+2.83280963E-03\n"
-        // and scales the computed value by 1000.
+        // Parses a SDM result of the form "+2.83280963E-03\n", whatever the culture's decimal
+        // separator, and scales the computed value by 1000.
         public static void GetDoubleValueFromFormattedResult(string strValue, out double dValue)
         {
             // Assumes the first character is the mantissa sign and the last four are sign, two
@@ -19,7 +19,10 @@ namespace INSTRUMENTS
             int iPostExponent = Convert.ToInt32(strValue.Substring(strValue.Length - 3, 2));
             iExponent = strExponentSign == "+" ? iExponent + iPostExponent : iExponent - iPostExponent;
 
-            dValue = Convert.ToDouble(strValueWithoutSign) * Math.Pow(10, Convert.ToInt32(iExponent));
+            // The exponent counts the fraction digits, so the digits are read without the point.
+            dValue = Convert.ToDouble(strValueWithoutSign.Replace(".", "")) * Math.Pow(10, Convert.ToInt32(iExponent));
+            if (strNumbersVaule == "-")
+                dValue = -dValue;
             dValue = dValue * 1000; // [V] -> [mV]
         }
     }

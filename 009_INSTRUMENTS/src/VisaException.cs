@@ -10,8 +10,9 @@ namespace INSTRUMENTS
         {
             get
             {
-                // Every read gives the same text: the field's content, a newline and base.Message.
-                return message + "\n" + base.Message;
+                // Every read gives the same text: the field's content and a newline, when it has
+                // any, and base.Message.
+                return string.IsNullOrEmpty(message) ? base.Message : message + "\n" + base.Message;
             }
         }
 

@@ -42,6 +42,15 @@ namespace ADQ.Tests.INSTRUMENTS
         }
 
         [Fact]
+        public void GetDoubleValueFromFormattedResult_GivesTheSignedValueInMilliunits()
+        {
+            Tools.GetDoubleValueFromFormattedResult("+2.83280963E-03\n", out double value);
+            Assert.Equal(2.83280963, value, 9);
+            Tools.GetDoubleValueFromFormattedResult("-1.25000000E+00\n", out value);
+            Assert.Equal(-1250.0, value, 9);
+        }
+
+        [Fact]
         public void ConnectTo_WithoutMatchingInstrument_Throws()
         {
             Visa visa = new Visa();
