@@ -32,7 +32,7 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             // Only "OFF" and "0" to "3" are recognised. A null, non-string or other value matches
-            // no case and sends nothing from this switch.
+            // no case and falls to the default branch.
             switch (parameter as string)
             {
                 case "OFF":
@@ -50,13 +50,13 @@ namespace I2CBoardApplication.Commands
                 case "3":
                     aDQ_CDI_BB.SelectAudioPort(true, 3);
                     break;
+                default:
+                    // No port named by the parameter: the model selection decides, and OFF
+                    // switches the port off.
+                    if (aDQ_CDI_BB_DigitalPortsModel.SelectedAudioPort == AudioPort.OFF)
+                        aDQ_CDI_BB.SelectAudioPort(false, 0);
+                    break;
             }
-
-            // This check runs after the switch and uses the model selection, not the parameter.
-            // When the model says OFF, the port is switched off even if the parameter had just
-            // selected a DUT.
-            if (aDQ_CDI_BB_DigitalPortsModel.SelectedAudioPort == AudioPort.OFF)
-                aDQ_CDI_BB.SelectAudioPort(false, 0);
         }
     }
 }

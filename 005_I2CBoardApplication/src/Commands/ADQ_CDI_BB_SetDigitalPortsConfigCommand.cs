@@ -61,12 +61,12 @@ namespace I2CBoardApplication.Commands
                         }
                         case "OutputSink":
                         {
-                            aDQ_CDI_BB.SetConfigDigitalPort((uint)dut, OutConfig.Output, OutStructureConfig.PushPull);
+                            aDQ_CDI_BB.SetConfigDigitalPort((uint)dut, OutConfig.Output, OutStructureConfig.OpenDrain);
                             break;
                         }
                         case "OutputSource":
                         {
-                            aDQ_CDI_BB.SetConfigDigitalPort((uint)dut, OutConfig.Output, OutStructureConfig.OpenDrain);
+                            aDQ_CDI_BB.SetConfigDigitalPort((uint)dut, OutConfig.Output, OutStructureConfig.PushPull);
                             break;
                         }
                         default:

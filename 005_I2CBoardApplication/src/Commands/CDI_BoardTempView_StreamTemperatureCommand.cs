@@ -1,6 +1,8 @@
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
+using System;
 using System.Threading.Tasks;
 using static ALLDAQ_DLL.WPF_Components.Models.MainModel;
 
@@ -49,15 +51,19 @@ namespace I2CBoardApplication.Commands
         {
             // task in process
             cDI_BoardTempModel.EnterPath();
+            try
+            {
+                // read on-board temperature
+                cDI_BoardTempModel.ChipLM75A.GetTemperature(out double temperature);
 
-            // read on-board temperature
-            cDI_BoardTempModel.ChipLM75A.GetTemperature(out double temperature);
-
-            // set on board temperature to view
-            cDI_BoardTempModel.Temp = temperature.ToString("0.0");
-
-            // task is not in process
-            cDI_BoardTempModel.LeavePath();
+                // set on board temperature to view
+                cDI_BoardTempModel.Temp = temperature.ToString("0.0");
+            }
+            finally
+            {
+                // task is not in process
+                cDI_BoardTempModel.LeavePath();
+            }
 
             return 1;
         }
@@ -74,7 +80,14 @@ namespace I2CBoardApplication.Commands
             do
             {
                 // measure on-board temperature
-                measure();
+                try
+                {
+                    await measure();
+                }
+                catch (Exception ex)
+                {
+                    mainModel.AddInfo(ExceptionToString.Message(ex));
+                }
 
                 await Task.Delay(cDI_BoardTempModel.MILLISECONDS_IDLE_TIME);
             }

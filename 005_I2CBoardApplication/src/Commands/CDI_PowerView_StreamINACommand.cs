@@ -1,6 +1,8 @@
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
+using System;
 using System.Threading.Tasks;
 
 namespace I2CBoardApplication.Commands
@@ -13,6 +15,8 @@ namespace I2CBoardApplication.Commands
     {
         private readonly MainModel mainModel;
         private readonly DutPowerModel dutPowerModel;
+        // number of the latest run; a loop of an earlier run ends at its next check
+        private int run;
 
         public CDI_PowerView_StreamINACommand(MainModel mainModel, DutPowerModel dutPowerModel)
         {
@@ -33,33 +37,36 @@ namespace I2CBoardApplication.Commands
         {
             this.dutPowerModel.EnterPath();
             short uDiff = 0;
-
-            this.dutPowerModel.INA226.GetShuntVoltageRegister(ref uDiff);
-
             double value_1 = 0.0;
-
-            if (this.dutPowerModel.Range == DutPowerModel.CurrentRange._16A)
-            {
-                // The 16 A range takes register counts times 2.5 µV over 10; for example 4000
-                // counts gives 0.0010.
-                value_1 = uDiff * 0.0025 / 10;
-            }
-            else
-            {
-                // Other ranges use the same scaling as the UBus view: 2000 counts gives 5 mV,
-                // shown as about 1.0020.
-                value_1 = uDiff * 0.0025 * 1000 / 4.99;
-            }
-
             short uBus = 0;
-            this.dutPowerModel.INA226.GetBusVoltageRegister(out uBus);
+            try
+            {
+                this.dutPowerModel.INA226.GetShuntVoltageRegister(ref uDiff);
 
-            this.dutPowerModel.LeavePath();
+                if (this.dutPowerModel.Range == DutPowerModel.CurrentRange._16A)
+                {
+                    // The 16 A range takes register counts times 2.5 µV over 10; for example 4000
+                    // counts gives 1.0000 (A).
+                    value_1 = uDiff * 0.0025 / 10;
+                }
+                else
+                {
+                    // Other ranges use the same scaling as the UBus view: 2000 counts gives 5 mV,
+                    // shown as about 1002.0 (µA over 4.99 Ω), as the power stream shows it.
+                    value_1 = uDiff * 0.0025 * 1000 / 4.99;
+                }
+
+                this.dutPowerModel.INA226.GetBusVoltageRegister(out uBus);
+            }
+            finally
+            {
+                this.dutPowerModel.LeavePath();
+            }
 
             double value_2 = uBus * 0.00125;
-            // While on the 16 A range, if HighRangeSet reports true for the DUT, the model is
-            // flagged Overflow and the 16 A range is applied again.
-            if (this.dutPowerModel.Range == DutPowerModel.CurrentRange._16A)
+            // While on the low range, if HighRangeSet reports that the board switched the DUT to
+            // the high range, the model is flagged Overflow and set to the 16 A range.
+            if (this.dutPowerModel.Range == DutPowerModel.CurrentRange._8mA)
                 if (this.dutPowerModel.HighRangeSet(this.dutPowerModel.Dut))
                 {
                     this.dutPowerModel.Overflow = true;
@@ -80,13 +87,21 @@ namespace I2CBoardApplication.Commands
             if (this.dutPowerModel.StrButtonContent.Equals("run"))
             {
                 this.dutPowerModel.StrButtonContent = "stop";
+                int thisRun = ++this.run;
 
                 do
                 {
-                    this.measure();
+                    try
+                    {
+                        await this.measure();
+                    }
+                    catch (Exception ex)
+                    {
+                        this.mainModel.AddInfo(ExceptionToString.Message(ex));
+                    }
                     await Task.Delay(2000);
                 }
-                while (this.dutPowerModel.StrButtonContent.Equals("stop"));
+                while (this.dutPowerModel.StrButtonContent.Equals("stop") && thisRun == this.run);
             }
             else if (this.dutPowerModel.StrButtonContent.Equals("stop"))
             {

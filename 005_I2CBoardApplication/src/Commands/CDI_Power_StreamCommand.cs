@@ -1,4 +1,5 @@
 using ALLDAQ_DLL.Cards;
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -23,6 +24,9 @@ namespace I2CBoardApplication.Commands
 
         // cdi board
         readonly ADQ_CDI_BB aDQ_CDI_BB;
+
+        // number of the latest run; a loop of an earlier run ends at its next check
+        int run;
 
         #endregion
 
@@ -102,18 +106,26 @@ namespace I2CBoardApplication.Commands
             if (dutPowerModel.StrButtonContent.Equals("run")) {   // If button content is "run"
                 // Set button content to "stop"
                 dutPowerModel.StrButtonContent = "stop";
+                int thisRun = ++run;
 
                 // until stop EV, do power measure
                 do
                 {
                     // measure power
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (Exception ex)
+                    {
+                        mainModel.AddInfo(ExceptionToString.Message(ex));
+                    }
 
                     // The loop condition is checked after the delay, so stopping takes up to 2 s
                     // to take effect.
                     await Task.Delay(2000);
                 }
-                while (dutPowerModel.StrButtonContent.Equals("stop"));
+                while (dutPowerModel.StrButtonContent.Equals("stop") && thisRun == run);
             }
             else if (dutPowerModel.StrButtonContent.Equals("stop")) // If button content is "stop"
             {

@@ -1,8 +1,10 @@
 using ALLDAQ_DLL.Cards;
 using ALLDAQ_DLL.Circuits.Chips.MCP960X;
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
+using System;
 using System.Diagnostics;
 using System.Threading.Tasks;
 using static ALLDAQ_DLL.WPF_Components.Models.MainModel;
@@ -33,6 +35,9 @@ namespace I2CBoardApplication.Commands
         object guard = new object();
 
         Stopwatch sw = new Stopwatch();     // stopwatch
+
+        // number of the latest run; a loop of an earlier run ends at its next check
+        int run;
 
         #endregion
 
@@ -111,16 +116,24 @@ namespace I2CBoardApplication.Commands
             {
                 // Set button content to "stop"
                 mCP960XModel.StringButtonContent = "stop";
+                int thisRun = ++run;
 
                 // until stop EV, do stream
                 do
                 {
                     // measure temperature
-                    measure();
+                    try
+                    {
+                        await measure();
+                    }
+                    catch (Exception ex)
+                    {
+                        mainModel.AddInfo(ExceptionToString.Message(ex));
+                    }
 
                     await Task.Delay(2000);
                 }
-                while (mCP960XModel.StringButtonContent.Equals("stop"));
+                while (mCP960XModel.StringButtonContent.Equals("stop") && thisRun == run);
             }
             else if (mCP960XModel.StringButtonContent.Equals("stop")) // If button content is "stop"
             {

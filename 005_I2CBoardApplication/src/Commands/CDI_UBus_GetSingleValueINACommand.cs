@@ -1,6 +1,8 @@
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
+using System;
 using static ALLDAQ_DLL.WPF_Components.Models.MainModel;
 
 namespace I2CBoardApplication.Commands
@@ -47,15 +49,23 @@ namespace I2CBoardApplication.Commands
         public async override void Execute(object parameter)
         {
             model.EnterPath();
+            try
+            {
+                model.UChip.GetBusVoltageRegister(out short value);
 
-            model.UChip.GetBusVoltageRegister(out short value);
+                // Each bus voltage step is 1.25 mV. For example, a raw value of 4000 gives 5.0000 V.
+                double dValue = value * 0.00125;
 
-            // Each bus voltage step is 1.25 mV. For example, a raw value of 4000 gives 5.0000 V.
-            double dValue = value * 0.00125;
-
-            model.UBusValue = dValue.ToString("0.0000");
-
-            model.LeavePath();
+                model.UBusValue = dValue.ToString("0.0000");
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
+            finally
+            {
+                model.LeavePath();
+            }
 
         }
 

@@ -1,6 +1,8 @@
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
+using System;
 using System.Threading.Tasks;
 
 namespace I2CBoardApplication.Commands
@@ -14,6 +16,8 @@ namespace I2CBoardApplication.Commands
         private readonly MainModel mainModel;
         private readonly CDI_UBusUDiffModel model;
         private object guard = new object();
+        // number of the latest run; a loop of an earlier run ends at its next check
+        private int run;
 
         public CDI_UBus_StreamINACommand(MainModel mainModel, CDI_UBusUDiffModel model)
         {
@@ -33,28 +37,32 @@ namespace I2CBoardApplication.Commands
             lock (guard)
             {
                 this.model.EnterPath();
+                try
+                {
+                    short uDiff = 0;
 
-                short uDiff = 0;
+                    this.model.UChip.GetShuntVoltageRegister(ref uDiff);
 
-                this.model.UChip.GetShuntVoltageRegister(ref uDiff);
+                    double value = 0.0;
+                    // Register count times 0.0025 gives millivolts (2.5 µV each), times 1000 over
+                    // 4.99 gives the value shown in µA; for example 2000 counts gives 5 mV, which
+                    // becomes about 1002.0, as the power stream shows its low range.
+                    value = uDiff * 0.0025 * 1000 / 4.99;
 
-                double value = 0.0;
-                // Register count times 2.5 µV gives volts, times 1000 over 4.99 gives the value
-                // shown; for example 2000 counts gives 5 mV, which becomes about 1.0020.
-                value = uDiff * 0.0025 * 1000 / 4.99;
+                    short uBus = 0;
+                    this.model.UChip.GetBusVoltageRegister(out uBus);
 
-                short uBus = 0;
-                this.model.UChip.GetBusVoltageRegister(out uBus);
+                    // Bus register counts are scaled by 1.25 mV each, so 4000 counts reads 5.0000.
+                    double value1 = uBus * 0.00125;
 
-                // Bus register counts are scaled by 1.25 mV each, so 4000 counts reads 5.0000.
-                double value1 = uBus * 0.00125;
-
-                this.model.UDiffValue = value.ToString("0.0000");
-                this.model.UBusValue = value1.ToString("0.0000");
-
-                // If a register read throws, this call is skipped and the exception is not caught
-                // here.
-                this.model.LeavePath();
+                    this.model.UDiffValue = value.ToString("0.0000");
+                    this.model.UBusValue = value1.ToString("0.0000");
+                }
+                finally
+                {
+                    // Left also when a register read throws; the exception goes on to Execute.
+                    this.model.LeavePath();
+                }
             }
 
             return 1;
@@ -67,16 +75,24 @@ namespace I2CBoardApplication.Commands
             if (this.model.StrButtonContent.Equals("run"))
             {
                 this.model.StrButtonContent = "stop";
+                int thisRun = ++this.run;
 
                 do
                 {
-                    // Not awaited; measure holds no await and runs to completion synchronously
-                    // before the delay starts.
-                    this.measure();
+                    // measure holds no await and runs to completion synchronously before the
+                    // delay starts; a failed read is reported in the info log.
+                    try
+                    {
+                        await this.measure();
+                    }
+                    catch (Exception ex)
+                    {
+                        this.mainModel.AddInfo(ExceptionToString.Message(ex));
+                    }
 
                     await Task.Delay(1000);
                 }
-                while (model.StrButtonContent.Equals("stop"));
+                while (model.StrButtonContent.Equals("stop") && thisRun == this.run);
             }
             else if (this.model.StrButtonContent.Equals("stop"))
             {

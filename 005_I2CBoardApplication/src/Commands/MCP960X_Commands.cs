@@ -1,4 +1,5 @@
 using ALLDAQ_DLL.Circuits.Chips.MCP960X;
+using ALLDAQ_DLL.Utilities;
 using ALLDAQ_DLL.WPF_Components.Commands;
 using ALLDAQ_DLL.WPF_Components.Models;
 using I2CBoardApplication.Models;
@@ -143,13 +144,19 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             mCP960XModel.EnterPath();
-
-            // There is no try here, so an exception skips LeavePath and goes to the caller.
-            mCP960XModel.MCP960X.GetConfig(out MCP960X.ThermoCoupleType TCType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution adcResolution);
-            mCP960XModel.TCType = TCType;
-            mCP960XModel.FilterCoefficient = filterCoefficient;
-            mCP960XModel.ADCMeasurementResolution = adcResolution;
-
+            try
+            {
+                mCP960XModel.MCP960X.GetConfig(out MCP960X.ThermoCoupleType TCType, out MCP960X.FilterCoefficient filterCoefficient, out MCP960X.ADCMeasurementResolution adcResolution);
+                mCP960XModel.TCType = TCType;
+                mCP960XModel.FilterCoefficient = filterCoefficient;
+                mCP960XModel.ADCMeasurementResolution = adcResolution;
+            }
+            catch (Exception ex)
+            {
+                // The info log, not a message box: this read also runs while the board's tab is
+                // built.
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
             mCP960XModel.LeavePath();
         }
     }
@@ -180,11 +187,18 @@ namespace I2CBoardApplication.Commands
             // The button text is set to "stop" before any read, so it stays changed even if a read
             // throws.
             mCP960XModel.StringButtonContent = "stop";
-            mCP960XModel.MCP960X.GetTemperature(out short TAmbient, MCP960X.TemperatureType.Ambient);
-            // The ambient reading goes to TempCold and the junction reading to TempHot.
-            mCP960XModel.TempCold = TAmbient.ToString();
-            mCP960XModel.MCP960X.GetTemperature(out short TCJ, MCP960X.TemperatureType.ThermoCouleJunction);
-            mCP960XModel.TempHot = TCJ.ToString();
+            try
+            {
+                mCP960XModel.MCP960X.GetTemperature(out short TAmbient, MCP960X.TemperatureType.Ambient);
+                // The ambient reading goes to TempCold and the junction reading to TempHot.
+                mCP960XModel.TempCold = TAmbient.ToString();
+                mCP960XModel.MCP960X.GetTemperature(out short TCJ, MCP960X.TemperatureType.ThermoCouleJunction);
+                mCP960XModel.TempHot = TCJ.ToString();
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
             mCP960XModel.LeavePath();
         }
     }
@@ -212,8 +226,14 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             mCP960XModel.EnterPath();
-            // There is no try here, so a failed write skips LeavePath and goes to the caller.
-            mCP960XModel.MCP960X.SetConfig(mCP960XModel.TCType, mCP960XModel.FilterCoefficient, mCP960XModel.ADCMeasurementResolution);
+            try
+            {
+                mCP960XModel.MCP960X.SetConfig(mCP960XModel.TCType, mCP960XModel.FilterCoefficient, mCP960XModel.ADCMeasurementResolution);
+            }
+            catch (Exception ex)
+            {
+                mainModel.AddInfo(ExceptionToString.Message(ex));
+            }
             mCP960XModel.LeavePath();
         }
     }

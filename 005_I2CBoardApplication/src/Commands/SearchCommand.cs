@@ -22,6 +22,9 @@ namespace I2CBoardApplication.Commands
 
         private List<StructFactorySignature> factorySignatures;
 
+        // true while a search runs, also while the reset-counts dialog has set the state to Ready
+        private bool searching;
+
         public SearchCommand(MainModel mainModel, List<StructFactorySignature> factorySignatures)
         {
             this.mainModel = mainModel;
@@ -33,7 +36,7 @@ namespace I2CBoardApplication.Commands
         /// </summary>
         public override bool CanExecute(object parameter)
         {
-            return mainModel.CurrentState == MainModel.State.Ready;
+            return mainModel.CurrentState == MainModel.State.Ready && !searching;
         }
 
         /// <summary>
@@ -109,6 +112,7 @@ namespace I2CBoardApplication.Commands
 
             try
             {
+                searching = true;
                 mainModel.CurrentState = MainModel.State.Busy;
 
                 var factory = ADQ_Factory.Factory;
@@ -189,6 +193,7 @@ namespace I2CBoardApplication.Commands
             }
             finally
             {
+                searching = false;
                 mainModel.CurrentState = MainModel.State.Ready;
             }
         }

@@ -24,11 +24,11 @@ namespace I2CBoardApplication.Models
             ADQ_CDI_BB_TEMPViewModel = new ADQ_CDI_BB_TEMPViewModel(mainModel, aDQ_CDI_BB);
             ADQ_CDI_BB_PowerViewModel = new ADQ_CDI_BB_PowerViewModel(mainModel, aDQ_CDI_BB);
             ADQ_CDI_BB_UBusUDiffViewModel = new ADQ_CDI_BB_UBusUDiffViewModel(mainModel, aDQ_CDI_BB);
+            ADQ_CDI_BB = aDQ_CDI_BB;
         }
 
         /// <summary>
-        /// This property is never set in the shown constructor, so it stays null unless something
-        /// else assigns it.
+        /// The board passed to the constructor.
         /// </summary>
         public ADQ_CDI_BB ADQ_CDI_BB { get; private set; }
 

@@ -228,8 +228,8 @@ namespace I2CBoardApplication.Models
         /// </summary>
         public void SyncCoupling()
         {
-            // With several indexes, only the first value is read. The range is taken as
-            // contiguous: {4,5,6} compares elements 4 to 6, and {2,7} compares elements 2 and 3.
+            // With several indexes, the listed elements are compared and the first one's value is
+            // read: {4,5,6} compares elements 4 to 6, and {2,7} compares elements 2 and 7.
             if (this.Indexes.Count() == 1)
             {
                 this.CouplingAC = galleTec_SCU_BB_AIModel.Couplings[this.Indexes.First()] == Coupling.AC;
@@ -237,8 +237,8 @@ namespace I2CBoardApplication.Models
                 // With agreeing channels, exactly one of AC and DC is true.
                 this.CouplingDC = !this.CouplingAC;
             }
-            else if (AllSame(this.galleTec_SCU_BB_AIModel.Couplings
-                .Skip(this.Indexes.First()).Take(this.Indexes.Count()).ToArray()))
+            else if (AllSame(this.Indexes
+                .Select(index => this.galleTec_SCU_BB_AIModel.Couplings[index]).ToArray()))
             {
                 this.CouplingAC = galleTec_SCU_BB_AIModel.Couplings[this.Indexes.First()] == Coupling.AC;
                 this.CouplingDC = !this.CouplingAC;
@@ -266,8 +266,8 @@ namespace I2CBoardApplication.Models
                 this.AttenuationLow = galleTec_SCU_BB_AIModel.Attenuations[this.Indexes.First()] == Attenuation.Low;
                 this.AttenuationHigh = !this.AttenuationLow;
             }
-            else if (AllSame(this.galleTec_SCU_BB_AIModel.Attenuations
-                .Skip(this.Indexes.First()).Take(this.Indexes.Count()).ToArray()))
+            else if (AllSame(this.Indexes
+                .Select(index => this.galleTec_SCU_BB_AIModel.Attenuations[index]).ToArray()))
             {
                 this.AttenuationLow = galleTec_SCU_BB_AIModel.Attenuations[this.Indexes.First()] == Attenuation.Low;
                 this.AttenuationHigh = !this.AttenuationLow;
@@ -292,8 +292,8 @@ namespace I2CBoardApplication.Models
                 this.AIGainLow = galleTec_SCU_BB_AIModel.AIGains[this.Indexes.First()] == AIGain.Low;
                 this.AIGainHigh = !this.AIGainLow;
             }
-            else if (AllSame(this.galleTec_SCU_BB_AIModel.AIGains
-                .Skip(this.Indexes.First()).Take(this.Indexes.Count()).ToArray()))
+            else if (AllSame(this.Indexes
+                .Select(index => this.galleTec_SCU_BB_AIModel.AIGains[index]).ToArray()))
             {
                 this.AIGainLow = galleTec_SCU_BB_AIModel.AIGains[this.Indexes.First()] == AIGain.Low;
                 this.AIGainHigh = !this.AIGainLow;
@@ -327,8 +327,8 @@ namespace I2CBoardApplication.Models
                     }
                 }
             }
-            else if (AllSame(this.galleTec_SCU_BB_AIModel.Gains
-                .Skip(this.Indexes.First()).Take(this.Indexes.Count()).ToArray()))
+            else if (AllSame(this.Indexes
+                .Select(index => this.galleTec_SCU_BB_AIModel.Gains[index]).ToArray()))
             {
                 foreach (var item in Gains)
                 {
@@ -366,8 +366,8 @@ namespace I2CBoardApplication.Models
                     }
                 }
             }
-            else if (AllSame(this.galleTec_SCU_BB_AIModel.Filters
-                .Skip(this.Indexes.First()).Take(this.Indexes.Count()).ToArray()))
+            else if (AllSame(this.Indexes
+                .Select(index => this.galleTec_SCU_BB_AIModel.Filters[index]).ToArray()))
             {
                 foreach (var item in Filters)
                 {

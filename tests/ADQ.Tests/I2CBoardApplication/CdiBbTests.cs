@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading;
 using System.Windows.Input;
 using ALLDAQ_DLL.Cards;
 using ALLDAQ_DLL.Circuits.Chips.INA226;
@@ -136,7 +137,8 @@ namespace ADQ.Tests.I2CBoardApplication
             dio2.ByteExtModel.ByteValue = 0;
             hat.GetPortsConfigurationCommand.Execute(null);
             hat.ReadAllDigitalPortsCommand.Execute(null);
-            Assert.Equal(DigitalPortConfiguration.bidirectionalPushPull, dio2.ByteExtModel.PortConfiguration);
+            // A sink output only pulls low: open drain.
+            Assert.Equal(DigitalPortConfiguration.bidirectionalOpenDrain, dio2.ByteExtModel.PortConfiguration);
             Assert.Equal(0x3C, dio2.ByteExtModel.ByteValue);
             // As an input the port reads its pull-ups.
             dio2.ConfigurationCommand.Execute("Input");
@@ -164,6 +166,12 @@ namespace ADQ.Tests.I2CBoardApplication
             hat.SelectAudioCommand.Execute("OFF");
             hat.GetAudioSelectionCommand.Execute(null);
             Assert.Equal(ADQ_CDI_BB_DigitalPortsModel.AudioPort.OFF, ports.SelectedAudioPort);
+
+            // The named DUT counts, though the model still holds OFF.
+            hat.SelectAudioCommand.Execute("1");
+            hat.GetAudioSelectionCommand.Execute(null);
+            Assert.Equal(ADQ_CDI_BB_DigitalPortsModel.AudioPort.DuT1, ports.SelectedAudioPort);
+            hat.SelectAudioCommand.Execute("OFF");
         }
 
         [Fact]
@@ -234,12 +242,48 @@ namespace ADQ.Tests.I2CBoardApplication
             Assert.Equal("run", dut1.DutPowerModel.StrButtonContent);
             Assert.Equal("", dut3.DutPowerModel.CurrentValue);
 
+            // The power view's stream command auto-ranges the same way.
+            dut3.DutPowerModel.BoolRange = false;
+            CDI_PowerView_StreamINACommand viewStream = new CDI_PowerView_StreamINACommand(_main, dut3.DutPowerModel);
+            viewStream.Execute(null);
+            viewStream.Execute(null);
+            Assert.True(dut3.DutPowerModel.Overflow);
+            Assert.Equal(DutPowerModel.CurrentRange._16A, dut3.DutPowerModel.Range);
+
             foreach (DutPowerModel dut in new[] { dut1.DutPowerModel, dut3.DutPowerModel })
             {
                 dut.PowerRelay = false;
                 dut.BoolRange = false;
                 dut.BoolRange = true;
             }
+        }
+
+        [Fact]
+        public void Streams_StoppedAndRestartedWithinTheirDelay_RunOnlyTheNewLoop()
+        {
+            DutPowerViewModel dut2 = Power.DutPower_2_ViewModel;
+            MCP960XViewModel thermocouple = _tab.ADQ_CDI_BB_TEMPViewModel.ADQ_CDI_BB_TEMPModel.MCP960X_2_ViewModel;
+            void Run()
+            {
+                dut2.StreamINACommand.Execute(null);
+                thermocouple.StreamCommand.Execute(null);
+            }
+            // Each loop measures at once and then every 2 s: the first would measure at 2 s, the
+            // second at 3 s.
+            Run();
+            Thread.Sleep(1000);
+            dut2.StreamINACommand.Execute(null);
+            thermocouple.StopStreamingCommand.Execute(null);
+            Run();
+            Thread.Sleep(500);
+            dut2.DutPowerModel.VoltageValue = "";
+            thermocouple.MCP960XModel.TempHot = "0";
+            Thread.Sleep(1000);
+            Assert.Equal("", dut2.DutPowerModel.VoltageValue);
+            Assert.Equal(0.0, double.Parse(thermocouple.MCP960XModel.TempHot));
+
+            dut2.StopStreamingINACommand.Execute(null);
+            thermocouple.StopStreamingCommand.Execute(null);
         }
 
         [Fact]

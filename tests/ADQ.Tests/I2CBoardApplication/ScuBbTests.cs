@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using ALLDAQ_DLL.Cards;
@@ -108,6 +109,10 @@ namespace ADQ.Tests.I2CBoardApplication
             c9.ADQ_SCU_BB_SetCouplingCommand.Execute(null);
             Assert.False(groupOne.CouplingAC || groupOne.CouplingDC);
             Assert.True(inputs.ADQ_SCU_BB_AIChannelViewModelC8.ADQ_SCU_BB_AIChannelModel.CouplingDC);
+            // A group compares the channels it lists: 2 and 9 differ, though 2 and 3 agree.
+            ADQ_SCU_BB_AIChannelModel scattered = new ADQ_SCU_BB_AIChannelModel(inputs, ADQ_SCU_BB.AIChannel.All, new List<int> { 2, 9 });
+            scattered.SyncCoupling();
+            Assert.False(scattered.CouplingAC || scattered.CouplingDC);
 
             // A group setting reaches its eight channels.
             groupOne.AttenuationLow = false;
