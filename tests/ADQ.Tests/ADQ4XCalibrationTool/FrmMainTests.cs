@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using ADQ4X_CalibrationTool;
 using ALLDAQ_DLL.Cards;
@@ -10,6 +12,7 @@ using ALLDAQ_DLL.Cards.Constants;
 using ALLDAQ_DLL.Simulation;
 using ALLDAQ_DLL.WinForms_Components;
 using Xunit;
+using Timer = System.Windows.Forms.Timer;
 
 namespace ADQ.Tests.ADQ4XCalibrationTool
 {
@@ -62,6 +65,24 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
             typeof(frmMain).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(_form, args);
 
         private ADQ_4X Card => Get<ADQ_4X>("_ADQ4X");
+
+        /// <summary>
+        /// Keeps what is posted to it until the thread that waits calls <see cref="RunPosted"/>.
+        /// </summary>
+        private sealed class QueueSynchronizationContext : SynchronizationContext
+        {
+            private readonly ConcurrentQueue<Action> _posted = new ConcurrentQueue<Action>();
+
+            public override void Post(SendOrPostCallback d, object state) => _posted.Enqueue(() => d(state));
+
+            public override SynchronizationContext CreateCopy() => this;
+
+            public void RunPosted()
+            {
+                while (_posted.TryDequeue(out Action action))
+                    action();
+            }
+        }
 
         [Fact]
         public void Start_FillsTheListsFromTheBenchAndSearchesTheFirstI2CModule()
@@ -139,15 +160,27 @@ namespace ADQ.Tests.ADQ4XCalibrationTool
             Get<ComboBox>("cmbCalibrationId").SelectedIndex = 1;
             Call("btnStart_Click", null, EventArgs.Empty);
 
-            Call("btnAdjustAll_Click", null, EventArgs.Empty);
-            // The controls come back when the last channel is done; the runs' continuations
-            // need the message loop.
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!Get<GroupBox>("gbAdjustment").Enabled)
+            // The controls come back when the last channel is done. The runs' continuations
+            // go to this thread's queue, which the wait runs beside the message loop, as the
+            // program's own loop would run them on its thread.
+            SynchronizationContext previous = SynchronizationContext.Current;
+            var queue = new QueueSynchronizationContext();
+            SynchronizationContext.SetSynchronizationContext(queue);
+            try
             {
-                Assert.True(watch.Elapsed < TimeSpan.FromMinutes(1));
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
+                Call("btnAdjustAll_Click", null, EventArgs.Empty);
+                Stopwatch watch = Stopwatch.StartNew();
+                while (!Get<GroupBox>("gbAdjustment").Enabled)
+                {
+                    Assert.True(watch.Elapsed < TimeSpan.FromMinutes(1));
+                    Application.DoEvents();
+                    queue.RunPosted();
+                    Thread.Sleep(10);
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(previous);
             }
 
             Card.GetCalibrationData(out ADQ_4.CalibrationData[] data, (GlobalEnums.CalibrationId)Get<ComboBox>("cmbCalibrationId").SelectedValue);
