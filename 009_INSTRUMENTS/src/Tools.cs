@@ -10,7 +10,7 @@ namespace INSTRUMENTS
         {
             // Assumes the first character is the mantissa sign and the last four are sign, two
             // exponent digits and the trailing newline; shorter input throws.
-            string strNumbersVaule = strValue.Substring(0, 1);
+            string strMantissaSign = strValue.Substring(0, 1);
             string strExponentSign = strValue.Substring(strValue.Length - 4, 1);
             string strValueWithoutSign = strValue.Substring(1, strValue.Length - 6);
 
@@ -21,7 +21,7 @@ namespace INSTRUMENTS
 
             // The exponent counts the fraction digits, so the digits are read without the point.
             dValue = Convert.ToDouble(strValueWithoutSign.Replace(".", "")) * Math.Pow(10, Convert.ToInt32(iExponent));
-            if (strNumbersVaule == "-")
+            if (strMantissaSign == "-")
                 dValue = -dValue;
             dValue = dValue * 1000; // [V] -> [mV]
         }
