@@ -20,7 +20,7 @@ namespace INSTRUMENTS
             iExponent = strExponentSign == "+" ? iExponent + iPostExponent : iExponent - iPostExponent;
 
             // The exponent counts the fraction digits, so the digits are read without the point.
-            dValue = Convert.ToDouble(strValueWithoutSign.Replace(".", "")) * Math.Pow(10, Convert.ToInt32(iExponent));
+            dValue = Convert.ToDouble(strValueWithoutSign.Replace(".", "")) * Math.Pow(10, iExponent);
             if (strMantissaSign == "-")
                 dValue = -dValue;
             dValue = dValue * 1000; // [V] -> [mV]
