@@ -10,9 +10,10 @@ namespace INSTRUMENTS
     /// Message is the stored field and a newline, when it has any, then the text passed to the
     /// constructor.
     /// </summary>
-    public override string Message {  get 
-  
+    public override string Message
     {
+      get
+      {
         return string.IsNullOrEmpty(message) ? base.Message : message + "\n" + base.Message;
       }
     }
