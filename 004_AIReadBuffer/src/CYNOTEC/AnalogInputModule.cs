@@ -38,7 +38,7 @@ namespace AIReadBuffer.CYNOTEC
             // One fixed entry per hardware channel, indexed by channel index. The driver always
             // receives the whole array.
             _channelList = new AdqDriver.ADQAIChannel[NumberOfChannels];
-            NumberOfFrames = (uint)AdqCommon.DefaultNumberOfFrames;
+            NumberOfFrames = AdqCommon.DefaultNumberOfFrames;
             AddRanges(ref aiModuleInfo);
             // A module that reports zero ranges makes this throw.
             DefaultRange = Ranges[0];

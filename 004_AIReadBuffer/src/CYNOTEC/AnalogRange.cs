@@ -25,7 +25,7 @@ namespace AIReadBuffer.CYNOTEC
             PhysicalResolution = (physicalMax - physicalMin) / (digitalMax - digitalMin);
             // Chosen so that digitalMin maps to physicalMin. In the example, 0 gives -10 V and
             // 65535 gives 10 V.
-            _offset = physicalMin - (double)digitalMin * PhysicalResolution;
+            _offset = physicalMin - digitalMin * PhysicalResolution;
             UnitSymbol = AdqCommon.GetPhysicalUnitSymbol(physicalUnit);
             UnitName = AdqCommon.GetPhysicalUnitName(physicalUnit);
             InitRangeText(physicalMin, physicalMax);
