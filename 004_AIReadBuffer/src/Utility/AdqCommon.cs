@@ -246,18 +246,18 @@ namespace AIReadBuffer.Utility
             }
             else if (seconds < _oneHour)
             {
-                // Example: 125.5 s gives m = 2 and s2 = 5.5, shown as "2:5.5000000m".
+                // Example: 125.5 s gives m = 2 and sec = 5.5, shown as "2:5.5000000m".
                 int m = (int)(seconds / _oneMinute);
-                double s2 = seconds % _oneMinute;
-                s = string.Format(CultureInfo.InvariantCulture, "{0}:{1:0.0000000}m", m, s2);
+                double sec = seconds % _oneMinute;
+                s = string.Format(CultureInfo.InvariantCulture, "{0}:{1:0.0000000}m", m, sec);
             }
             else
             {
-                // Example: 3725 s gives h = 1, m = 2 and s2 = 5, shown as "1:2:5.0000000h".
+                // Example: 3725 s gives h = 1, m = 2 and sec = 5, shown as "1:2:5.0000000h".
                 int h = (int)(seconds / _oneHour);
                 int m = (int)((seconds % _oneHour) / _oneMinute);
-                double s2 = seconds % _oneMinute;
-                s = string.Format(CultureInfo.InvariantCulture, "{0}:{1}:{2:0.0000000}h", h, m, s2);
+                double sec = seconds % _oneMinute;
+                s = string.Format(CultureInfo.InvariantCulture, "{0}:{1}:{2:0.0000000}h", h, m, sec);
             }
 
             return s;
