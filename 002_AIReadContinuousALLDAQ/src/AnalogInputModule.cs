@@ -518,10 +518,9 @@ namespace AIReadContinuous.ALLDAQ
                             
                             j += FrameLength;
                         }
-                        var average = (double)(averageValue * 1000 / count);
                         // ValueRangeDown has two entries, so this path assumes at most two
                         // channels.
-                        ValueRangeDown[i] = average;
+                        ValueRangeDown[i] = averageValue * 1000 / count;
                     }
                 }
             }
