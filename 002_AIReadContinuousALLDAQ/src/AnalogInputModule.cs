@@ -228,11 +228,11 @@ namespace AIReadContinuous.ALLDAQ
             }
 
             // Frames per display screen, e.g. 2 s at 1000 Hz gives 2000.
-            var n = (uint)(DisplaySeconds * ActualSampleFrequency);
+            var displayFrames = (uint)(DisplaySeconds * ActualSampleFrequency);
             // Notify block is the smaller of one screen and a tenth of a second (at least one
             // frame), e.g. min(2000, 100) = 100 frames; a StopAfterFrames count smaller than that
             // shrinks it further.
-            _notifyAfterFrames = Math.Min(n, Math.Max(1u, (uint)(ActualSampleFrequency / _notificationsPerSecond)));
+            _notifyAfterFrames = Math.Min(displayFrames, Math.Max(1u, (uint)(ActualSampleFrequency / _notificationsPerSecond)));
             if ((StopAfterFrames > 0) && (StopAfterFrames < _notifyAfterFrames))
             {
                 _notifyAfterFrames = (uint)StopAfterFrames;
@@ -248,21 +248,21 @@ namespace AIReadContinuous.ALLDAQ
 
             // A display buffer never holds more frames than the acquisition will deliver, so a
             // short run still fills one screen.
-            if ((StopAfterFrames > 0) && (StopAfterFrames < n))
+            if ((StopAfterFrames > 0) && (StopAfterFrames < displayFrames))
             {
-                n = (uint)StopAfterFrames;
+                displayFrames = (uint)StopAfterFrames;
             }
 
-            DisplayBufferNumberOfFrames = n;
-            uint m = n * FrameLength;
+            DisplayBufferNumberOfFrames = displayFrames;
+            uint displayValues = displayFrames * FrameLength;
             // Both display buffers always share the same length, so either can be swapped in.
-            if ((_physicalFrames1 == null) || (_physicalFrames1.Length != m))
+            if ((_physicalFrames1 == null) || (_physicalFrames1.Length != displayValues))
             {
-                _physicalFrames1 = new double[m];
-                _physicalFrames2 = new double[m];
+                _physicalFrames1 = new double[displayValues];
+                _physicalFrames2 = new double[displayValues];
             }
 
-            DisplayBufferLength = m;
+            DisplayBufferLength = displayValues;
 
             RaisePropertyChanged(AdqCommon.PropertyType.DisplayBufferLength);
         }
