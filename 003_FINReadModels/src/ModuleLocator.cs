@@ -41,13 +41,13 @@ namespace FINRead.Models
 
         private uint OpenAdqDriver()
         {
-            uint resourceError = AdqDriver.adqOpen();
+            uint adqError = AdqDriver.adqOpen();
 
-            if (resourceError != 0)
+            if (adqError != 0)
             {
-                SetFunctionErrorInfo("adqOpen", resourceError);
+                SetFunctionErrorInfo("adqOpen", adqError);
             }
-            return resourceError;
+            return adqError;
         }
 
         private void FindFinModules()
@@ -55,10 +55,10 @@ namespace FINRead.Models
             uint numberOfBoards = GetNumberOfBoards();
             for (uint boardIndex = 0; boardIndex < numberOfBoards; boardIndex++)
             {
-                uint resourceError = AdqDriver.adqGetNumberOfModules(boardIndex, out uint numberOfModules);
-                if (resourceError != 0)
+                uint adqError = AdqDriver.adqGetNumberOfModules(boardIndex, out uint numberOfModules);
+                if (adqError != 0)
                 {
-                    SetFunctionErrorInfo("adqGetNumberOfModules", resourceError);
+                    SetFunctionErrorInfo("adqGetNumberOfModules", adqError);
                     // A failing board is skipped and scanning continues; InfoText keeps only the
                     // most recent error.
                     continue;
@@ -69,13 +69,13 @@ namespace FINRead.Models
 
         private uint GetFinModuleTypes(uint boardIndex, uint numberOfModules)
         {
-            uint resourceError = 0;
+            uint adqError = 0;
             for (uint moduleIndex = 0; moduleIndex < numberOfModules; moduleIndex++)
             {
-                resourceError = AdqDriver.adqGetModuleType(boardIndex, moduleIndex, out uint moduleType);
-                if (resourceError != 0)
+                adqError = AdqDriver.adqGetModuleType(boardIndex, moduleIndex, out uint moduleType);
+                if (adqError != 0)
                 {
-                    SetFunctionErrorInfo("adqGetModuleType", resourceError);
+                    SetFunctionErrorInfo("adqGetModuleType", adqError);
                     continue;
                 }
                 // Only modules whose type equals this code are collected; all others are ignored.
@@ -87,15 +87,15 @@ namespace FINRead.Models
                     FinModules.Add(finModule);
                 }
             }
-            return resourceError;
+            return adqError;
         }
 
         private uint GetNumberOfBoards()
         {
-            uint resourceError = AdqDriver.adqGetNumberOfBoards(out uint numberOfBoards);
-            if (resourceError != 0)
+            uint adqError = AdqDriver.adqGetNumberOfBoards(out uint numberOfBoards);
+            if (adqError != 0)
             {
-                SetFunctionErrorInfo("adqGetNumberOfBoards", resourceError);
+                SetFunctionErrorInfo("adqGetNumberOfBoards", adqError);
                 // With zero boards nothing is scanned, and the later "No FIN modules found." text
                 // replaces this error.
                 return 0;
