@@ -1,4 +1,4 @@
-using ALLDAQ.Boards;
+using ALLDAQ_DLL.Devices.Boards;
 using FINRead.Utility;
 using System;
 using System.Collections.Generic;
