@@ -1,5 +1,5 @@
 // Stand-in for the VISA library (resource manager and message-based sessions), limited to what
-// 009_INSTRUMENTS/src/Visa.cs calls. The only resource is the simulated multimeter on USB, see
+// INSTRUMENTS/src/Visa.cs calls. The only resource is the simulated multimeter on USB, see
 // SimMultimeter.cs; there is no GPIB instrument on the simulated bench.
 using System;
 using System.Collections.Generic;
