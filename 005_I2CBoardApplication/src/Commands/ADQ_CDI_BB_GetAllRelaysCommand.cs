@@ -33,23 +33,23 @@ namespace I2CBoardApplication.Commands
             try
             {
                 aDQ_CDI_BB.GetRelays(out ADQ_CDI_BB.Relay closed);
-                var m = aDQ_CDI_BB_RelaysModel;
-                m.Dut0Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0SamePower);
-                m.Dut0Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0ResetB);
-                m.Dut0Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0PowerCycle);
-                m.Dut0Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0SenseWire);
-                m.Dut1Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1SamePower);
-                m.Dut1Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1ResetB);
-                m.Dut1Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1PowerCycle);
-                m.Dut1Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1SenseWire);
-                m.Dut2Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2SamePower);
-                m.Dut2Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2ResetB);
-                m.Dut2Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2PowerCycle);
-                m.Dut2Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2SenseWire);
-                m.Dut3Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3SamePower);
-                m.Dut3Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3ResetB);
-                m.Dut3Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3PowerCycle);
-                m.Dut3Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3SenseWire);
+                var model = aDQ_CDI_BB_RelaysModel;
+                model.Dut0Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0SamePower);
+                model.Dut0Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0ResetB);
+                model.Dut0Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0PowerCycle);
+                model.Dut0Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut0SenseWire);
+                model.Dut1Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1SamePower);
+                model.Dut1Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1ResetB);
+                model.Dut1Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1PowerCycle);
+                model.Dut1Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut1SenseWire);
+                model.Dut2Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2SamePower);
+                model.Dut2Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2ResetB);
+                model.Dut2Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2PowerCycle);
+                model.Dut2Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut2SenseWire);
+                model.Dut3Relay0 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3SamePower);
+                model.Dut3Relay1 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3ResetB);
+                model.Dut3Relay2 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3PowerCycle);
+                model.Dut3Relay3 = closed.HasFlag(ADQ_CDI_BB.Relay.RelayPwGoodDut3SenseWire);
             }
             catch (Exception ex)
             {

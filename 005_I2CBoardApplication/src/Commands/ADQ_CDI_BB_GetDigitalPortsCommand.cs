@@ -54,15 +54,15 @@ namespace I2CBoardApplication.Commands
         /// </summary>
         private ByteExtModel Port()
         {
-            var m = aDQ_CDI_BB_DigitalPortsModel;
+            var model = aDQ_CDI_BB_DigitalPortsModel;
             switch (digitalPortType)
             {
                 case DigitalPortType.DI:
-                    return new[] { m.DIDut0ByteExtViewModel, m.DIDut1ByteExtViewModel, m.DIDut2ByteExtViewModel, m.DIDut3ByteExtViewModel }[(int)dut].ByteExtModel;
+                    return new[] { model.DIDut0ByteExtViewModel, model.DIDut1ByteExtViewModel, model.DIDut2ByteExtViewModel, model.DIDut3ByteExtViewModel }[(int)dut].ByteExtModel;
                 case DigitalPortType.DO:
-                    return new[] { m.DODut0ByteExtViewModel, m.DODut1ByteExtViewModel, m.DODut2ByteExtViewModel, m.DODut3ByteExtViewModel }[(int)dut].ByteExtModel;
+                    return new[] { model.DODut0ByteExtViewModel, model.DODut1ByteExtViewModel, model.DODut2ByteExtViewModel, model.DODut3ByteExtViewModel }[(int)dut].ByteExtModel;
                 default:
-                    return new[] { m.DIODut0ByteExtViewModel, m.DIODut1ByteExtViewModel, m.DIODut2ByteExtViewModel, m.DIODut3ByteExtViewModel }[(int)dut].ByteExtModel;
+                    return new[] { model.DIODut0ByteExtViewModel, model.DIODut1ByteExtViewModel, model.DIODut2ByteExtViewModel, model.DIODut3ByteExtViewModel }[(int)dut].ByteExtModel;
             }
         }
     }

@@ -109,10 +109,10 @@ namespace I2CBoardApplication.Commands
         {
             // The header is the fixed text "ADQ SCU BB LC", unlike the UCM command, which uses the
             // version description.
-            var tempSignatureModel = new FactorySignatureModel(aDQ_SCU_BB_LC.BoardInformation) { HeaderContent = "ADQ SCU BB LC" };
+            var factorySignatureModel = new FactorySignatureModel(aDQ_SCU_BB_LC.BoardInformation) { HeaderContent = "ADQ SCU BB LC" };
             Window window = new PopUpWindow();
             window.Title = "Factory Signature";
-            window.Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(tempSignatureModel) };
+            window.Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel) };
             // ShowDialog blocks until the window closes, and nothing catches exceptions here.
             window.ShowDialog();
         }

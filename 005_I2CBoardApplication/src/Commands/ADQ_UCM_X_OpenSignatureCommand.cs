@@ -30,10 +30,10 @@ namespace I2CBoardApplication.Commands
         public override void Execute(object parameter)
         {
             // The header text comes from the description of the board version.
-            var tempSignatureModel = new FactorySignatureModel(aDQ_UCM_X.BoardInformation) { HeaderContent = EnumDescription.GetDescription(aDQ_UCM_X.Version) };
+            var factorySignatureModel = new FactorySignatureModel(aDQ_UCM_X.BoardInformation) { HeaderContent = EnumDescription.GetDescription(aDQ_UCM_X.Version) };
             Window window = new PopUpWindow();
             window.Title = "Factory Signature";
-            window.Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(tempSignatureModel) };
+            window.Content = new FactorySignatureView() { DataContext = new FactorySignatureViewModel(factorySignatureModel) };
             // ShowDialog blocks until the window closes; there is no try here, so exceptions reach
             // the caller.
             window.ShowDialog();

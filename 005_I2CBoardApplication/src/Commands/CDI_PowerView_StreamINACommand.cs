@@ -37,7 +37,7 @@ namespace I2CBoardApplication.Commands
         {
             this.dutPowerModel.EnterPath();
             short uDiff = 0;
-            double value_1 = 0.0;
+            double currentValue = 0.0;
             short uBus = 0;
             try
             {
@@ -47,13 +47,13 @@ namespace I2CBoardApplication.Commands
                 {
                     // The 16 A range takes register counts times 2.5 µV over 10; for example 4000
                     // counts gives 1.0000 (A).
-                    value_1 = uDiff * 0.0025 / 10;
+                    currentValue = uDiff * 0.0025 / 10;
                 }
                 else
                 {
                     // Other ranges use the same scaling as the UBus view: 2000 counts gives 5 mV,
                     // shown as about 1002.0 (µA over 4.99 Ω), as the power stream shows it.
-                    value_1 = uDiff * 0.0025 * 1000 / 4.99;
+                    currentValue = uDiff * 0.0025 * 1000 / 4.99;
                 }
 
                 this.dutPowerModel.INA226.GetBusVoltageRegister(out uBus);
@@ -63,7 +63,7 @@ namespace I2CBoardApplication.Commands
                 this.dutPowerModel.LeavePath();
             }
 
-            double value_2 = uBus * 0.00125;
+            double voltageValue = uBus * 0.00125;
             // While on the low range, if HighRangeSet reports that the board switched the DUT to
             // the high range, the model is flagged Overflow and set to the 16 A range.
             if (this.dutPowerModel.Range == DutPowerModel.CurrentRange._8mA)
@@ -74,8 +74,8 @@ namespace I2CBoardApplication.Commands
                     this.dutPowerModel.BoolRange = true;
                 }
 
-            this.dutPowerModel.CurrentValue = value_1.ToString("0.0000");
-            this.dutPowerModel.VoltageValue = value_2.ToString("0.0000");
+            this.dutPowerModel.CurrentValue = currentValue.ToString("0.0000");
+            this.dutPowerModel.VoltageValue = voltageValue.ToString("0.0000");
 
             return 1;
         }

@@ -43,20 +43,20 @@ namespace I2CBoardApplication.Commands
 
                     this.model.UChip.GetShuntVoltageRegister(ref uDiff);
 
-                    double value = 0.0;
+                    double uDiffValue = 0.0;
                     // Register count times 0.0025 gives millivolts (2.5 µV each), times 1000 over
                     // 4.99 gives the value shown in µA; for example 2000 counts gives 5 mV, which
                     // becomes about 1002.0, as the power stream shows its low range.
-                    value = uDiff * 0.0025 * 1000 / 4.99;
+                    uDiffValue = uDiff * 0.0025 * 1000 / 4.99;
 
                     short uBus = 0;
                     this.model.UChip.GetBusVoltageRegister(out uBus);
 
                     // Bus register counts are scaled by 1.25 mV each, so 4000 counts reads 5.0000.
-                    double value1 = uBus * 0.00125;
+                    double uBusValue = uBus * 0.00125;
 
-                    this.model.UDiffValue = value.ToString("0.0000");
-                    this.model.UBusValue = value1.ToString("0.0000");
+                    this.model.UDiffValue = uDiffValue.ToString("0.0000");
+                    this.model.UBusValue = uBusValue.ToString("0.0000");
                 }
                 finally
                 {

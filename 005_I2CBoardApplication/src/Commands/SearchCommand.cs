@@ -163,14 +163,14 @@ namespace I2CBoardApplication.Commands
                 // The members are read through dynamic because FactorySignature and i2CModule are
                 // accessed on the concrete board types. A missing member throws at runtime and
                 // lands in the catch block.
-                foreach (dynamic d in i2cDevices)
+                foreach (dynamic device in i2cDevices)
                 {
                     // A board whose ProductFamily is null is reported as ADQ-CDI-BB rather than by
                     // its family string.
-                    if (d.FactorySignature.ProductFamily == null)
-                        mainModel.AddInfo($"Found ADQ-CDI-BB  @ {d.i2CModule.Name}.");
+                    if (device.FactorySignature.ProductFamily == null)
+                        mainModel.AddInfo($"Found ADQ-CDI-BB  @ {device.i2CModule.Name}.");
                     else
-                        mainModel.AddInfo($"Found {d.FactorySignature.StringProductFamily}  @ {d.i2CModule.Name}.");
+                        mainModel.AddInfo($"Found {device.FactorySignature.StringProductFamily}  @ {device.i2CModule.Name}.");
                 }
 
                 // ADQ-LB-UCM boards are not in i2cDevices, so they are reported in this separate
