@@ -50,7 +50,7 @@ namespace I2CBoardApplication.Commands
                 {
                     // The interval is read from the model in milliseconds each time the timer is
                     // enabled. A new choice takes effect only on the next start.
-                    TimerInaAlert.Interval = new TimeSpan(0, 00, 0, 0, aDQ_4X_Model.SelectedInaAlertTimer);
+                    TimerInaAlert.Interval = new TimeSpan(0, 0, 0, 0, aDQ_4X_Model.SelectedInaAlertTimer);
                     TimerInaAlert.Start();
                     aDQ_4X_Model.InaAlertLabel = "Enabled";
                     mainModel.AddInfo("Enable alert update.");
