@@ -91,7 +91,7 @@ namespace I2CBoardApplication.Models
             {
                 // If the text does not parse, TryParse sets temp to 0, so the view then shows 0.0
                 // rather than the old value.
-                var res=double.TryParse(value, out temp);
+                double.TryParse(value, out temp);
                 OnPropertyChanged(nameof(Temp));
             }
         }
