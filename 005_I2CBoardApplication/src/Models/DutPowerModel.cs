@@ -32,8 +32,8 @@ namespace I2CBoardApplication.Models {
             get { return boolRange; }
             set {
                 boolRange = value;
-                // true maps to _16A and false to _8mA, matching the enum values 1 and 0.
-                range = (CurrentRange)(value ? 1 : 0);
+                // true maps to _16A and false to _8mA.
+                range = value ? CurrentRange._16A : CurrentRange._8mA;
                 setRange(range);                //set the current range; the hardware must be set
                 OnPropertyChanged(nameof(BoolRange));
                 OnPropertyChanged(nameof(Range));
