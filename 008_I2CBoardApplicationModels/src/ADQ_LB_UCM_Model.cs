@@ -69,16 +69,16 @@ namespace I2CBoardApplication.Models
         {
             get
             { 
-                string temp = string.Empty;
+                string info = string.Empty;
 
                 // One board-information entry per line; each entry, the last included, ends with
                 // Environment.NewLine, and an empty list gives an empty string.
                 foreach (var item in ADQ_LB_UCM.ADQ_UCM_X_A.BoardInformation)
                 {
-                    temp += item + Environment.NewLine;
+                    info += item + Environment.NewLine;
                 }
 
-                return temp;
+                return info;
             }
         }
 
@@ -86,14 +86,14 @@ namespace I2CBoardApplication.Models
         {
             get
             {
-                string temp = string.Empty;
+                string info = string.Empty;
 
                 foreach (var item in ADQ_LB_UCM.ADQ_UCM_X_B.BoardInformation)
                 {
-                    temp += item + Environment.NewLine;
+                    info += item + Environment.NewLine;
                 }
 
-                return temp;
+                return info;
             }
         }
 
