@@ -197,10 +197,8 @@ namespace WelmeNo.Models
 
         public void SetImportedAdjustmentValuesToAcquisition(List<AdjustmentIoData> adjustmentData, uint selectedRangeIndex)
         {
-            // A single default value type makes the imported values land in the first type of the
-            // enum. The Acquisition read in the apply methods suggests that is the target, but the
-            // enum is not shown here.
-            AdjustmentValueType[] valTypeArray = { default(AdjustmentValueType) };
+            // The imported values land in the Acquisition values, which the apply methods read.
+            AdjustmentValueType[] valTypeArray = { AdjustmentValueType.Acquisition };
             if (analogModule is AiModule)
             {
                 SetAiImportedAdjustmentValues((AiModule)analogModule, adjustmentData, valTypeArray, selectedRangeIndex);
@@ -251,7 +249,7 @@ namespace WelmeNo.Models
 
         private bool LoadAiFactoryAdjustmentValues(AiModule aiModule, List<uint> channelIndexes, uint selectedRangeIndex)
         {
-            AdjustmentValueType[] valTypeArray = { default(AdjustmentValueType) };
+            AdjustmentValueType[] valTypeArray = { AdjustmentValueType.Acquisition };
             // One buffer is reused for every channel. Each read overwrites its values, so no state
             // carries over from one channel to the next.
             AdjustmentIoData adjustmentIoData = new AdjustmentIoData(moduleIndex) { RangeIndex = selectedRangeIndex };
@@ -286,7 +284,7 @@ namespace WelmeNo.Models
 
         private bool LoadAoFactoryAdjustmentValues(AoModule aoModule, uint selectedRangeIndex)
         {
-            AdjustmentValueType[] valTypeArray = { default(AdjustmentValueType) };
+            AdjustmentValueType[] valTypeArray = { AdjustmentValueType.Acquisition };
             AdjustmentIoData adjustmentIoData = new AdjustmentIoData(moduleIndex) { RangeIndex = selectedRangeIndex };
             if (!ReadChannelAdjustmentValues(ref adjustmentIoData))
             {
@@ -392,7 +390,7 @@ namespace WelmeNo.Models
             // Loops over every channel and range pair. For example, 8 channels and 4 ranges make
             // 32 driver reads, and the first failure stops the loop and returns false.
             AdjustmentIoData adjIoData = new AdjustmentIoData(moduleIndex);
-            AdjustmentValueType[] unadjustedValType = { default(AdjustmentValueType) };
+            AdjustmentValueType[] unadjustedValType = { AdjustmentValueType.Acquisition };
             AdjustmentValueType[] valTypeArray = { AdjustmentValueType.Driver,
                                 AdjustmentValueType.Eeprom, AdjustmentValueType.Original };
             for (uint channelCnt = 0; channelCnt < aiModule.NumberOfChannels; channelCnt++)
@@ -422,7 +420,7 @@ namespace WelmeNo.Models
         private bool ReadInitialAoModuleAdjustmentValues(AoModule aoModule, uint selectedRangeIndex)
         {
             AdjustmentIoData adjIoData = new AdjustmentIoData(moduleIndex);
-            AdjustmentValueType[] unadjustedValType = { default(AdjustmentValueType) };
+            AdjustmentValueType[] unadjustedValType = { AdjustmentValueType.Acquisition };
             AdjustmentValueType[] valTypeArray = { AdjustmentValueType.Driver,
                                 AdjustmentValueType.Eeprom, AdjustmentValueType.Original };
             // Output modules use channel 0 for every range.
