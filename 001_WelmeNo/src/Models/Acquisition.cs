@@ -359,7 +359,7 @@ namespace WelmeNo.Models
                 return 0;
             }
 
-            var rmsd = Math.Round(Math.Sqrt((double)meanSquare / (double)numberOfValues));
+            var rmsd = Math.Round(Math.Sqrt((double)meanSquare / numberOfValues));
             return (uint)rmsd;
         }
 

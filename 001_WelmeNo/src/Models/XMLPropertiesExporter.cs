@@ -634,19 +634,18 @@ namespace WelmeNo.Models
 
             if (irq.SupportsPortStatusError != 0)
             {
-                // The cast to uint makes the hex formatting produce 8 digits. For example, 5 is
-                // written as 0x00000005.
-                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlPortStatusError, string.Format("0x{0:X8}", (uint)irq.SupportsPortStatusError));
+                // Written as 8 hex digits. For example, 5 is written as 0x00000005.
+                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlPortStatusError, string.Format("0x{0:X8}", irq.SupportsPortStatusError));
             }
 
             if (irq.SupportsFaultRecovery != 0)
             {
-                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlFaultRecovery, string.Format("0x{0:X8}", (uint)irq.SupportsFaultRecovery));
+                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlFaultRecovery, string.Format("0x{0:X8}", irq.SupportsFaultRecovery));
             }
 
             if (irq.SupportsExternal != 0)
             {
-                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlExternalIrq, string.Format("0x{0:X8}", (uint)irq.SupportsExternal));
+                AddXmlTextElement(xmlDoc, xmlInterruptNode, XmlConstants.XmlExternalIrq, string.Format("0x{0:X8}", irq.SupportsExternal));
             }
         }
 
