@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using static System.Globalization.CultureInfo;
+using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
 namespace WelmeNo.Utility
 {
@@ -55,17 +56,17 @@ namespace WelmeNo.Utility
         private static readonly Dictionary<uint, string> _moduleTypeNames =
             new()
             {
-                { 196610, "Digital In/Out" },
-                { 196609, "Digital output" },
-                { 196608, "Digital input" },
-                { 196611, "Counter" },
-                { 196612, "External IRQ" },
-                { 196613, "Analog input" },
-                { 196614, "Analog output" },
-                { 196615, "I2C" },
-                { 196616, "PWM" },
-                { 196617, "Frequency input" },
-                { 196618, "I2S output" },
+                { (uint)ADQModuleID.DIO, "Digital In/Out" },
+                { (uint)ADQModuleID.DO, "Digital output" },
+                { (uint)ADQModuleID.DI, "Digital input" },
+                { (uint)ADQModuleID.CNTR, "Counter" },
+                { (uint)ADQModuleID.IRQ, "External IRQ" },
+                { (uint)ADQModuleID.AI, "Analog input" },
+                { (uint)ADQModuleID.AO, "Analog output" },
+                { (uint)ADQModuleID.I2C, "I2C" },
+                { (uint)ADQModuleID.PWM, "PWM" },
+                { (uint)ADQModuleID.FIN, "Frequency input" },
+                { (uint)ADQModuleID.I2SO, "I2S output" },
             };
 
         public static string FormatLogText(string txt)
@@ -85,17 +86,17 @@ namespace WelmeNo.Utility
         private static readonly Dictionary<uint, string> _moduleTypeShortNames =
             new()
             {
-                { 196610, "DIO" },
-                { 196609, "DO" },
-                { 196608, "DI" },
-                { 196611, "CNTR" },
-                { 196612, "EXTIRQ" },
-                { 196613, "AI" },
-                { 196614, "AO" },
-                { 196615, "I2C" },
-                { 196616, "PWM" },
-                { 196617, "FIN" },
-                { 196618, "I2SO" },
+                { (uint)ADQModuleID.DIO, "DIO" },
+                { (uint)ADQModuleID.DO, "DO" },
+                { (uint)ADQModuleID.DI, "DI" },
+                { (uint)ADQModuleID.CNTR, "CNTR" },
+                { (uint)ADQModuleID.IRQ, "EXTIRQ" },
+                { (uint)ADQModuleID.AI, "AI" },
+                { (uint)ADQModuleID.AO, "AO" },
+                { (uint)ADQModuleID.I2C, "I2C" },
+                { (uint)ADQModuleID.PWM, "PWM" },
+                { (uint)ADQModuleID.FIN, "FIN" },
+                { (uint)ADQModuleID.I2SO, "I2SO" },
             };
 
         public static string GetModuleTypeShortName(this uint moduleType)

@@ -2,6 +2,7 @@ namespace WelmeNo.ViewModels.TreeView
 {
     using System.Collections.Generic;
     using Utility;
+    using static ALLDAQ_DLL.Devices.Boards.AdqDriver;
 
     /// <summary>
     /// Maps hardware type codes to icon file names; every lookup falls back to "Info.png" for
@@ -16,17 +17,17 @@ namespace WelmeNo.ViewModels.TreeView
         /// </summary>
         private static readonly Dictionary<uint, string> _moduleTypeImageFileNames = new Dictionary<uint, string>()
         {
-            {0x00030002u, "DigitalModule.png"},
-            {0x00030000u, "DigitalModule.png"},
-            {0x00030001u, "DigitalModule.png"},
-            {0x00030005u, "AnalogModule.png"},
-            {0x00030006u, "AnalogModule.png"},
-            {0x00030003u, "CounterModule.png"},
-            {0x00030004u, "ExtIrqModule.png"},
-            {0x00030007u, "I2cModule.png"},
-            {0x00030008u, "PwmModule.png"},
-            {0x00030009u, "FinModule.png"},
-            {0x0003000Au, "I2sModule.png"},
+            {(uint)ADQModuleID.DIO, "DigitalModule.png"},
+            {(uint)ADQModuleID.DI, "DigitalModule.png"},
+            {(uint)ADQModuleID.DO, "DigitalModule.png"},
+            {(uint)ADQModuleID.AI, "AnalogModule.png"},
+            {(uint)ADQModuleID.AO, "AnalogModule.png"},
+            {(uint)ADQModuleID.CNTR, "CounterModule.png"},
+            {(uint)ADQModuleID.IRQ, "ExtIrqModule.png"},
+            {(uint)ADQModuleID.I2C, "I2cModule.png"},
+            {(uint)ADQModuleID.PWM, "PwmModule.png"},
+            {(uint)ADQModuleID.FIN, "FinModule.png"},
+            {(uint)ADQModuleID.I2SO, "I2sModule.png"},
         };
 
         /// <summary>
