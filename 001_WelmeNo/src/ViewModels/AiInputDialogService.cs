@@ -21,17 +21,17 @@ namespace WelmeNo.ViewModels
         {
             // Only ProvideInputAiViewModel gets a window here; any other view model is ignored and
             // nothing is shown.
-            if (viewModel is ProvideInputAiViewModel findProblemsViewModel)
+            if (viewModel is ProvideInputAiViewModel provideInputAiViewModel)
             {
-                var findProblems = new ProvideInputAi
+                var provideInputAiWindow = new ProvideInputAi
                 {
                     DataContext = viewModel,
                     Owner = _owner
                 };
                 // The view model's handler is hooked to Closing so it can react before the window
                 // goes away, for example by cancelling the close.
-                findProblems.Closing += new CancelEventHandler(findProblemsViewModel.OnWindowClosing);
-                findProblems.ShowDialog();
+                provideInputAiWindow.Closing += new CancelEventHandler(provideInputAiViewModel.OnWindowClosing);
+                provideInputAiWindow.ShowDialog();
                 return;
             }
         }

@@ -1130,12 +1130,12 @@ namespace WelmeNo.ViewModels
                     // The unsigned difference wraps when actual is below nominal, and the int cast
                     // turns it back into the signed deviation. For example, 1000 minus 1005 gives
                     // 4294967291 as uint, which becomes -5.
-                    var regValue = (int)(adjustmentIoData.DigitalAdjValues.Actual2 - adjustmentIoData.DigitalAdjValues.Nominal2);
-                    acqDeviationUpperDigitalText = string.Format(AdqCommon.DigitalNumberFormat, regValue);
+                    var deviationDigital = (int)(adjustmentIoData.DigitalAdjValues.Actual2 - adjustmentIoData.DigitalAdjValues.Nominal2);
+                    acqDeviationUpperDigitalText = string.Format(AdqCommon.DigitalNumberFormat, deviationDigital);
                     acqDeviationUpperPhysicalText = AdqCommon.FormatPhysicalValue(acqActualUpperPhysical - acqNominalUpperPhysical);
                     // The percentage is taken relative to the range's full digital span, not to
                     // the nominal value.
-                    acqDeviationUpperPercentText = AdqCommon.FormatDeviationPercent(regValue, _selectedRange.DigitalRange);
+                    acqDeviationUpperPercentText = AdqCommon.FormatDeviationPercent(deviationDigital, _selectedRange.DigitalRange);
 
                     lowerValueStatus = _selectedRange.GetValueStatus(adjustmentIoData.DigitalAdjValues.Nominal1, adjustmentIoData.DigitalAdjValues.Actual1);
                     var acqNominalLowerPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal1);
@@ -1143,10 +1143,10 @@ namespace WelmeNo.ViewModels
                     acqNominalLowerPhysicalText = AdqCommon.FormatPhysicalValue(acqNominalLowerPhysical);
                     acqActualLowerPhysicalText = AdqCommon.FormatPhysicalValue(acqActualLowerPhysical);
 
-                    regValue = (int)(adjustmentIoData.DigitalAdjValues.Actual1 - adjustmentIoData.DigitalAdjValues.Nominal1);
-                    acqDeviationLowerDigitalText = string.Format(AdqCommon.DigitalNumberFormat, regValue);
+                    deviationDigital = (int)(adjustmentIoData.DigitalAdjValues.Actual1 - adjustmentIoData.DigitalAdjValues.Nominal1);
+                    acqDeviationLowerDigitalText = string.Format(AdqCommon.DigitalNumberFormat, deviationDigital);
                     acqDeviationLowerPhysicalText = AdqCommon.FormatPhysicalValue(acqActualLowerPhysical - acqNominalLowerPhysical);
-                    acqDeviationLowerPercentText = AdqCommon.FormatDeviationPercent(regValue, _selectedRange.DigitalRange);
+                    acqDeviationLowerPercentText = AdqCommon.FormatDeviationPercent(deviationDigital, _selectedRange.DigitalRange);
                 }
 
                 UpdateMeasuredItemValue(IdConstants.IdAcqNominalUpperPhysical, adjustmentIoData.ChannelIndex, acqNominalUpperPhysicalText);
@@ -1835,8 +1835,8 @@ namespace WelmeNo.ViewModels
 
         private void ShowAdjustmentInputAiDialog()
         {
-            var ctxVm = new ProvideInputAiViewModel(_inputAiDTO);
-            DialogProvider.ShowDialog(ctxVm);
+            var provideInputAiViewModel = new ProvideInputAiViewModel(_inputAiDTO);
+            DialogProvider.ShowDialog(provideInputAiViewModel);
         }
 
         private void OnAcquisitionProgressChanged(object sender, AcquisitionProgressChangedEventArgs e)

@@ -1327,11 +1327,11 @@ namespace WelmeNo.ViewModels
                     // digital numbers are shown then, with normal colouring.
                     valueStatus2 = _selectedRange.GetValueStatus(adjustmentIoData.DigitalAdjValues.Nominal2, adjustmentIoData.DigitalAdjValues.Actual2);
 
-                    var nominalPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal2);
-                    var actualPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual2);
+                    var nominalPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal2);
+                    var actualPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual2);
 
-                    nominalPhysicalUpperValue = AdqCommon.FormatPhysicalValue(nominalPhysicalUpper);
-                    actualPhysicalUpperValue = AdqCommon.FormatPhysicalValue(actualPhysicalUpper);
+                    nominalPhysicalUpperValue = AdqCommon.FormatPhysicalValue(nominalPhysical);
+                    actualPhysicalUpperValue = AdqCommon.FormatPhysicalValue(actualPhysical);
 
                     // The subtraction is done in uint and then cast to int. In the default
                     // unchecked context a negative deviation wraps and comes back signed. For
@@ -1339,24 +1339,24 @@ namespace WelmeNo.ViewModels
                     // the cast.
                     int deviationDigital = (int)(adjustmentIoData.DigitalAdjValues.Actual2 - adjustmentIoData.DigitalAdjValues.Nominal2);
                     deviationDigitalUpper = String.Format(AdqCommon.DigitalNumberFormat, deviationDigital);
-                    deviationPhysicalUpper = AdqCommon.FormatPhysicalValue(actualPhysicalUpper - nominalPhysicalUpper);
+                    deviationPhysicalUpper = AdqCommon.FormatPhysicalValue(actualPhysical - nominalPhysical);
                     deviationPercentUpper = AdqCommon.FormatDeviationPercent(deviationDigital, _selectedRange.DigitalRange);
 
                     valueStatus1 = _selectedRange.GetValueStatus(adjustmentIoData.DigitalAdjValues.Nominal1, adjustmentIoData.DigitalAdjValues.Actual1);
 
-                    // The upper-named locals are reused here for the lower point (index 1). Only
-                    // the row ids below decide where the values are shown.
-                    nominalPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal1);
-                    actualPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual1);
+                    // The same locals are reused here for the lower point (index 1). Only the row
+                    // ids below decide where the values are shown.
+                    nominalPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal1);
+                    actualPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual1);
 
-                    nominalPhysicalLowerValue = AdqCommon.FormatPhysicalValue(nominalPhysicalUpper);
-                    actualPhysicalLowerValue = AdqCommon.FormatPhysicalValue(actualPhysicalUpper);
+                    nominalPhysicalLowerValue = AdqCommon.FormatPhysicalValue(nominalPhysical);
+                    actualPhysicalLowerValue = AdqCommon.FormatPhysicalValue(actualPhysical);
 
                     // Same wrap-and-cast rule for the lower point: actual 2000 with nominal 1990
                     // gives +10, and 1990 with 2000 gives -10.
                     deviationDigital = (int)(adjustmentIoData.DigitalAdjValues.Actual1 - adjustmentIoData.DigitalAdjValues.Nominal1);
                     deviationDigitalLower = String.Format(AdqCommon.DigitalNumberFormat, deviationDigital);
-                    deviationPhysicalLower = AdqCommon.FormatPhysicalValue(actualPhysicalUpper - nominalPhysicalUpper);
+                    deviationPhysicalLower = AdqCommon.FormatPhysicalValue(actualPhysical - nominalPhysical);
                     deviationPercentLower = AdqCommon.FormatDeviationPercent(deviationDigital, _selectedRange.DigitalRange);
                     }
 
@@ -1392,19 +1392,19 @@ namespace WelmeNo.ViewModels
                     {
                     valueStatus2 = _selectedRange.GetValueStatus(adjustmentIoData.DigitalAdjValues.Nominal2, adjustmentIoData.DigitalAdjValues.Actual2);
 
-                    var nominalPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal2);
-                    var actualPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual2);
+                    var nominalPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal2);
+                    var actualPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual2);
 
-                    nominalPhysicalUpperValue = AdqCommon.FormatPhysicalValue(nominalPhysicalUpper);
-                    actualPhysicalUpperValue = AdqCommon.FormatPhysicalValue(actualPhysicalUpper);
+                    nominalPhysicalUpperValue = AdqCommon.FormatPhysicalValue(nominalPhysical);
+                    actualPhysicalUpperValue = AdqCommon.FormatPhysicalValue(actualPhysical);
 
                     valueStatus1 = _selectedRange.GetValueStatus(adjustmentIoData.DigitalAdjValues.Nominal1, adjustmentIoData.DigitalAdjValues.Actual1);
 
-                    nominalPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal1);
-                    actualPhysicalUpper = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual1);
+                    nominalPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Nominal1);
+                    actualPhysical = _selectedRange.DigitalToPhysical(adjustmentIoData.DigitalAdjValues.Actual1);
 
-                    nominalPhysicalLowerValue = AdqCommon.FormatPhysicalValue(nominalPhysicalUpper);
-                    actualPhysicalLowerValue = AdqCommon.FormatPhysicalValue(actualPhysicalUpper);
+                    nominalPhysicalLowerValue = AdqCommon.FormatPhysicalValue(nominalPhysical);
+                    actualPhysicalLowerValue = AdqCommon.FormatPhysicalValue(actualPhysical);
                     }
 
                 UpdateMeasuredItemValue(IdConstants.IdDrvNominalUpperPhysical, nominalPhysicalUpperValue);
@@ -1447,31 +1447,31 @@ namespace WelmeNo.ViewModels
 
             UpdateMeasuredItemValue(IdConstants.IdAcqAcquisitionStatus, adjustmentStatusText);
 
-            var nominalPhysicalUpper = AdqCommon.FormatPhysicalValue(acquiredValues.NominalPhysical);
+            var nominalPhysicalText = AdqCommon.FormatPhysicalValue(acquiredValues.NominalPhysical);
             var valueStatus = _selectedRange.GetValueStatus(acquiredValues.NominalDigital, acquiredValues.ActualDigital);
-            var actualPhysicalUpper = AdqCommon.FormatPhysicalValue(acquiredValues.ActualPhysical);
-            var deviationDigitalUpper = String.Format(AdqCommon.DigitalNumberFormat, acquiredValues.DeviationDigital);
-            var deviationPhysicalUpper = AdqCommon.FormatPhysicalValue(acquiredValues.DeviationPhysical);
-            var deviationPercentUpper = String.Format(AdqCommon.PercentFormat, acquiredValues.DeviationPercent);
+            var actualPhysicalText = AdqCommon.FormatPhysicalValue(acquiredValues.ActualPhysical);
+            var deviationDigitalText = String.Format(AdqCommon.DigitalNumberFormat, acquiredValues.DeviationDigital);
+            var deviationPhysicalText = AdqCommon.FormatPhysicalValue(acquiredValues.DeviationPhysical);
+            var deviationPercentText = String.Format(AdqCommon.PercentFormat, acquiredValues.DeviationPercent);
 
             if (acquiredValues.AdjustmentPart == AdjustmentPart.Upper)
                 {
-                UpdateMeasuredItemValue(IdConstants.IdAcqNominalUpperPhysical, nominalPhysicalUpper);
-                UpdateMeasuredItemValue(IdConstants.IdAcqActualUpperPhysical, actualPhysicalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperDigital, deviationDigitalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperPhysical, deviationPhysicalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperPercent, deviationPercentUpper, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqNominalUpperPhysical, nominalPhysicalText);
+                UpdateMeasuredItemValue(IdConstants.IdAcqActualUpperPhysical, actualPhysicalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperDigital, deviationDigitalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperPhysical, deviationPhysicalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationUpperPercent, deviationPercentText, valueStatus);
 
                 UpdateMeasuredItemValue(IdConstants.IdAcqNominalUpperDigital, acquiredValues.NominalDigital.ToString());
                 UpdateMeasuredItemValue(IdConstants.IdAcqActualUpperDigital, acquiredValues.ActualDigital.ToString(), valueStatus);
                 }
             else if (acquiredValues.AdjustmentPart == AdjustmentPart.Lower)
                 {
-                UpdateMeasuredItemValue(IdConstants.IdAcqNominalLowerPhysical, nominalPhysicalUpper);
-                UpdateMeasuredItemValue(IdConstants.IdAcqActualLowerPhysical, actualPhysicalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerDigital, deviationDigitalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerPhysical, deviationPhysicalUpper, valueStatus);
-                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerPercent, deviationPercentUpper, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqNominalLowerPhysical, nominalPhysicalText);
+                UpdateMeasuredItemValue(IdConstants.IdAcqActualLowerPhysical, actualPhysicalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerDigital, deviationDigitalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerPhysical, deviationPhysicalText, valueStatus);
+                UpdateMeasuredItemValue(IdConstants.IdAcqDeviationLowerPercent, deviationPercentText, valueStatus);
 
                 UpdateMeasuredItemValue(IdConstants.IdAcqNominalLowerDigital, acquiredValues.NominalDigital.ToString());
                 UpdateMeasuredItemValue(IdConstants.IdAcqActualLowerDigital, acquiredValues.ActualDigital.ToString(), valueStatus);

@@ -329,24 +329,24 @@ namespace WelmeNo.ViewModels
 
         private void ShowUserAdjustmentAnalogInput(AiModule aiModule)
         {
-            var findProblemsViewModel = new AnalogInputAdjustmentViewModel(_moduleLocator.AdjustmentIo, aiModule)
+            var aiAdjustmentViewModel = new AnalogInputAdjustmentViewModel(_moduleLocator.AdjustmentIo, aiModule)
             {
                 AppHelpFile = _appHelpFile,
                 FileDialogProvider = FileDialogProvider,
             };
 
-            DialogProvider.ShowDialog(findProblemsViewModel);
+            DialogProvider.ShowDialog(aiAdjustmentViewModel);
         }
 
         private void ShowUserAdjustmentAnalogOutput(Board board)
         {
-            var findProblemsViewModel = new AnalogOutputAdjustmentViewModel(_moduleLocator.AdjustmentIo, board)
+            var aoAdjustmentViewModel = new AnalogOutputAdjustmentViewModel(_moduleLocator.AdjustmentIo, board)
             {
                 AppHelpFile = _appHelpFile,
                 FileDialogProvider = FileDialogProvider,
             };
 
-            DialogProvider.ShowDialog(findProblemsViewModel);
+            DialogProvider.ShowDialog(aoAdjustmentViewModel);
         }
 
         private void RefreshSystemInfoExecute()
