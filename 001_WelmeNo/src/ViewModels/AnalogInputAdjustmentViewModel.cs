@@ -425,8 +425,6 @@ namespace WelmeNo.ViewModels
 
                 if (_nominalPhysicalUpperText != value)
                 {
-                    string errMessage;
-
                     var validateResult = InputValidation.ValidateDoubleValue(value, out var newNominalValue);
 
                     if (string.IsNullOrEmpty(validateResult))
@@ -471,9 +469,7 @@ namespace WelmeNo.ViewModels
                         _nominalPhysicalUpperText = value;
                     }
 
-                    errMessage = validateResult;
-
-                    UpdateErrorInfo("NominalPhysicalUpperText", errMessage);
+                    UpdateErrorInfo("NominalPhysicalUpperText", validateResult);
 
                     RaisePropertyChanged(() => NominalPhysicalUpperText);
                 }
@@ -526,8 +522,6 @@ namespace WelmeNo.ViewModels
 
                 if (_nominalPhysicalLowerText != value)
                 {
-                    string errMessage;
-
                     var validateResult = InputValidation.ValidateDoubleValue(value, out var newNominalValue);
 
                     if (string.IsNullOrEmpty(validateResult))
@@ -564,9 +558,7 @@ namespace WelmeNo.ViewModels
                         _nominalPhysicalLowerText = value;
                     }
 
-                    errMessage = validateResult;
-
-                    UpdateErrorInfo("NominalPhysicalLowerText", errMessage);
+                    UpdateErrorInfo("NominalPhysicalLowerText", validateResult);
 
                     RaisePropertyChanged(() => NominalPhysicalLowerText);
                 }
@@ -1379,14 +1371,11 @@ namespace WelmeNo.ViewModels
         /// </summary>
         private async void WriteDriverValuesToEepromAsync(AiModule aiModule, uint selectedRangeIndex)
         {
-            // The module is captured in a local for the background lambda and the final message.
-            var tmpAiModule = aiModule;
-
             var result = await Task.Run(() =>
             {
                 // The boot adjustment ID is written together with the driver values, so one EEPROM
                 // write stores both.
-                SetDefaultAdjustmentIdOnBoot(tmpAiModule.AdjustmentOnBoot);
+                SetDefaultAdjustmentIdOnBoot(aiModule.AdjustmentOnBoot);
 
                 var success = SaveDriverAdjustmentsToEeprom();
                 if (!success)
@@ -1411,7 +1400,7 @@ namespace WelmeNo.ViewModels
 
             if (result)
             {
-                AppendFormattedInfoText($"Module {tmpAiModule.ModuleIndex} driver values written to EEPROM");
+                AppendFormattedInfoText($"Module {aiModule.ModuleIndex} driver values written to EEPROM");
             }
         }
 

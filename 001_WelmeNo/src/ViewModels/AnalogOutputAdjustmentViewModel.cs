@@ -414,16 +414,12 @@ namespace WelmeNo.ViewModels
 
         private async void WriteDriverValuesToEepromAsync(AoModule aoModule, uint selectedRangeIndex)
             {
-            // The module is captured before the await so that the completion message names the
-            // module the write started on, even if the selection changes meanwhile.
-            var tmpAoModule = aoModule;
-
             // The EEPROM sequence runs off the UI thread. Each step runs only if the previous one
             // succeeded: save the driver values, reload them from EEPROM, then read the values of
             // the range back for display.
             var result = await Task.Run(() =>
             {
-                SetDefaultAdjustmentIdOnBoot(tmpAoModule.AdjustmentOnBoot);
+                SetDefaultAdjustmentIdOnBoot(aoModule.AdjustmentOnBoot);
 
                 var driverWritten = SaveDriverAdjustmentsToEeprom();
                 if (!driverWritten)
@@ -443,7 +439,7 @@ namespace WelmeNo.ViewModels
             // On failure nothing is logged here. Error reporting is left to the called steps, for
             // example through the module's ErrorText.
             if (result)
-                AppendFormattedInfoText($"Module {tmpAoModule.ModuleIndex} driver values written to EEPROM");
+                AppendFormattedInfoText($"Module {aoModule.ModuleIndex} driver values written to EEPROM");
             }
 
         private bool CanDiscardAcquisitionValuesExecute()

@@ -24,7 +24,7 @@ namespace WelmeNo.ViewModels.TreeView
             {
                 // Ticks are picoseconds, so dividing by 1E12 gives seconds. For example, 1,000,000
                 // ticks shown in seconds is 1 µs.
-                var timeValue = (times[i] / (double)(1E12)).FormatDoubleValue("s");
+                var timeValue = (times[i] / 1E12).FormatDoubleValue("s");
                 ChildTreeViewItems.Add(new TreeViewItemViewModel(parentViewModel, new TreeViewValueItem("DigitalFilter.png", string.Format("Filter {0}", i), timeValue)));
             }
         }

@@ -67,7 +67,7 @@ namespace WelmeNo.ViewModels.TreeView
                 // The order of these type checks matters: the first matching type adds its rows
                 // and returns, so a module gets only one type-specific section.
                 DoModule doModule = (DoModule)_module;
-                LoadDigitalChildTreeViewItems(parentViewModel, (DigitalModule)doModule);
+                LoadDigitalChildTreeViewItems(parentViewModel, doModule);
                 return;
             }
 
@@ -76,7 +76,7 @@ namespace WelmeNo.ViewModels.TreeView
             if (_module is DioModule)
             {
                 DioModule dioModule = (DioModule)_module;
-                LoadDigitalChildTreeViewItems(parentViewModel, (DigitalModule)dioModule);
+                LoadDigitalChildTreeViewItems(parentViewModel, dioModule);
                 ChildTreeViewItems.Add(new MaxSampleFrequenciesTvItemViewModel(parentViewModel, new TreeViewValueItem("FrequencyList.png", "Maximum sample frequencies", ""), dioModule.MaximumSampleFrequencies));
                 return;
             }
@@ -84,7 +84,7 @@ namespace WelmeNo.ViewModels.TreeView
             if (_module is DiModule)
             {
                 DiModule diModule = (DiModule)_module;
-                LoadDigitalChildTreeViewItems(parentViewModel, (DigitalModule)diModule);
+                LoadDigitalChildTreeViewItems(parentViewModel, diModule);
                 ChildTreeViewItems.Add(new MaxSampleFrequenciesTvItemViewModel(parentViewModel, new TreeViewValueItem("FrequencyList.png", "Maximum sample frequencies", ""), diModule.MaximumSampleFrequencies));
                 // The filter rows are skipped when the filter time list is null or empty.
                 if (diModule.FilterTimesList != null && diModule.FilterTimesList.Count > 0)
