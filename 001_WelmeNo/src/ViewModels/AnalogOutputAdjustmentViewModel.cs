@@ -645,7 +645,7 @@ namespace WelmeNo.ViewModels
             {
             // The text is empty when nothing has changed. Any non-empty part makes the close or
             // switch path ask the user.
-            return _activeModule.GetDriverAdjustmentValuesChangedText(1) + GetModuleAdjustmentChangedText(_activeModule.AdjustmentOnBoot);
+            return _activeModule.GetDriverAdjustmentValuesChangedText(AdjustmentLevelType.Initial) + GetModuleAdjustmentChangedText(_activeModule.AdjustmentOnBoot);
             }
 
         /// <summary>
